@@ -1,0 +1,4 @@
+namespace EltaNix
+{
+    public delegate void CanceledEventHandler(object sender, CanceledEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace CurrentItemHandle
+{
+    public interface IGridControlService
+    {
+        void MoveLast();
+    }
+}

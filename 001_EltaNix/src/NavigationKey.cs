@@ -1,0 +1,10 @@
+namespace EltaNix
+{
+    public enum NavigationKey
+    {
+        Projekti,
+        Dokumenti,
+        Ostalo,
+        MainWindow
+    }
+}

@@ -1,0 +1,9 @@
+namespace EltaNix
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class pFunctions
+    {
+    }
+}

@@ -1,0 +1,354 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Diagnostics;
+using LibCommon;
+
+
+namespace AppStarter
+{
+    static class Program 
+    {
+        private static int CheckIfExeIsRunning(string sWitoutExe)
+        {
+            System.Threading.Thread.Sleep(1000);
+            Process[] processes = Process.GetProcesses();
+            int iIndex = -1;
+            for (int i = 0; i < processes.Length; i++)
+            {
+                if (processes[i].ProcessName == sWitoutExe) iIndex = i;
+            }
+            return iIndex;
+        }
+
+        [STAThread]
+        static void Main(string[] args)
+        {
+            string s = System.Threading.Thread.CurrentThread.CurrentUICulture.DisplayName;
+            
+            AppDomain.CurrentDomain.ProcessExit += new EventHandler(OnProcessExit);
+            AS_Util.SetCultureToThread();
+
+            string sLanguage = "sl-SI";
+
+
+            if (AppStarter.Properties.Settings.Default.Language !=null)
+            {
+                sLanguage = AppStarter.Properties.Settings.Default.Language;
+            }
+
+
+
+            bool  processIsRunning = false;
+      
+            string s1 = Application.ProductName;
+            string s2 = s1 + ".csv";
+            LibCommon.TransLib tr1 = new LibCommon.TransLib();
+            LibCommon.TransLib.FilePath = s2; 
+            int i = sLanguage.IndexOf('-');
+            if (i > 0) sLanguage = sLanguage.Substring(0,i);
+            LibCommon.TransLib.Language = sLanguage;
+
+            string tst1 = LibCommon.TransLib.Trans("test");
+            Process currentProcess = Process.GetCurrentProcess();
+
+            Process[] runningProcesses = Process.GetProcessesByName(Application.ProductName);
+
+            //if there is more then one instance running
+            if (runningProcesses.Length == 1)
+            {
+                if (runningProcesses[0].Id != currentProcess.Id)
+                {
+                    processIsRunning = true;
+                }
+            }
+            else if (runningProcesses.Length > 1)
+            {
+                processIsRunning = true;
+            }
+
+            string sApplication = Application.StartupPath + "\\" + AppStarter.Properties.Settings.Default.ApplicationName;
+            int iWait =0;
+
+            string sRunApp = AppStarter.Properties.Settings.Default.ApplicationName;
+            System.Threading.Thread.Sleep(1000);
+            string sWitoutExe = sRunApp.Replace(".exe", "");
+
+            Process[] processes = Process.GetProcesses();
+            int iIndex = -1;
+            for (int j = 0; j < processes.Length; j++)
+            {
+                if (processes[j].ProcessName == sWitoutExe) iIndex = j;
+            }
+
+            if (iIndex > -1)
+            {
+                iIndex = CheckIfExeIsRunning(sWitoutExe);
+            }
+            if (iIndex > -1)
+            {
+                iIndex = CheckIfExeIsRunning(sWitoutExe);
+            }
+            if (iIndex > -1)
+            {
+                iIndex = CheckIfExeIsRunning(sWitoutExe);
+            }
+            if (iIndex > -1)
+            {
+                iIndex = CheckIfExeIsRunning(sWitoutExe);
+            }
+
+            if (iIndex > -1) 
+            {
+                processIsRunning = true;
+            }
+
+          
+            if (!processIsRunning)
+            {
+                runningProcesses = Process.GetProcessesByName(sRunApp);
+
+                if (runningProcesses.Length == 0) sRunApp = sRunApp.Replace(".exe", "");
+
+                runningProcesses = Process.GetProcessesByName(sRunApp);
+
+                while (runningProcesses.Length != 0)
+                {
+
+                    if (iWait == 4000)
+                    {
+                        string sMessage = string.Format( LibCommon.TransLib.Trans("Napaka pri zagonu, proces: {0} je še vedno aktiven. Poskusite ga prekiniti ročno in ponovno zaženite applikacijo. Kontaktirajte administratorja.") , AppStarter.Properties.Settings.Default.ApplicationName);
+                        MessageBox.Show(sMessage);
+                        System.Environment.Exit(-1);
+                    }
+
+                    iWait = iWait + 500;
+                    System.Threading.Thread.Sleep(500);
+                    runningProcesses = Process.GetProcessesByName(sRunApp);
+                }
+            }
+            string sFile = null;
+            string sSourceFile = null;
+            string sUser = null;
+            string sPassword = null;
+            string sDir = null;
+            string s3 = "";
+            if (args.Length == 0)
+            {
+                 MessageBox.Show( LibCommon.TransLib.Trans( "Uporaba programa\nvhodni parameter: pot do ciljne mape") , "AppStarter", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            else if (args.Length == 1)
+            {
+                string a = args[0];              
+
+                
+                sFile = AppStarter.Properties.Settings.Default.UpdateFolder;
+
+                enumTypeOver enumType = enumTypeOver.WCF;
+
+                
+                sUser = "<USER>";
+                sPassword = "<PASSWORD>";
+
+                string passwd = AppStarter.Properties.Settings.Default.UserPass;
+                if (String.IsNullOrEmpty(passwd) == false)
+                {
+               
+                        string[] sParts = passwd.Split(';');
+                        if (sParts.Length > 1)
+                        {
+                            sUser = sParts[0];
+                            sPassword = sParts[1];
+                        }
+                }
+
+                if (!Directory.Exists(a))
+                {
+                    Directory.CreateDirectory(a);
+                }
+
+                if (processIsRunning)
+                {
+                    
+                        string sAppDir = a;
+                        if (string.IsNullOrEmpty(sAppDir))
+                        {
+                            sAppDir = Application.StartupPath;
+                        }
+
+
+                        sApplication = sAppDir + "\\" + AppStarter.Properties.Settings.Default.ApplicationName;
+                        if (System.IO.File.Exists(sApplication))
+                        {
+                            ProcessStartInfo info = new ProcessStartInfo(sApplication);
+                            info.Arguments = "EdFGtr45#EWSde false";
+
+                            Process process = Process.Start(info);
+                       
+                    }
+                    else
+                        {
+                            MessageBox.Show(string.Format(LibCommon.TransLib.Trans("Napaka, datoteke {0} ni v mapi. Preverite konfiguracijo posodobitve."), sApplication));
+                    }
+
+                    Environment.Exit(-1);
+                }
+
+
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                Application.Run(new FrmMain(sFile, enumType, sUser, sPassword, sDir, s3, a));
+
+
+            }          
+            
+            
+          else if (args.Length >1)
+            {
+                sFile = args[0];
+                sSourceFile = args[1];
+                int n = Convert.ToInt32(sSourceFile);
+                bool bError = false;
+
+               
+                    if (processIsRunning)
+                    {
+
+                        string sAppDir = sFile;
+                        if (string.IsNullOrEmpty(sAppDir))
+                        {
+                            sAppDir = Application.StartupPath;
+                        }
+
+
+                        sApplication = sAppDir + "\\" + AppStarter.Properties.Settings.Default.ApplicationName;
+                        if (System.IO.File.Exists(sApplication))
+                        {
+                            ProcessStartInfo info = new ProcessStartInfo(sApplication);
+                            info.Arguments = "EdFGtr45#EWSde false";
+
+                            Process process = Process.Start(info);
+
+                        }
+                        else
+                        {
+                        MessageBox.Show(string.Format(LibCommon.TransLib.Trans("Napaka, datoteke {0} ni v mapi. Preverite konfiguracijo posodobitve."),sApplication));                    
+                    }
+
+                        Environment.Exit(-1);
+
+
+                    }
+
+
+
+                if (n == 1)
+                {
+                    sUser = args[2];
+                    sPassword = args[3];
+                    sDir = args[4];
+
+
+                    FTPLib.FTP f = new FTPLib.FTP();
+
+                    try
+                    {
+                        f.Connect(sFile, sUser, sPassword);
+                        f.ChangeDir(sDir);
+                        f.Disconnect();
+                       
+                    }
+                    catch(Exception er)
+                    {
+                        f.Disconnect();
+                        AS_Util.ShowMessage(LibCommon.TransLib.Trans("Napaka, FTP mesto ni dosegljivo:") + " " + er.Message);
+                       
+                       bError = true;
+                    }
+                }
+                else if (n == 2)
+                {
+
+                    if (!Directory.Exists(sFile))
+                    {
+                        Directory.CreateDirectory(sFile);
+
+                    }
+
+                    if (!Directory.Exists(sFile))
+                    {
+                        MessageBox.Show( LibCommon.TransLib.Trans("Začetna mapa ne obstaja."), "AppStarter", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                            bError = true;
+                    }
+                }
+                else if (n ==3) //HTTP
+                {
+
+                    sUser = args[2];
+                    sPassword = args[3];
+                    if (args.Length > 4) s3 = args[4]; //proxy
+                    if (!bError)
+                    {
+                        Application.EnableVisualStyles();
+                        Application.SetCompatibleTextRenderingDefault(false);
+                        Application.Run(new FrmMain(sFile, enumTypeOver.Http, sUser, sPassword, sDir, s3,""));
+                    }
+                    else Application.Exit();
+                }
+                else if (n == 4)// WCF
+                {
+
+                    sUser = args[2];
+                    sPassword = args[3];
+                    if (args.Length > 4) s3 = args[4]; //proxy
+                    if (!bError)
+                    {
+                        Application.EnableVisualStyles();
+                        Application.SetCompatibleTextRenderingDefault(false);
+                        Application.Run(new FrmMain(sFile, enumTypeOver.WCF, sUser, sPassword, sDir, s3,""));
+                    }
+                    else Application.Exit();
+                }
+                
+                
+            }
+        }
+
+        static void OnProcessExit(object sender, EventArgs e)
+        {
+            bool bNewLoader = false;            
+            string sAppStartDir = System.AppDomain.CurrentDomain.BaseDirectory;
+
+            // AppStarter part
+            string sAppStarterFile  = sAppStartDir + "AppStarter.exe.myzip";
+            if (File.Exists(sAppStarterFile ))
+            {
+                AS_Util.DecompresFile(sAppStarterFile, sAppStartDir + "AppStarter.replace");
+                File.Delete(sAppStarterFile);
+                bNewLoader = true;
+            }
+
+            // FTP part
+            string sFTPFile = sAppStartDir + "ftp.dll.myzip";
+            if (File.Exists(sFTPFile))
+            {
+                AS_Util.DecompresFile(sFTPFile, sAppStartDir + "ftp.replace");
+                File.Delete(sFTPFile);
+                bNewLoader = true;
+            }
+
+            // Library part
+            string sLibraryFile = sAppStartDir + "LibCommon.dll.myzip";
+            if (File.Exists(sLibraryFile))
+            {
+                AS_Util.DecompresFile(sLibraryFile, sAppStartDir + "LibCommon.replace");
+                File.Delete(sLibraryFile);
+                bNewLoader = true;
+            }
+
+
+            if (bNewLoader ) System.Diagnostics.Process.Start("Upgrade.cmd");
+
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace LibCommon
+{
+    /// <summary>
+    /// Declares no members, fields or behaviour of its own.
+    /// </summary>
+    public class LibLanguage
+    {
+    }
+}
