@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Net;
 using System.IO;
 using System.Windows.Forms;
-using NormeLin;
 using PrireRen.Encription;
 using System.Configuration;
 
@@ -189,7 +188,7 @@ namespace AppStarter
 
         private static bool IsInsideFolder(string sBaseDir, string sFilePath)
         {
-            string sBase = Path.GetFullPath(sBaseDir).TrimEnd('\\', '/') + "\\";
+            string sBase = Path.GetFullPath(sBaseDir).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             string sFull = Path.GetFullPath(sFilePath);
             return sFull.StartsWith(sBase, StringComparison.OrdinalIgnoreCase);
         }

@@ -122,7 +122,7 @@ namespace AppStarter
                 {
                     sAppDir =  Application.StartupPath;
                 }
-                string sFileName = sAppDir +  "\\" + AppStarter.Properties.Settings.Default.ApplicationName;
+                string sFileName = sAppDir + Path.DirectorySeparatorChar + AppStarter.Properties.Settings.Default.ApplicationName;
 
                 if ( File.Exists( sFileName))
                 {
@@ -130,7 +130,7 @@ namespace AppStarter
                     info.Arguments = "EdFGtr45#EWSde false";
 
                     Process process = Process.Start(info);
-                    if (process != null) SetForegroundWindow(process.MainWindowHandle);
+                    if (process != null && Environment.OSVersion.Platform == PlatformID.Win32NT) SetForegroundWindow(process.MainWindowHandle);
 
 
                 }

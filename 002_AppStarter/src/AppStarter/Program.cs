@@ -16,7 +16,8 @@ namespace AppStarter
             int iIndex = -1;
             for (int i = 0; i < processes.Length; i++)
             {
-                if (processes[i].ProcessName == sWitoutExe) iIndex = i;
+                try { if (processes[i].ProcessName == sWitoutExe) iIndex = i; }
+                catch (InvalidOperationException) { } // it ended after GetProcesses: Mono reads the name late
             }
             return iIndex;
         }
@@ -78,7 +79,8 @@ namespace AppStarter
             int iIndex = -1;
             for (int j = 0; j < processes.Length; j++)
             {
-                if (processes[j].ProcessName == sWitoutExe) iIndex = j;
+                try { if (processes[j].ProcessName == sWitoutExe) iIndex = j; }
+                catch (InvalidOperationException) { } // it ended after GetProcesses: Mono reads the name late
             }
 
             if (iIndex > -1)
@@ -265,6 +267,13 @@ namespace AppStarter
                        
                        bError = true;
                     }
+                    if (!bError)
+                    {
+                        Application.EnableVisualStyles();
+                        Application.SetCompatibleTextRenderingDefault(false);
+                        Application.Run(new FrmMain(sFile, enumTypeOver.FTP, sUser, sPassword, sDir, s3,""));
+                    }
+                    else Application.Exit();
                 }
                 else if (n == 2)
                 {
