@@ -29,6 +29,7 @@ namespace EltaNix
     public partial class App : Application
     {
         public const string ZIPFilePwd = "ZIP-PASSWORD-PLACEHOLDER";
+        public const string _FrmVirov = "EltaNix";
 
         private static Logger nlog = LogManager.GetCurrentClassLogger();
 
@@ -423,7 +424,8 @@ namespace EltaNix
 
 
         //<<<<<<<<<<<<<<<<<<<<<<<<<<<<KLICI NA WPF VIEWS,
-        // NOT IN USE ANYMORE
+        // NOT IN USE ANYMORE (VIEW_INJECTION is never defined: PRT_DokView and PRT_DokViewModel are not part of the program)
+#if VIEW_INJECTION
         private void InitViewInjection()
         {
             ViewInjectionManager.Default.Inject(Regions.Content, NavigationKey.Projekti, () => PRT_ProViewModel.Create(), typeof(PRT_ProView));
@@ -441,6 +443,7 @@ namespace EltaNix
 
             ViewInjectionManager.Default.Navigate(Regions.Navigation, NavigationKey.Projekti);
         }
+#endif
 
         private void Preveri_UpgradeCMD()
         {

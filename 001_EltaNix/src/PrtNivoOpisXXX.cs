@@ -1,4 +1,3 @@
-using EltaNix.Enum;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.ModuleInjection;
 using System.Data.SqlClient;

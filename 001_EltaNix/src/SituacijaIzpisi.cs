@@ -1,7 +1,7 @@
-using ExportPon2XLS;
+using static EltaNix.ExportPon2XLS;
 using Newtonsoft.Json;
 using NLog;
-using PonudbeReportClass;
+using static EltaNix.PonudbeReportClass;
 using RestSharp;
 using RestSharp.Serialization.Json;
 using SQLite;
@@ -15,8 +15,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Windows;
 using System.Windows.Threading;
-using EltaNix.DialogBoxes;
-using EltaNix.StatusObvestila;
 namespace EltaNix
 {
     public static class SituacijaIzpisi

@@ -14,12 +14,8 @@ using System.Management;
 using System.Web;
 using System.Windows;
 using System.Xml.Serialization;
-using EltaNix.Class;
-using EltaNix.Classes;
-using EltaNix.Dialog;
 using EltaNix.Views;
-using EltaNix.Views.PopisiViewModel;
-using static EltaNix.Views.PopisiViewModel.PopisiViewModel;
+using static EltaNix.Views.PopisiViewModel;
 
 namespace EltaNix
 {
@@ -90,8 +86,8 @@ namespace EltaNix
                             SouceCode = Web.Code;
                         }
                     }
-                    Prt_Nivo.XpertBazaSource = WebApiSouce;
-                    Prt_Nivo.XpertWebApiWebId = WebApiID;
+                    Prt_Nivo.PelvonorBazaSource = WebApiSouce;
+                    Prt_Nivo.PelvonorWebApiWebId = WebApiID;
                     Prt_Nivo.PRTWPF_WebID = WebApiID;
                     Prt_Nivo.SifraWebApi = SouceCode;
                 }
@@ -300,8 +296,8 @@ namespace EltaNix
                                         SouceCode = Web.Code;
                                     }
                                 }
-                                Prt_Nivo.XpertBazaSource = WebApiSouce;
-                                Prt_Nivo.XpertWebApiWebId = WebApiID;
+                                Prt_Nivo.PelvonorBazaSource = WebApiSouce;
+                                Prt_Nivo.PelvonorWebApiWebId = WebApiID;
                                 Prt_Nivo.PRTWPF_WebID = WebApiID;
                                 Prt_Nivo.SifraWebApi = SouceCode;
 
@@ -463,8 +459,8 @@ namespace EltaNix
                                         SouceCode = Web.Code;
                                     }
                                 }
-                                Prt_Nivo.XpertBazaSource = WebApiSouce;
-                                Prt_Nivo.XpertWebApiWebId = WebApiID;
+                                Prt_Nivo.PelvonorBazaSource = WebApiSouce;
+                                Prt_Nivo.PelvonorWebApiWebId = WebApiID;
                                 Prt_Nivo.PRTWPF_WebID = WebApiID;
                                 Prt_Nivo.SifraWebApi = SouceCode;
                             }

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace EltaNix
 {
-    public class mFunctions
+    public partial class mFunctions
     {
         /// <summary>
         /// Builds one Prt_Nivo from the current reader row. Empty nullable numeric columns become

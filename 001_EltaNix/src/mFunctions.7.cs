@@ -406,7 +406,7 @@ namespace EltaNix
 							}
 						}
 
-						Prt_Dok prt_Dok = ReadPRT_Dok(Prt_Dok, db, PreberiPRT_Nivo);
+						Prt_Dok prt_Dok = ReadPRT_Dok(Prt_Dok, db, PreberiPRT_Nivo, IzvozSituacij);
 						if (IzvozSituacij == true)
 						{
 							List<Prt_Dok> prt_DokSit_l = null;

@@ -18,11 +18,6 @@ using DevExpress.Xpf.RichEdit;
 using GemBox.Spreadsheet;
 using NLog;
 using SQLite;
-using XERP.Report;
-using XERP.Report.Features;
-using XERP.Rs.DokOut;
-using XERP.Tools.CommonFeatures;
-using EltaNix.ExtInWebOrds;
 
 namespace EltaNix
 {

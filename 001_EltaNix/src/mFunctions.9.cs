@@ -50,7 +50,7 @@ namespace EltaNix
 
                     if (!KopirajSamoNivoje)
                     {
-                        Prt_Nivo maxNivo = con.Query<mFunctions.Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
+                        Prt_Nivo maxNivo = con.Query<Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
 
                         int MaxNivo = maxNivo == null || maxNivo.IDNivo == null || maxNivo.IDNivo == 0 ? 1 : (maxNivo.IDNivo + 1).Value;
 
@@ -132,7 +132,7 @@ namespace EltaNix
                         }
                     }
                 
-                    foreach (mFunctions.Prt_Nivo q in d.Prt_Nivo)
+                    foreach (Prt_Nivo q in d.Prt_Nivo)
                     {
                         q._id_IDDok_parent = id;
                         q._id_parent = q._id;
@@ -183,13 +183,13 @@ namespace EltaNix
                         
                         }
 
-                        foreach (mFunctions.PRT_Nivo_TXT w in q.PRT_Nivo_TXT)
+                        foreach (PRT_Nivo_TXT w in q.PRT_Nivo_TXT)
                         {
                             w._id_IDNivo_parent = id1;
                             w._id_parent = w._id;
                             con.Insert(w);
                         }
-                        foreach (mFunctions.PRT_NivoWSPVred coj in q.PRT_NivoWSPVred)
+                        foreach (PRT_NivoWSPVred coj in q.PRT_NivoWSPVred)
                         {
                             coj._IdNivo = id1;
                             con.Insert(coj);
@@ -210,7 +210,7 @@ namespace EltaNix
                     }
                     // The source links are copied in every mode, so a billing copy holds both
                     // these and the type 5 rows added above.
-                    foreach (mFunctions.PRT_NivoPov p in d.PRT_NivoPov)
+                    foreach (PRT_NivoPov p in d.PRT_NivoPov)
                     {
                         p._id_IDDok_parent = id;
                         p._id_parent = p._id;
@@ -220,13 +220,13 @@ namespace EltaNix
                     // when a new document was created.
                     if (!KopirajSamoNivoje)
                     {
-                        foreach (mFunctions.PRT_DokDdv w in d.PRT_DokDdv)
+                        foreach (PRT_DokDdv w in d.PRT_DokDdv)
                         {
                             w._id_IDDok_parent = id;
                             w._id_parent = w._id;
                             con.Insert(w);
                         }
-                        foreach (mFunctions.PRT_DokAtr w in d.PRT_DokAtr)
+                        foreach (PRT_DokAtr w in d.PRT_DokAtr)
                         {
                             w._id_IDDok_parent = id;
                             w._id_parent = w._id;
@@ -285,7 +285,7 @@ namespace EltaNix
                     {
                         // The new IDDok is the last autoincrement value of PRT_Dok plus one. For
                         // example, seq 41 gives 42. A missing row, null or 0 gives 1.
-                        Prt_Nivo maxNivo = con.Query<mFunctions.Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
+                        Prt_Nivo maxNivo = con.Query<Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
 
                         int MaxNivo = maxNivo == null || maxNivo.IDNivo == null || maxNivo.IDNivo == 0 ? 1 : (maxNivo.IDNivo + 1).Value;
 
@@ -512,7 +512,7 @@ namespace EltaNix
                     if (!KreiramSituacijo)
                     {
                         // ne prenašam njenih komentarjev v novo situacijo
-                        foreach (mFunctions.PRT_NivoPov p in d.PRT_NivoPov)
+                        foreach (PRT_NivoPov p in d.PRT_NivoPov)
                         {
                             p._id_IDDok_parent = id;
                             p._id_parent = p._id;
@@ -523,13 +523,13 @@ namespace EltaNix
                     if (!KopirajSamoNivoje)
                     {
 
-                        foreach (mFunctions.PRT_DokDdv w in d.PRT_DokDdv)
+                        foreach (PRT_DokDdv w in d.PRT_DokDdv)
                         {
                             w._id_IDDok_parent = id;
                             w._id_parent = w._id;
                             con.Insert(w);
                         }
-                        foreach (mFunctions.PRT_DokAtr w in d.PRT_DokAtr)
+                        foreach (PRT_DokAtr w in d.PRT_DokAtr)
                         {
                             w._id_IDDok_parent = id;
                             w._id_parent = w._id;

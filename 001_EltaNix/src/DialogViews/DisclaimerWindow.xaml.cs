@@ -1,5 +1,3 @@
-using DataLayer;
-using DataLayer.PlainClasses;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.RichEdit;
 using NLog;

@@ -1,5 +1,3 @@
-using DataLayer;
-using DataLayer.PlainClasses;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.ModuleInjection;

@@ -1,5 +1,3 @@
-using DataLayer;
-using DataLayer.PlainClasses;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Editors;
 using NLog;

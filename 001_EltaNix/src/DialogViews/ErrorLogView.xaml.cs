@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using EltaNix.Controls;
 
 namespace EltaNix.DialogViews
 {

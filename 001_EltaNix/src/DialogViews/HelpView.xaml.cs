@@ -78,7 +78,7 @@ namespace EltaNix.DialogViews
 
                     if (treeListView.FocusedNode.Content != null)
                     {
-                        PrikaziVsebino((Help.PELVONORHelpContent)treeListView.FocusedNode.Content);
+                        PrikaziVsebino((Help.XPERTHelpContent)treeListView.FocusedNode.Content);
                     }
 
                 }
@@ -162,7 +162,7 @@ namespace EltaNix.DialogViews
 
                 if (treeView.FocusedNode.Content != null)
                 {
-                    PrikaziVsebino((Help.PELVONORHelpContent)treeView.FocusedNode.Content);
+                    PrikaziVsebino((Help.XPERTHelpContent)treeView.FocusedNode.Content);
                 }
             }
             catch (Exception ex)
@@ -182,7 +182,7 @@ namespace EltaNix.DialogViews
                 e.Cancel = true;
         }
 
-        private void PrikaziVsebino(Help.PELVONORHelpContent Vsebina)
+        private void PrikaziVsebino(Help.XPERTHelpContent Vsebina)
         {
             var sym = new SymCryptography();
             try
@@ -244,12 +244,12 @@ namespace EltaNix.DialogViews
                     }
                     if (Vsebina.FileID != null)
                     {
-                        Help.PELVONORHelpContent vsebina = (System.Windows.Application.Current as App).AppHelp.Where(t => t.FileID == Vsebina.FileID).FirstOrDefault();
+                        Help.XPERTHelpContent vsebina = (System.Windows.Application.Current as App).AppHelp.Where(t => t.FileID == Vsebina.FileID).FirstOrDefault();
                         if (string.IsNullOrEmpty(vsebina.FileOpisDolg))
                         {
                             ((HelpViewModel)DataContext).SplashScreenService1a.ShowSplashScreen();
                             ((HelpViewModel)DataContext).SplashScreenService1a.SetSplashScreenState(Properties.Resources.HelpPrenosOpisaIzWebAPI.ToString());
-                            Help.PELVONORHelpFileDolgOpis izbor = Help.WebApi_PreberiHelpDolgOpis(Vsebina.FileID.Value);
+                            Help.XPERTHelpFileDolgOpis izbor = Help.WebApi_PreberiHelpDolgOpis(Vsebina.FileID.Value);
                             ((HelpViewModel)DataContext).SplashScreenService1a.HideSplashScreen();
                             if (izbor != null)
                             {

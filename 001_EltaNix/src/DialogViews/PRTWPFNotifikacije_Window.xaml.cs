@@ -5,7 +5,6 @@ using NLog;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using EltaNix.Lib;
 
 namespace EltaNix.DialogViews
 {
@@ -30,7 +29,7 @@ namespace EltaNix.DialogViews
                 // not 1, so reselecting a confirmed row does nothing.
                 if (((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija.Count > 0)
                 {
-                        string idPELVONOR = ((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija[0]._idPELVONOR.ToString();
+                        string idPELVONOR = ((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija[0]._idXPERT.ToString();
                         // ToString on the id never gives null, so this check fails only for an
                         // empty string.
                         if (!string.IsNullOrEmpty(idPELVONOR))

@@ -10,7 +10,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Mvvm.DataAnnotations;
-using EltaNix.Common.WebApiConnect;
+using static EltaNix.Common.WebApiConnect;
 using DevExpress.Xpf.Editors;
 using System.Windows.Navigation;
 using System.Diagnostics;

@@ -203,7 +203,7 @@ namespace EltaNix.DialogViews
                         // The exception carries the list of referencing Sif values into the
                         // resource format string and is caught below only to show its message, so
                         // nothing is deleted.
-                        throw new Exception(string.Format(Resources.PRT_NivoKol_BrisanjeNiDovljeno.ToString(), string.Join(", ", found)));
+                        throw new Exception(string.Format(Properties.Resources.PRT_NivoKol_BrisanjeNiDovljeno.ToString(), string.Join(", ", found)));
                     }
 
                     (DataContext as EltaNix.PRT_NivoKolViewModel).PobrisiVrstico((EltaNix.PRT_NivoKol)grdKolicine.GetFocusedRow());
@@ -329,7 +329,7 @@ namespace EltaNix.DialogViews
                         }
                         else
                         {
-                            MessageBox.Show(Resources.PRT_NivoKol_NoRowSelected.ToString());
+                            MessageBox.Show(Properties.Resources.PRT_NivoKol_NoRowSelected.ToString());
                         }
                     }
                 }
@@ -355,7 +355,7 @@ namespace EltaNix.DialogViews
                         }
                         else
                         {
-                            MessageBox.Show(Resources.PRT_NivoKol_NoRowSelected.ToString());
+                            MessageBox.Show(Properties.Resources.PRT_NivoKol_NoRowSelected.ToString());
                         }
                     }
                 }

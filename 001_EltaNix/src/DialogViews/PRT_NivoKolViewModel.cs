@@ -15,7 +15,7 @@ using System.Collections.ObjectModel;
 using SQLite;
 using System.Windows.Threading;
 
-namespace EltaNix.DialogViews
+namespace EltaNix
 {
     /// <summary>
     /// View model for editing the quantity columns of one level; every add, remove and property

@@ -1,7 +1,7 @@
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
-using ImportXLS;
+using static EltaNix.ImportXLS;
 using NLog;
 using System.ComponentModel;
 using System.Collections.ObjectModel;

@@ -10,7 +10,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Flyout;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
-using Trinity;
 using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.Xpf.Editors.Helpers;
 using System.Windows.Input;

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using EltaNix.Common;
-using EltaNix.ViewModels;
 using NLog.Targets;
 using EltaNix.Properties;
 using System.ComponentModel.DataAnnotations;
@@ -16,8 +15,7 @@ using System.Windows;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using EltaNix.Common.WebApiConnect;
-using EltaNix.ModelsWebApi;
+using static EltaNix.Common.WebApiConnect;
 
 namespace EltaNix.DialogViews
 {

@@ -15,12 +15,10 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using EltaNix.Properties;
-using EltaNix.ViewModels;
 using DevExpress.Xpf.Reports;
 using GemBoxReport = GemBox.Spreadsheet;
 using System.Drawing.Imaging;
-using EltaNix.Common.HttpRequest;
-using EltaNix.Common.WebApiConnect;
+using static EltaNix.Common.WebApiConnect;
 
 namespace EltaNix.DialogViews
 {
@@ -112,7 +110,7 @@ namespace EltaNix.DialogViews
         private void pdfView_PrintPage(System.Windows.DependencyObject d, DevExpress.Xpf.PdfViewer.PdfPrintPageEventArgs e)
         {
             // Every print request is cancelled after telling the user printing is not supported.
-            MessageBox.Show(Resources.XBASEViewTiskanjeNiPodprto.ToString());
+            MessageBox.Show(Properties.Resources.XBASEViewTiskanjeNiPodprto.ToString());
             e.Cancel = true;
         }
         private void pdfView_PreviewMouseRightButtonUp(object sender, MouseButtonEventArgs e)

@@ -4,11 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using EltaNix.Common;
-using EltaNix.Common.WebApiConnect;
+using static EltaNix.Common.WebApiConnect;
 using System.ComponentModel.DataAnnotations;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Mvvm;
-using EltaNix.ViewModels;
 
 namespace EltaNix.DialogViews
 {

@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using DevExpress.Xpf.Core;
 using NLog;
 
-using static EltaNix.Common.UserRequests;
 using EltaNix.Common;
 using GemBox.Spreadsheet;
 using System.ComponentModel.DataAnnotations;
 using EltaNix.Properties;
-using EltaNix.ViewModels;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm;
-using EltaNix.Common.WebApiConnect;
-using EltaNix.ModelsWebApi;
+using static EltaNix.Common.WebApiConnect;
 
 namespace EltaNix.DialogViews
 {

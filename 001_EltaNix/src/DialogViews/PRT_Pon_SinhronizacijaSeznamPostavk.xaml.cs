@@ -16,7 +16,7 @@ using EltaNix.Properties;
 using DevExpress.Xpf.Printing;
 using System.Windows.Threading;
 using DevExpress.Xpf.Reports;
-using EltaNix.Common.WebApiConnect;
+using static EltaNix.Common.WebApiConnect;
 
 namespace EltaNix.DialogViews
 {

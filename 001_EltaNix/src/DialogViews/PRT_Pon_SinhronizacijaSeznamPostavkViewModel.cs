@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
 using EltaNix.Common;
-using EltaNix.Common.WebApiConnect;
+using static EltaNix.Common.WebApiConnect;
 using EltaNix.Properties;
 using DevExpress.Xpf.Grid;
 

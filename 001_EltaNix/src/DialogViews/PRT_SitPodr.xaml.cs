@@ -22,14 +22,10 @@ using DevExpress.Xpf.Editors;
 
 using DevExpress.Xpf.Bars;
 using DevExpress.XtraReports.UI;
-using EltaNix.Common.CustomControls;
-using EltaNix.PRBazeViews;
 using EltaNix.Common;
 using EltaNix.Properties;
-using mFunctions = EltaNix.Common.mFunctions;
 
 using DevExpress.Xpf.Docking;
-using EltaNix.Documents;
 
 using EltaNix.Reports;
 using System.ComponentModel.DataAnnotations;

@@ -13,16 +13,8 @@ namespace EltaNix.DialogViews
     using NLog;
     using SQLite;
     using EltaNix.Common;
-    using EltaNix.Common.DataViews;
-    using EltaNix.Documents;
-    using EltaNix.Knjiga;
-    using EltaNix.PRBazeViews;
-    using SAB = EltaNix.PRBazeViews.StavbeBaza;
-    using VM = EltaNix.PRBazeViews.CenikiPostavkeBaza.CenikiPostavkeVM;
     using EltaNix.Properties;
-    using EltaNix.UserControls;
     using EltaNix.Views;
-    using static Common.mMailServerUtils;
     using System.IO.Packaging;
     using System.Diagnostics;
     using System.Windows.Controls;
@@ -205,7 +197,7 @@ namespace EltaNix.DialogViews
             {
                 // Retroactive entry works on the documents selected in the parent situation view,
                 // not on IDDOK_Pog, and needs ParentViewModel to be a SituacijeDokumentViewModel.
-                Common.Situacije.SituacijaVpisiPodrazitveZaNazaj(((Views.SituacijeDokumentViewModel)ParentViewModel).SelectedItemsDok);
+                Situacije.SituacijaVpisiPodrazitveZaNazaj(((Views.SituacijeDokumentViewModel)ParentViewModel).SelectedItemsDok);
                 OsveziPodatke();
             }
             catch (Exception ex)

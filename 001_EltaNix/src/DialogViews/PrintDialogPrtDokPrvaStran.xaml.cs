@@ -1,4 +1,3 @@
-using DataLayer;
 using NLog;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,8 +1,5 @@
-using DataLayer;
 using DevExpress.Xpf.Core;
-using Framework.Helpers;
 using NLog;
-using Prevodi;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using EltaNix.DialogViews;
-using RDLPrint;
 using DevExpress.Xpf.PropertyGrid;
 using DevExpress.XtraReports.UserDesigner;
 using DevExpress.XtraReports.UI;
@@ -9,14 +8,9 @@ using DevExpress.Xpf.Printing;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using Microsoft.Win32;
-using PonudbeReportClass;
+using static EltaNix.PonudbeReportClass;
 using DevExpress.Data.Extensions;
 using DevExpress.Xpf.Editors;
-using static EltaNix.PonudbePELVONOR_Window;
-using EltaNix.XtraForms;
-using static EltaNix.SPRItemPropGrid;
-using static EltaNix.SPRPlacila_Window;
-using EltaNix.Lib;
 using DevExpress.Xpf.Editors.Settings;
 using System.Windows.Controls;
 

@@ -4,7 +4,6 @@ using DevExpress.Xpf.Core;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using EltaNix.Lib;
 using DevExpress.XtraRichEdit;
 using DevExpress.Xpf.RichEdit;
 

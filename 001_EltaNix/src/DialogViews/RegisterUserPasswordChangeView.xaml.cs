@@ -22,8 +22,7 @@ namespace EltaNix.DialogViews
     using DevExpress.Xpf.Editors;
     using System.ComponentModel.DataAnnotations;
     using System.Windows.Controls;
-    using EltaNix.Common.CustomControls;
-    using EltaNix.Common.WebApiConnect;
+    using static EltaNix.Common.WebApiConnect;
 
     #endregion
 

@@ -10,17 +10,9 @@ namespace EltaNix.DialogViews
     using NLog;
     using SQLite;
     using EltaNix.Common;
-    using EltaNix.Common.DataViews;
-    using EltaNix.Common.WebApiConnect;
-    using EltaNix.Documents;
-    using EltaNix.Knjiga;
-    using EltaNix.PRBazeViews;
-    using SAB = EltaNix.PRBazeViews.StavbeBaza;
-    using VM = EltaNix.PRBazeViews.CenikiPostavkeBaza.CenikiPostavkeVM;
+    using static EltaNix.Common.WebApiConnect;
     using EltaNix.Properties;
-    using EltaNix.UserControls;
     using EltaNix.Views;
-    using static Common.mMailServerUtils;
     using System.ComponentModel.DataAnnotations;
     #endregion
     [POCOViewModel()]

@@ -150,7 +150,7 @@ namespace EltaNix.DialogViews
 				}
 				else
 				{
-					throw new Exception(Resources.WebApiIsMasterNiVpisan.ToString());
+					throw new Exception(Properties.Resources.WebApiIsMasterNiVpisan.ToString());
 				}
 
 				((RegisterUserViewModel)this.DataContext).SplashScreenService.HideSplashScreen();
@@ -200,12 +200,12 @@ namespace EltaNix.DialogViews
 					}
 					else
 					{
-						MessageBox.Show(Resources.NiIzbraneLicence.ToString());
+						MessageBox.Show(Properties.Resources.NiIzbraneLicence.ToString());
 					}
 				}
 				else
 				{
-					throw new Exception(Resources.WebApiIsMasterNiVpisan.ToString());
+					throw new Exception(Properties.Resources.WebApiIsMasterNiVpisan.ToString());
 				}
 				if (((RegisterUserViewModel)this.DataContext).SplashScreenService.IsSplashScreenActive)
 				{
@@ -338,7 +338,7 @@ namespace EltaNix.DialogViews
 						}
 
 						((RegisterUserViewModel)this.DataContext).SplashScreenService.HideSplashScreen();
-						MessageBox.Show(Resources.WebApiUporabnikShranjen.ToString());
+						MessageBox.Show(Properties.Resources.WebApiUporabnikShranjen.ToString());
 					}
 					else
 					{
@@ -348,7 +348,7 @@ namespace EltaNix.DialogViews
 				}
 				else
 				{
-					throw new Exception(Resources.WebApiIsMasterNiVpisan.ToString());
+					throw new Exception(Properties.Resources.WebApiIsMasterNiVpisan.ToString());
 				}
 				if (((RegisterUserViewModel)this.DataContext).SplashScreenService.IsSplashScreenActive)
 				{
@@ -403,7 +403,7 @@ namespace EltaNix.DialogViews
 					}
 					else
 					{
-						throw new Exception(Resources.WebApiIsMasterNiVpisan.ToString());
+						throw new Exception(Properties.Resources.WebApiIsMasterNiVpisan.ToString());
 					}
 					((RegisterUserViewModel)this.DataContext).SplashScreenService.HideSplashScreen();
 				}
@@ -987,7 +987,7 @@ namespace EltaNix.DialogViews
 					throw new Exception(Properties.Resources.WebApiNarociloBrisanjeNarocilaNiUstrezenStatus.ToString());
 				}
 
-				if (MessageBox.Show(Properties.Resources.WebApiNarociloBrisanjeVprasanje.ToString(), Resources.BrisanjeProjektaMsgBoxTitle.ToString(), MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+				if (MessageBox.Show(Properties.Resources.WebApiNarociloBrisanjeVprasanje.ToString(), Properties.Resources.BrisanjeProjektaMsgBoxTitle.ToString(), MessageBoxButton.OKCancel) == MessageBoxResult.OK)
 				{
 					Boolean _brisiStatus = PobrisiNarocilo(((PRTWPF_NarociloSeznam)rowData).id);
 					if (_brisiStatus)

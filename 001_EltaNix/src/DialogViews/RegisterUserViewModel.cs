@@ -6,8 +6,7 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using SQLite;
 using EltaNix.Common;
-using EltaNix.Common.WebApiConnect;
-using EltaNix.Common.WebApiConnectModels;
+using static EltaNix.Common.WebApiConnect;
 using EltaNix.Properties;
 
 namespace EltaNix.DialogViews
@@ -96,7 +95,7 @@ namespace EltaNix.DialogViews
             // This writes the backing field directly, so only the assignment below raises a
             // notification.
             _ocPRTWPF_WebApi = null;
-            _ocPRTWPF_WebApi = Common.WebApiConnect.DataAccess.PreberiWeb(false, true);
+            _ocPRTWPF_WebApi = DataAccess.PreberiWeb(false, true);
             ocPRTWPF_WebApi = _ocPRTWPF_WebApi;
         }
         /// <summary>
@@ -106,7 +105,7 @@ namespace EltaNix.DialogViews
         /// </summary>
         public void OsveziWebObservable()
         {
-            var obsloc = Common.WebApiConnect.DataAccess.PreberiWeb(false, true);
+            var obsloc = DataAccess.PreberiWeb(false, true);
             foreach (var ispraviti in _ocPRTWPF_WebApi)
             {
                 var j = obsloc.Where(f => f._id == ispraviti._id).FirstOrDefault();

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Controls;
 using DevExpress.Mvvm.DataAnnotations;
-using EltaNix.Common.DB_Access;
 using EltaNix.Properties;
 
 namespace EltaNix.DialogViews

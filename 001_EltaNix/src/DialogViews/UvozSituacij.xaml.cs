@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid.TreeList;
 using EltaNix.Common;
-using EltaNix.Common.DB_Access;
 using EltaNix.Properties;
 
 namespace EltaNix.DialogViews
@@ -69,7 +68,7 @@ namespace EltaNix.DialogViews
                         // because the comparison is strict.
                         if (LastIncludedObdo != null && item.Obdo > LastIncludedObdo)
                         {
-                            System.Windows.MessageBox.Show(Resources.UvozSituacijLuknjaVOznacenih.ToString());
+                            System.Windows.MessageBox.Show(Properties.Resources.UvozSituacijLuknjaVOznacenih.ToString());
                             return;
                         }
                     }

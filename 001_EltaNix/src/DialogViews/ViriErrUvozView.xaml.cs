@@ -5,7 +5,7 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using EltaNix.Common.WebApiConnectViri;
+using static EltaNix.Common.WebApiConnectViri;
 
 namespace EltaNix.DialogViews
 {

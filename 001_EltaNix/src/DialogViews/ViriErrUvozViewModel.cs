@@ -1,7 +1,7 @@
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using System.Collections.ObjectModel;
-using EltaNix.Common.WebApiConnectViri;
+using static EltaNix.Common.WebApiConnectViri;
 
 namespace EltaNix.DialogViews
 {

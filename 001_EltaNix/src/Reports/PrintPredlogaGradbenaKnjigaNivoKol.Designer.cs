@@ -3,7 +3,7 @@ namespace EltaNix.Reports {
     using System.Collections.ObjectModel;
     using DevExpress.XtraReports.UI;
     using DevExpress.XtraReports.Expressions;
-    using PonudbeReportClass;
+    using static EltaNix.PonudbeReportClass;
     using System.Drawing;
     
     public class PrintPredlogaGradbenaKnjigaNivoKol : DevExpress.XtraReports.UI.XtraReport {

@@ -7,8 +7,7 @@ using System.Windows.Media.Imaging;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using Newtonsoft.Json;
-using EltaNix.AppLibs;
-using static EltaNix.Reports.PonudbeReportClass;
+using static EltaNix.PonudbeReportClass;
 using static EltaNix.DataAccess;
 
 namespace EltaNix.Reports

@@ -1,4 +1,3 @@
-using DataRepresentation;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.DocumentViewer;
@@ -21,6 +20,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
+using static EltaNix.DataAccess;
 
 namespace EltaNix.Views
 {
@@ -43,18 +43,6 @@ namespace EltaNix.Views
         /// True until the level tree has been expanded once after drilling in from projects.
         /// </summary>
         private bool _ExpandTreeView = true;
-        /// <summary>
-        /// Per-editor snapshot: editKolona is whether the row allows editing, EditValue is the
-        /// value to display, and OldValue is the value restored when a change is refused.
-        /// </summary>
-        private class txtEditLastnosti
-        {
-            public bool editKolona { get; set; }
-
-            public object EditValue { get; set; }
-
-            public string OldValue { get; set; }
-        }
 
         #endregion Sprimenljivke
 

@@ -10,7 +10,6 @@ using DevExpress.Xpf.RichEdit;
 using System.IO;
 using DevExpress.Xpf.Editors;
 using System.Windows.Media.Imaging;
-using ModelPELVONOR;
 using DevExpress.XtraReports.Parameters;
 using System.Windows.Input;
 using DevExpress.Xpf.WindowsUI.Navigation;
@@ -18,7 +17,6 @@ using DevExpress.Mvvm;
 using DevExpress.XtraPrinting;
 using System.IO.Compression;
 using System.Data.SqlClient;
-using lib_pelvonor;
 using DevExpress.Pdf.Printing;
 using DevExpress.Data;
 

@@ -20,7 +20,7 @@ using EltaNix.Data;
 using EltaNix.DialogViews;
 using EltaNix.Reports;
 using Ionic.Zip;
-using static EltaNix.PopisiViewModel;
+using static EltaNix.Views.PopisiViewModel;
 using DevExpress.Data.Utils;
 
 namespace EltaNix.Views
@@ -326,7 +326,7 @@ namespace EltaNix.Views
                     SplashScreenService.SetSplashScreenState(Properties.Resources.SplashScreenCalculating);
 
                     int _idDOK = SelectedItemsDok._id;
-                    EltaNix.Data.DataAccess.PreracunProjekta(SelectedItemsDok._id);
+                    DataAccess.PreracunProjekta(SelectedItemsDok._id);
 
                     nlog.Info($"PreracunDokumenta_OsveževanjePodatkov_IDDOk:{SelectedItemsDok._id}");
                     OsveziPrtNivoPoPreracunu();
@@ -356,7 +356,7 @@ namespace EltaNix.Views
                 try
                 {
                     //Update PrtNivo
-                    ObservableCollection<Prt_Nivo> PrtNivoTmp = EltaNix.Data.DataAccess.PreberiNivo(SelectedItemsDok._id, null, false, false, false, "Ponudba");
+                    ObservableCollection<Prt_Nivo> PrtNivoTmp = DataAccess.PreberiNivo(SelectedItemsDok._id, null, false, false, false, "Ponudba");
                     foreach (Prt_Nivo p in this._PrtNivo)
                     {
                         Prt_Nivo pm = PrtNivoTmp.Where(r => r._id == p._id).FirstOrDefault();
@@ -378,7 +378,7 @@ namespace EltaNix.Views
                     this.PrtNivo = this._PrtNivo;
 
                     //Update PrtNivoDet
-                    ObservableCollection<Prt_Nivo> PrtNivoDetTmp = EltaNix.Data.DataAccess.PreberiNivo(SelectedItemsDok._id,
+                    ObservableCollection<Prt_Nivo> PrtNivoDetTmp = DataAccess.PreberiNivo(SelectedItemsDok._id,
                                                                                                      SelectedPrtNivo[0].IDNivo,
                                                                                                      true,
                                                                                                      PrikazNivojev,
@@ -432,7 +432,7 @@ namespace EltaNix.Views
                         SplashScreenService.ShowSplashScreen();
                         SplashScreenService.SetSplashScreenState(Properties.Resources.SplashScreenExporting);
 
-                        EltaNix.Data.ExportPon2XLS.IzvozDokumentaXLS(SelectedItemsDok._id_IDPro_parent.Value,
+                        ExportPon2XLS.IzvozDokumentaXLS(SelectedItemsDok._id_IDPro_parent.Value,
                                                                        SelectedItemsDok._id,
                                                                        SaveFileDialogService.GetFullFileName(),
                                                                        MessageBoxService,
@@ -469,7 +469,7 @@ namespace EltaNix.Views
                         SplashScreenService.ShowSplashScreen();
                         SplashScreenService.SetSplashScreenState(Properties.Resources.SplashScreenImporting);
 
-                        bool UvozenaDat = EltaNix.Data.ImportPonFromXLS.UvozDokumentaXLS(SelectedItemsDok._id,
+                        bool UvozenaDat = ImportPonFromXLS.UvozDokumentaXLS(SelectedItemsDok._id,
                                                                                            OpenFileDialogService.GetFullFileName(),
                                                                                            MessageBoxService,
                                                                                            SplashScreenService,
@@ -498,7 +498,7 @@ namespace EltaNix.Views
         {
             try
             {
-                bool UvozenaDat = EltaNix.Data.ImportXLS.UvozDokumentaXLS(SelectedItemsDok._id_IDPro_parent.Value,
+                bool UvozenaDat = ImportXLS.UvozDokumentaXLS(SelectedItemsDok._id_IDPro_parent.Value,
                                                                              SelectedItemsDok,
                                                                              MessageBoxService,
                                                                              SplashScreenService,
@@ -544,7 +544,7 @@ namespace EltaNix.Views
                     mPrintDialogPrtDokVM.WBS = SelectedPrtNivo[0].Sif.ToString();
                 }
 
-                mPrintDialogPrtDokVM.lJeziki = EltaNix.Data.DataAccess.PreberiJezike();
+                mPrintDialogPrtDokVM.lJeziki = DataAccess.PreberiJezike();
                 mPrintDialogPrtDokVM.lStVrstic = PonudbeReportClass.PreberiStVrstic(0, 11);
                 mPrintDialogPrtDokVM.lGlobina = PonudbeReportClass.PreberiStVrstic(1, 8);
                 mPrintDialogPrtDokVM.sJezik = (Application.Current as App).pCulture.ToString();
@@ -1035,7 +1035,7 @@ namespace EltaNix.Views
                         SezAkc = mFunctions.PreberiPRT_S_XML_SezAkcPrm("SYNH");
 
                         var vmModelSezAkc = ViewModelSource.Create(() => new PRT_Pon_SinhronizacijaSezAkcViewModel());
-                        vmModelSezAkc.ParentViewModel = this;
+                        ((ISupportParentViewModel)vmModelSezAkc).ParentViewModel = this;
                         vmModelSezAkc.SezAkc = SezAkc;
 
                         var OKCommand = new UICommand()
@@ -1369,7 +1369,7 @@ namespace EltaNix.Views
                 {
                     // Only the backing field is set, so no change notification is raised. The
                     // caller assigns PrtNivo when it wants the view to update.
-                    _PrtNivo = EltaNix.Data.DataAccess.PreberiNivo(SelectedItemsDok._id, null, false,false,false,"Ponudba");
+                    _PrtNivo = DataAccess.PreberiNivo(SelectedItemsDok._id, null, false,false,false,"Ponudba");
 
                 }
                 catch (Exception ex)
@@ -1385,7 +1385,7 @@ namespace EltaNix.Views
             try
             {
                 // Same as above: the caller publishes the detail list through PrtNivoDet.
-                _PrtNivoDet = EltaNix.Data.DataAccess.PreberiNivo(SelectedItemsDok._id, idNivo, true, PrikazNivojev, false, "");
+                _PrtNivoDet = DataAccess.PreberiNivo(SelectedItemsDok._id, idNivo, true, PrikazNivojev, false, "");
             }
             catch (Exception ex)
             {
@@ -1571,7 +1571,7 @@ namespace EltaNix.Views
             ocPrt_DokSklNivo = null;
             ocPrt_DokSkl = null;
 
-            ocPrt_DokSkl = EltaNix.Data.DataAccess.XLS_PreberiPRT_DokSkl(SelectedItemsDok._id, "POPIS");
+            ocPrt_DokSkl = DataAccess.XLS_PreberiPRT_DokSkl(SelectedItemsDok._id, "POPIS");
         }
 
         /// <summary>
@@ -1579,13 +1579,13 @@ namespace EltaNix.Views
         /// </summary>
         public virtual void XLSDok_KreirajVarianto()
         {
-            EltaNix.Data.DataAccess.XLS_VpisiPRT_DokSkl(SelectedItemsDok._id, "POPIS");
+            DataAccess.XLS_VpisiPRT_DokSkl(SelectedItemsDok._id, "POPIS");
             PreberiXLSVariante();
         }
 
         public virtual void PobrisiXLSVarianto(int _id)
         {
-            if (EltaNix.Data.DataAccess.XLS_PobrisiPRT_DokSkl(_id))
+            if (DataAccess.XLS_PobrisiPRT_DokSkl(_id))
             {
                 PreberiXLSVariante();
             }
@@ -1603,24 +1603,24 @@ namespace EltaNix.Views
         public virtual void XLS_PreberiPRT_DokSklNivo(int _idPRT_DokSkl)
         {
             ocPrt_DokSklNivo = null;
-            ocPrt_DokSklNivo = EltaNix.Data.DataAccess.XLS_PreberiPRT_DokSklNivo(_idPRT_DokSkl);
+            ocPrt_DokSklNivo = DataAccess.XLS_PreberiPRT_DokSklNivo(_idPRT_DokSkl);
         }
 
         public virtual void XLS_PobrisiPRT_DokSklNivo(int _id, int _PRT_DokSkl)
         {
-            EltaNix.Data.DataAccess.XLS_PobrisiPRT_DokSklNivo(_id);
+            DataAccess.XLS_PobrisiPRT_DokSklNivo(_id);
             XLS_PreberiPRT_DokSklNivo(_PRT_DokSkl);
         }
 
         public virtual void XLS_VpisiPRT_DokSklNivo(int _PRT_DokSkl, int idTip)
         {
-            EltaNix.Data.DataAccess.XLS_VpisiPRT_DokSklNivo(_PRT_DokSkl, idTip);
+            DataAccess.XLS_VpisiPRT_DokSklNivo(_PRT_DokSkl, idTip);
             XLS_PreberiPRT_DokSklNivo(_PRT_DokSkl);
         }
 
         public virtual void XLS_UrediPRT_DokSklNivo(PRT_DokSklNivo n)
         {
-            EltaNix.Data.DataAccess.XLS_UpdatePRT_DokSklNivo(n);
+            DataAccess.XLS_UpdatePRT_DokSklNivo(n);
         }
 
         public virtual void tvXLSSklopNivo_CellValueChanged(object row)
@@ -1641,7 +1641,7 @@ namespace EltaNix.Views
                 oPR_DokSklNivoSelected._idParent = ((PRT_DokSklNivo)row)._idParent;
                 oPR_DokSklNivoSelected.GlRekapitulacija = ((PRT_DokSklNivo)row).GlRekapitulacija;
 
-                EltaNix.Data.DataAccess.XLS_UpdatePRT_DokSklNivo(oPR_DokSklNivoSelected);
+                DataAccess.XLS_UpdatePRT_DokSklNivo(oPR_DokSklNivoSelected);
 
             }
             catch (Exception ex)

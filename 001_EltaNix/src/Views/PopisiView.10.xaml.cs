@@ -549,10 +549,10 @@ namespace EltaNix.Views
             {
                 // Only one quantity window is kept open: if one exists it is brought to the front
                 // rather than a second one being created.
-                bool prt_NivoKolOdprta = Application.Current.Windows.OfType<PRT_NivoKol>().Any();
+                bool prt_NivoKolOdprta = Application.Current.Windows.OfType<DialogViews.PRT_NivoKol>().Any();
                 if (prt_NivoKolOdprta)
                 {
-                    PRT_NivoKol window1 = Application.Current.Windows.OfType<PRT_NivoKol>().FirstOrDefault();
+                    DialogViews.PRT_NivoKol window1 = Application.Current.Windows.OfType<DialogViews.PRT_NivoKol>().FirstOrDefault();
                     if (window1 != null)
                     {
                         window1.Activate();
@@ -570,7 +570,7 @@ namespace EltaNix.Views
                             // StDecKol_parent falls back to 2 decimals when the document has none.
                             // IDNivo is cast to int, so a missing level id throws and the error is
                             // shown to the user.
-                            PRT_NivoKol prtNivoKol = new PRT_NivoKol(this, null, false)
+                            DialogViews.PRT_NivoKol prtNivoKol = new DialogViews.PRT_NivoKol(this, null, false)
                             {
                                 isReadonlyForma = ((PopisiViewModel)this.DataContext).isNivoDetReadonly,
                                 GridColumnName = "Kol",

@@ -2,7 +2,7 @@ using DevExpress.Xpf.DocumentViewer;
 using NLog;
 using System.Windows;
 using System.Windows.Controls;
-using EltaNix.Extensions;
+using static EltaNix.Extensions;
 
 namespace EltaNix.Views
 {
@@ -12,10 +12,8 @@ namespace EltaNix.Views
     public partial class PopisiView : UserControl
     {
         private static readonly Logger nlog = LogManager.GetCurrentClassLogger();
-        public double CustomHeight { get; set; }
         /// <summary>
-        /// The registered default of 50 is held by the dependency property system, while
-        /// CustomHeight keeps its own separate value.
+        /// The registered default of 50 is held by the dependency property system.
         /// </summary>
         public static readonly DependencyProperty CustomHeightProperty =
                         DependencyProperty.Register("CustomHeight", typeof(double), typeof(PopisiView),

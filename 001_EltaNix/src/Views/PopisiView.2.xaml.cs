@@ -53,7 +53,6 @@ using DevExpress.Xpf.Editors.Extended;
 using System.Web.UI;
 using EltaNix.Views;
 using DevExpress.Mvvm.Native;
-using EltaNix.ADODBInterface;
 using EltaNix.DialogViews;
 
 namespace EltaNix.Views
@@ -711,7 +710,7 @@ namespace EltaNix.Views
             // Refresh the commands first, then keep an already open PRT_NivoKol window on the
             // newly focused level and bring it to the front.
             RefreshKomandPoSpremembiGrdNivoDet2();
-            PRT_NivoKol foundWindow = System.Windows.Application.Current.Windows.OfType<PRT_NivoKol>().FirstOrDefault();
+            DialogViews.PRT_NivoKol foundWindow = System.Windows.Application.Current.Windows.OfType<DialogViews.PRT_NivoKol>().FirstOrDefault();
             if (foundWindow != null)
             {
                 Prt_Nivo focRow = grdNivoDet2.GetFocusedRow() as Prt_Nivo;

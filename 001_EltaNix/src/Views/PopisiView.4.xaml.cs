@@ -33,13 +33,13 @@ namespace EltaNix.Views
         {
             App.WindowAktiviraj(App.curView.PopisiView.ToString());
             _ExpandTreeView = true;
-            grdTreeView.ItemsSource = (DataContext as ViewModels.PopisiViewModel).PrtNivo;
+            grdTreeView.ItemsSource = (DataContext as Views.PopisiViewModel).PrtNivo;
             NaloziPrtNivo();
 
             if (comboWeb.SelectedItem != null)
             {
                 var PRTWPF_Web = (PRTWPF_Web)comboWeb.SelectedItem;
-                (DataContext as ViewModels.PopisiViewModel).SeznamPostavkIzbraniWeb = PRTWPF_Web._id;
+                (DataContext as Views.PopisiViewModel).SeznamPostavkIzbraniWeb = PRTWPF_Web._id;
                 (Application.Current as App).pWebApiID = PRTWPF_Web._id;
                 (Application.Current as App).pWebApiCode = PRTWPF_Web.Code;
             }
@@ -54,8 +54,8 @@ namespace EltaNix.Views
                 LoadingPodatkov = true;
                 RichEditControl RichEditControl = (RichEditControl)sender;
          
-                RichEditControl.HtmlText = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis;
-                if (!DataAccess.IsTextHTML((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis))
+                RichEditControl.HtmlText = (DataContext as Views.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis;
+                if (!DataAccess.IsTextHTML((DataContext as Views.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis))
                 {
                     CharacterProperties cp = RichEditControl.Document.BeginUpdateCharacters(RichEditControl.Document.Range);
                     cp.FontName = "Tahoma";
@@ -79,7 +79,7 @@ namespace EltaNix.Views
                 switch (e.Row.Path.ToString())
                 {
                     case "PopProcLas":
-                        if ((DataContext as ViewModels.PopisiViewModel).SelectedItemsDok.DokPopProcLasEdit && !(DataContext as ViewModels.PopisiViewModel).isNivoReadonly)
+                        if ((DataContext as Views.PopisiViewModel).SelectedItemsDok.DokPopProcLasEdit && !(DataContext as Views.PopisiViewModel).isNivoReadonly)
                         {
                             Cancel = false;
                         }
@@ -89,7 +89,7 @@ namespace EltaNix.Views
                         }
                         break;
                     case "DdvProcLas":
-                        if ((DataContext as ViewModels.PopisiViewModel).SelectedItemsDok.DokDDVProcEdit && !(DataContext as ViewModels.PopisiViewModel).isNivoReadonly)
+                        if ((DataContext as Views.PopisiViewModel).SelectedItemsDok.DokDDVProcEdit && !(DataContext as Views.PopisiViewModel).isNivoReadonly)
                         {
                             Cancel = false;
                         }
@@ -100,7 +100,7 @@ namespace EltaNix.Views
                         break;
 
                     case "Pon_Opmb_Pon":
-                        if ((DataContext as ViewModels.PopisiViewModel).SelectedItemsDok.DokOpmbEditEdit && !(DataContext as ViewModels.PopisiViewModel).isNivoReadonly)
+                        if ((DataContext as Views.PopisiViewModel).SelectedItemsDok.DokOpmbEditEdit && !(DataContext as Views.PopisiViewModel).isNivoReadonly)
                         {
                             Cancel = false;
                         }
@@ -161,9 +161,9 @@ namespace EltaNix.Views
             {
                 LoadingPodatkov = true;
                 DevExpress.Xpf.Editors.ImageEdit ImageEdit = sender as DevExpress.Xpf.Editors.ImageEdit;
-                if ((this.DataContext as ViewModels.PopisiViewModel).SelectedItemsDok != null && (this.DataContext as ViewModels.PopisiViewModel).SelectedItemsDok.Logo != null)
+                if ((this.DataContext as Views.PopisiViewModel).SelectedItemsDok != null && (this.DataContext as Views.PopisiViewModel).SelectedItemsDok.Logo != null)
                 {
-                    string lokacija = (this.DataContext as ViewModels.PopisiViewModel).SelectedItemsDok.Logo;
+                    string lokacija = (this.DataContext as Views.PopisiViewModel).SelectedItemsDok.Logo;
                     if (!string.IsNullOrEmpty(lokacija))
                     {
                         ImageEdit.EditValue = DataAccess.PretvoriStringVBitMapImage(lokacija);
@@ -184,7 +184,7 @@ namespace EltaNix.Views
         {
             if (e.NewValue != null)
             {
-                var srcVM = e.NewValue as ViewModels.PopisiViewModel;
+                var srcVM = e.NewValue as Views.PopisiViewModel;
                 if (srcVM.PrtNivo != null)
                 {
                     if (srcVM.PrtNivo.Count > 0)
@@ -197,11 +197,11 @@ namespace EltaNix.Views
 
         private void btnDodajTip1_Click(object sender, RoutedEventArgs e)
         {
-            if (!(DataContext as ViewModels.PopisiViewModel).isPopUp)
+            if (!(DataContext as Views.PopisiViewModel).isPopUp)
             {
                 DodajUrediPrtNivo1("Vnos");
 
-                if ((DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Count > 0)
+                if ((DataContext as Views.PopisiViewModel).PrtNivoDet.Count > 0)
                 {
                     NastaviVidljivostTipkGrida();
                 }
@@ -215,25 +215,25 @@ namespace EltaNix.Views
                     int? IDNivoPrej, IDNivoPrejCase;
 
                     var indexNode = oznaceniNode;
-                    if ((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0].IDNivo < 0)
+                    if ((DataContext as Views.PopisiViewModel).SelectedPrtNivo[0].IDNivo < 0)
                     {
                         IDNivoPrej = null;
-                        IDNivoPrejCase = (DataContext as ViewModels.PopisiViewModel).SelectedItemsDok.IDDok * -1;
+                        IDNivoPrejCase = (DataContext as Views.PopisiViewModel).SelectedItemsDok.IDDok * -1;
                     }
                     else
                     {
-                        IDNivoPrej = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0].IDNivo;
-                        IDNivoPrejCase = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0].IDNivoPrejCase;
+                        IDNivoPrej = (DataContext as Views.PopisiViewModel).SelectedPrtNivo[0].IDNivo;
+                        IDNivoPrejCase = (DataContext as Views.PopisiViewModel).SelectedPrtNivo[0].IDNivoPrejCase;
                     }
 
                     Prt_Nivo tmpNivo = new Prt_Nivo
                     {
-                        _id_IDDok_parent = (DataContext as ViewModels.PopisiViewModel).SelectedItemsDok._id,
+                        _id_IDDok_parent = (DataContext as Views.PopisiViewModel).SelectedItemsDok._id,
                         IDNivoPrej = IDNivoPrej,
                         IDNivoPrejCase = IDNivoPrejCase,
                         IDS_NivoVrs = (int)DataAccess.TipiModulov.PostavkeZahtevek,
                         IDS_NivoTip = (int)DataAccess.NivoTip.Nivo,
-                        Zap = DataAccess.NivoPreberiZadnjiZap(IDNivoPrej, (DataContext as ViewModels.PopisiViewModel).SelectedItemsDok._id),
+                        Zap = DataAccess.NivoPreberiZadnjiZap(IDNivoPrej, (DataContext as Views.PopisiViewModel).SelectedItemsDok._id),
                         ZapDok = 0
                     };
                     int _idNivo = DataAccess.Prt_Nivo_Add(tmpNivo);
@@ -247,16 +247,16 @@ namespace EltaNix.Views
                     tmpNivo.Opom = "";
                     tmpNivo._id = _idNivo;
                     tmpNivo.IDNivo = _idNivo;
-                    var _TmpNivos = DataAccess.PreberiNivo((DataContext as ViewModels.PopisiViewModel).SelectedItemsDok._id, _idNivo, true, false, true, "");
+                    var _TmpNivos = DataAccess.PreberiNivo((DataContext as Views.PopisiViewModel).SelectedItemsDok._id, _idNivo, true, false, true, "");
 
-                    (DataContext as ViewModels.PopisiViewModel).PrtNivo.Add(_TmpNivos.FirstOrDefault());
-                    (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Add(_TmpNivos.FirstOrDefault());
+                    (DataContext as Views.PopisiViewModel).PrtNivo.Add(_TmpNivos.FirstOrDefault());
+                    (DataContext as Views.PopisiViewModel).PrtNivoDet.Add(_TmpNivos.FirstOrDefault());
 
                     vgrdNivoDet1.MoveLastRow();
 
-                    if ((DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Count > 0)
+                    if ((DataContext as Views.PopisiViewModel).PrtNivoDet.Count > 0)
                     {
-                        grdNivoDet1.SelectedItem = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
+                        grdNivoDet1.SelectedItem = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
 
                         if (grdNivoDet1.SelectedItems.Count > 0)
                         {
@@ -283,10 +283,10 @@ namespace EltaNix.Views
 
         private void btnDodajTip2_Click(object sender, RoutedEventArgs e)
         {
-            if (!(DataContext as ViewModels.PopisiViewModel).isPopUp)
+            if (!(DataContext as Views.PopisiViewModel).isPopUp)
             {           
                 DodajUrediPrtNivo2("Vnos");
-                if ((DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Count > 0)
+                if ((DataContext as Views.PopisiViewModel).PrtNivoDet.Count > 0)
                 {
                     NastaviVidljivostTipkGrida();
                 }
@@ -298,34 +298,34 @@ namespace EltaNix.Views
                     Spreminjam = true;
                     int? IDNivoPrej;
                     var indexNode = oznaceniNode;
-                    if ((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0].IDNivo < 0)
+                    if ((DataContext as Views.PopisiViewModel).SelectedPrtNivo[0].IDNivo < 0)
                     {
                         IDNivoPrej = null;
                     }
                     else
                     {
-                        IDNivoPrej = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0].IDNivo;
+                        IDNivoPrej = (DataContext as Views.PopisiViewModel).SelectedPrtNivo[0].IDNivo;
                     }
 
                     var tmpNivo = new Prt_Nivo
                     {
-                        _id_IDDok_parent = (DataContext as ViewModels.PopisiViewModel).SelectedItemsDok._id,
+                        _id_IDDok_parent = (DataContext as Views.PopisiViewModel).SelectedItemsDok._id,
                         IDNivoPrej = IDNivoPrej,
                         IDNivoPrejCase = IDNivoPrej,
                         IDS_NivoVrs = (int)DataAccess.TipiModulov.PostavkeZahtevek,
                         IDS_NivoTip = (int)DataAccess.NivoTip.Postavka,
-                        Zap = DataAccess.NivoPreberiZadnjiZap(IDNivoPrej, (DataContext as ViewModels.PopisiViewModel).SelectedItemsDok._id),
+                        Zap = DataAccess.NivoPreberiZadnjiZap(IDNivoPrej, (DataContext as Views.PopisiViewModel).SelectedItemsDok._id),
                         ZapDok = 0
                     };
                     int _idNivo = DataAccess.Prt_Nivo_Add(tmpNivo);
 
                     grdNivoDet2.ItemsSource = null;
-                    (DataContext as ViewModels.PopisiViewModel).PreberiPrtNivoDetail((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0].IDNivo);
-                    grdNivoDet2.ItemsSource = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet;
+                    (DataContext as Views.PopisiViewModel).PreberiPrtNivoDetail((DataContext as Views.PopisiViewModel).SelectedPrtNivo[0].IDNivo);
+                    grdNivoDet2.ItemsSource = (DataContext as Views.PopisiViewModel).PrtNivoDet;
 
-                    if ((DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Count > 0)
+                    if ((DataContext as Views.PopisiViewModel).PrtNivoDet.Count > 0)
                     {
-                        grdNivoDet2.SelectedItem = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
+                        grdNivoDet2.SelectedItem = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
                         if (grdNivoDet2.SelectedItems.Count > 0)
                         {
                             int[] rowHandles = grdNivoDet2.GetSelectedRowHandles();
@@ -349,18 +349,18 @@ namespace EltaNix.Views
         #region R_Brisi
         private void btnBrisiNivo_Click(object sender, RoutedEventArgs e)
         {
-            var SelectedItems = new List<ViewModels.Prt_Nivo>();
+            var SelectedItems = new List<Prt_Nivo>();
 
-            if ((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDetTip1.Count > 0)
+            if ((DataContext as Views.PopisiViewModel).SelectedPrtNivoDetTip1.Count > 0)
             {
-                foreach (var oItem in (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDetTip1)
+                foreach (var oItem in (DataContext as Views.PopisiViewModel).SelectedPrtNivoDetTip1)
                 {
                     SelectedItems.Add(oItem);
                 }
             }
             else
             {
-                foreach (var oItem in (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet)
+                foreach (var oItem in (DataContext as Views.PopisiViewModel).SelectedPrtNivoDet)
                 {
                     SelectedItems.Add(oItem);
                 }
@@ -394,21 +394,21 @@ namespace EltaNix.Views
                     BrisiNivo = DataAccess.BrisanjeNivojaInPodnivojev(oItem.IDNivo, (int)oItem._id_IDDok_parent);
                     if (tmp == 1)
                     {
-                        int _idG1 = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0]._id;
+                        int _idG1 = (DataContext as Views.PopisiViewModel).SelectedPrtNivo[0]._id;
                         foreach (var nivo in BrisiNivo.Where(i => i.IDS_NivoTip == 1))
                         {
-                            ViewModels.Prt_Nivo popNivo = (DataContext as ViewModels.PopisiViewModel).PrtNivo.Where(u => u._id == nivo._id).FirstOrDefault();
-                            (DataContext as ViewModels.PopisiViewModel).PrtNivo.Remove(popNivo);
-                            ViewModels.Prt_Nivo popN = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Where(u => u._id == nivo._id).FirstOrDefault();
-                            (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Remove(popN);
+                            Prt_Nivo popNivo = (DataContext as Views.PopisiViewModel).PrtNivo.Where(u => u._id == nivo._id).FirstOrDefault();
+                            (DataContext as Views.PopisiViewModel).PrtNivo.Remove(popNivo);
+                            Prt_Nivo popN = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(u => u._id == nivo._id).FirstOrDefault();
+                            (DataContext as Views.PopisiViewModel).PrtNivoDet.Remove(popN);
                         }
                     }
                     else
                     {
                         foreach (var nivo in BrisiNivo.Where(u => u.IDS_NivoTip == 2))
                         {
-                            ViewModels.Prt_Nivo popNivo = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Where(u => u._id == nivo._id).FirstOrDefault();
-                            (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Remove(popNivo);
+                            Prt_Nivo popNivo = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(u => u._id == nivo._id).FirstOrDefault();
+                            (DataContext as Views.PopisiViewModel).PrtNivoDet.Remove(popNivo);
                         }
                     }
                 }
@@ -466,8 +466,8 @@ namespace EltaNix.Views
         private void reOrgOpisN1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             string cbLoso = (sender as RichEditControl).Name;
-            bool isTipReadOnly = (DataContext as ViewModels.PopisiViewModel).isNivoDetReadonly;
-            string html = (DataContext as ViewModels.PopisiViewModel).UrejanjeRTF((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis, isTipReadOnly, DataAccess.IsTextHTML((DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis));
+            bool isTipReadOnly = (DataContext as Views.PopisiViewModel).isNivoDetReadonly;
+            string html = (DataContext as Views.PopisiViewModel).UrejanjeRTF((DataContext as Views.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis, isTipReadOnly, DataAccess.IsTextHTML((DataContext as Views.PopisiViewModel).SelectedPrtNivoDet[0].OrgOpis));
             if (!isTipReadOnly)
             {
                 RichEditControl rec = new RichEditControl();
@@ -480,15 +480,15 @@ namespace EltaNix.Views
                     (sender as RichEditControl).HtmlText = html;
                     (sender as RichEditControl).Refresh();
 
-                    int _idNivo = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet[0]._id;
-                    int indexGrup = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivo[0]._id;
+                    int _idNivo = (DataContext as Views.PopisiViewModel).SelectedPrtNivoDet[0]._id;
+                    int indexGrup = (DataContext as Views.PopisiViewModel).SelectedPrtNivo[0]._id;
 
-                    (DataContext as ViewModels.PopisiViewModel).PreberiPrtNivo(false);
+                    (DataContext as Views.PopisiViewModel).PreberiPrtNivo(false);
                     PostaviTreeView(indexGrup);
 
-                    if ((DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Count > 0)
+                    if ((DataContext as Views.PopisiViewModel).PrtNivoDet.Count > 0)
                     {
-                        grdNivoDet1.SelectedItem = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
+                        grdNivoDet1.SelectedItem = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
 
                         if (grdNivoDet1.SelectedItems.Count > 0)
                         {
@@ -505,13 +505,13 @@ namespace EltaNix.Views
                     grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["Opis"], rec.Text == null ? null : rec.Text);
                     (sender as RichEditControl).HtmlText = html;
                     (sender as RichEditControl).Refresh();
-                    int _idNivo = (DataContext as ViewModels.PopisiViewModel).SelectedPrtNivoDet[0]._id;
+                    int _idNivo = (DataContext as Views.PopisiViewModel).SelectedPrtNivoDet[0]._id;
 
                     grdNivoDet2.ItemsSource = null;
-                    grdNivoDet2.ItemsSource = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet;
-                    if ((DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Count > 0)
+                    grdNivoDet2.ItemsSource = (DataContext as Views.PopisiViewModel).PrtNivoDet;
+                    if ((DataContext as Views.PopisiViewModel).PrtNivoDet.Count > 0)
                     {
-                        grdNivoDet2.SelectedItem = (DataContext as ViewModels.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
+                        grdNivoDet2.SelectedItem = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(t => t._id == _idNivo).FirstOrDefault();
 
                         if (grdNivoDet2.SelectedItems.Count > 0)
                         {

@@ -17,10 +17,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Xml.Linq;
-using EltaNix.Dialogs;
-using EltaNix.Dialogs.msgDialog;
-using EltaNix.Pdf;
-using EltaNix.ViewModels;
 
 namespace EltaNix.Views
 {

@@ -130,10 +130,10 @@ namespace EltaNix.Views
                             int? MaxZap;
 
                             // A negative parent means top level. There the maximum is taken over
-                            // type-1 entries that have no IDLas and no IDPostavkeTip.
+                            // type-1 entries that have no parent (IDNivoPrej null).
                             if (idNivoPrej_Zaporedje < 0)
                             {                                
-                                MaxZap = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDLas == null && t.IDPostavkeTip == null && t.IDS_NivoTip == 1).OrderByDescending(o => o.Zap).Select(s => s.Zap).FirstOrDefault();                                
+                                MaxZap = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDNivoPrej == null && t.IDS_NivoTip == 1).OrderByDescending(o => o.Zap).Select(s => s.Zap).FirstOrDefault();                                
                             }
                             else
                             {                                
@@ -194,7 +194,7 @@ namespace EltaNix.Views
                         {
                             // The first dragged entry is excluded from the shift. Every other
                             // entry in the collection is shifted, whatever its parent.
-                            foreach (var o in ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDNivo != NivojiDragDrop[0].IDNivo).OrderBy(o => o.Zap).ToList())
+                            foreach (var o in ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t._id != NivojiDragDrop[0]._id).OrderBy(o => o.Zap).ToList())
                             {
                                 Prt_Nivo o1 = o;
                                 Prt_Nivo ObjPrt_Nivo = EntityManager.Table<Prt_Nivo>().Where(d => d._id == o1._id).FirstOrDefault();
@@ -243,12 +243,12 @@ namespace EltaNix.Views
                         {
                             // New type-1 entries get their edit and lock flags from the view model
                             // before they are shown.
-                            r.NivoTreeEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeEdit, ((PopisiViewModel)this.DataContext).NivoTreeLock);
-                            r.NivoTreeAdmPodEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeAdmPodEdit, ((PopisiViewModel)this.DataContext).NivoTreeAdmPodLock);
-                            r.OpomEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoOpomEdit, ((PopisiViewModel)this.DataContext).NivoOpomLock);
-                            r.PopProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoPopProcLasEdit, ((PopisiViewModel)this.DataContext).NivoPopProcLasLock);
-                            r.DDVProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoDDVProcLasEdit, ((PopisiViewModel)this.DataContext).NivoDDVProcLasLock);
-                            r.CenaPonBrezPopLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).CenaPonBrezPopLasEdit, ((PopisiViewModel)this.DataContext).NivoCenaPonBrezPopLas_Lock);
+                            r.NivoTreeEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeEdit, ((PopisiViewModel)this.DataContext).NivoTreeLock, "");
+                            r.NivoTreeAdmPodEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeAdmPodEdit, ((PopisiViewModel)this.DataContext).NivoTreeAdmPodLock, "");
+                            r.OpomEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoOpomEdit, ((PopisiViewModel)this.DataContext).NivoOpomLock, "");
+                            r.PopProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoPopProcLasEdit, ((PopisiViewModel)this.DataContext).NivoPopProcLasLock, "");
+                            r.DDVProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoDDVProcLasEdit, ((PopisiViewModel)this.DataContext).NivoDDVProcLasLock, "");
+                            r.CenaPonBrezPopLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).CenaPonBrezPopLasEdit, ((PopisiViewModel)this.DataContext).NivoCenaPonBrezPopLas_Lock, "");
 
                             ((PopisiViewModel)this.DataContext).PrtNivo.Add(r);
                         }
@@ -288,12 +288,12 @@ namespace EltaNix.Views
                             ObjPrtNivo.IDNivoPrejCase = idNivoPrej_Zaporedje;
                             ObjPrtNivo._id_IDDok_parent = ((PopisiViewModel)this.DataContext).SelectedItemsDok._id;
 
-                            ObjPrtNivo.NivoTreeEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeEdit, ((PopisiViewModel)this.DataContext).NivoTreeLock);
-                            ObjPrtNivo.NivoTreeAdmPodEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeAdmPodEdit, ((PopisiViewModel)this.DataContext).NivoTreeAdmPodLock);
-                            ObjPrtNivo.OpomEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoOpomEdit, ((PopisiViewModel)this.DataContext).NivoOpomLock);
-                            ObjPrtNivo.PopProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoPopProcLasEdit, ((PopisiViewModel)this.DataContext).NivoPopProcLasLock);
-                            ObjPrtNivo.DDVProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoDDVProcLasEdit, ((PopisiViewModel)this.DataContext).NivoDDVProcLasLock);
-                            ObjPrtNivo.CenaPonBrezPopLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).CenaPonBrezPopLasEdit, ((PopisiViewModel)this.DataContext).NivoCenaPonBrezPopLas_Lock);
+                            ObjPrtNivo.NivoTreeEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeEdit, ((PopisiViewModel)this.DataContext).NivoTreeLock, "");
+                            ObjPrtNivo.NivoTreeAdmPodEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoTreeAdmPodEdit, ((PopisiViewModel)this.DataContext).NivoTreeAdmPodLock, "");
+                            ObjPrtNivo.OpomEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoOpomEdit, ((PopisiViewModel)this.DataContext).NivoOpomLock, "");
+                            ObjPrtNivo.PopProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoPopProcLasEdit, ((PopisiViewModel)this.DataContext).NivoPopProcLasLock, "");
+                            ObjPrtNivo.DDVProcLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).NivoDDVProcLasEdit, ((PopisiViewModel)this.DataContext).NivoDDVProcLasLock, "");
+                            ObjPrtNivo.CenaPonBrezPopLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)this.DataContext).CenaPonBrezPopLasEdit, ((PopisiViewModel)this.DataContext).NivoCenaPonBrezPopLas_Lock, "");
 
                             // The id assigned by the insert is used as both the key and IDNivo.
                             ObjPrtNivo._id = vrniIDNivo;

@@ -8,8 +8,6 @@ using SQLite;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
-using EltaNix.ViewModels;
-using EltaNix.Data.AccessModel;
 
 namespace EltaNix.Views
 {
@@ -68,7 +66,7 @@ namespace EltaNix.Views
                     ii.IDNivoPrej = ((Prt_Nivo)item).IDNivoPrej;
                     ii.IDNivoPrejCase = ((Prt_Nivo)item).IDNivoPrejCase;
                     ii.Sender = imeGrida;
-                    ii.XpertWebApiWebId = ((Prt_Nivo)item).XpertWebApiWebId;
+                    ii.PelvonorWebApiWebId = ((Prt_Nivo)item).PelvonorWebApiWebId;
                     NivojiDragDrop.Add(ii);
                 }
                 // Only the second detail grid offers copy. The other grids keep the default
@@ -420,8 +418,8 @@ namespace EltaNix.Views
                 OrgOpom = n.OrgOpom,
                 Opom = n.Opom,
                 DopoOpis = n.DopoOpis,
-                XpertBazaSource = n.XpertBazaSource,
-                XpertWebApiWebId = n.XpertWebApiWebId,
+                PelvonorBazaSource = n.PelvonorBazaSource,
+                PelvonorWebApiWebId = n.PelvonorWebApiWebId,
                 WBSOpis = n.WBSOpis,
                 ImagePath = n.ImagePath
             };
@@ -431,9 +429,9 @@ namespace EltaNix.Views
             if (n.IDS_NivoTip == 2 && n.PRT_NivoWSPVred.Count > 0)
             {
                 novNivo.SifraWebApi = n.SifraWebApi;
-                novNivo.PRTWPF_WebID = n.XpertWebApiWebId;
+                novNivo.PRTWPF_WebID = n.PelvonorWebApiWebId;
                 novNivo.OznWSP = n.OznWSP;
-                n.PRTWPF_WebID = n.XpertWebApiWebId;
+                n.PRTWPF_WebID = n.PelvonorWebApiWebId;
             }
 
             int getNivoid = DataAccess.Prt_Nivo_Add_DragDrop_SeznamPostavk(db, novNivo, dok);

@@ -4,12 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using SQLite;
-using EltaNix.DataAccess;
+using static EltaNix.DataAccess;
 using Microsoft.Win32;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Core;
-using DataAccess;
 using DevExpress.Xpf.Grid.HitInfo;
 using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraPrinting;
@@ -23,22 +22,13 @@ using System.Timers;
 using DevExpress.Xpf.Editors;
 using DevExpress.XtraRichEdit.API.Native;
 using DevExpress.Xpf.Bars;
-using static EltaNix.Views.OdpriProjekt;
 using DevExpress.Xpf.Docking.Base;
-using EltaNix.HelpClass;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Editors.Popups;
 using EltaNix.DialogViews;
-using EltaNix.DialogViews.Popisi;
-using EltaNix.Dialogs;
-using Ostatki = EltaNix.DataAccess.Ostatki;
 using System.Data;
-using static DataAccess.mFunctions;
-using EltaNix.DataAccessApi;
 using NLog;
-using PRTWPF_Web = EltaNix.DataAccess.PRTWPF_Web;
 using DevExpress.XtraReports.UI;
-using EltaNix.Controls;
 using DevExpress.Xpf.PropertyGrid;
 
 namespace EltaNix.Views
@@ -198,7 +188,7 @@ namespace EltaNix.Views
             if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet.Count > 0)
                 RefreshKomandPoSpremembiGrdNivoDet2();
 
-            PRT_NivoKol filteredWindows = Application.Current.Windows.OfType<PRT_NivoKol>().FirstOrDefault();
+            DialogViews.PRT_NivoKol filteredWindows = Application.Current.Windows.OfType<DialogViews.PRT_NivoKol>().FirstOrDefault();
             if (filteredWindows != null)
                 filteredWindows.isReadonlyForma = true;
         }
@@ -235,7 +225,7 @@ namespace EltaNix.Views
                 RefreshKomandPoSpremembiGrdNivoDet2();
             }
 
-            PRT_NivoKol filteredWindows = Application.Current.Windows.OfType<PRT_NivoKol>().FirstOrDefault();
+            DialogViews.PRT_NivoKol filteredWindows = Application.Current.Windows.OfType<DialogViews.PRT_NivoKol>().FirstOrDefault();
             if (filteredWindows != null)
                 filteredWindows.isReadonlyForma = false;
         }

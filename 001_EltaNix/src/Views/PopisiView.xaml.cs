@@ -79,7 +79,7 @@ namespace EltaNix.Views
         {
             // Only the first open PRT_NivoKol window is closed. If more than one is open, the
             // others stay open.
-            PRT_NivoKol PRT_NivoKol = Application.Current.Windows.OfType<PRT_NivoKol>().FirstOrDefault();
+            DialogViews.PRT_NivoKol PRT_NivoKol = Application.Current.Windows.OfType<DialogViews.PRT_NivoKol>().FirstOrDefault();
             if (PRT_NivoKol != null)
             {
                 PRT_NivoKol.Close();

@@ -26,7 +26,6 @@ using System.Windows.Controls.Primitives;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using System.Diagnostics;
-using Axis.EltaNix;
 using DevExpress.Xpf.DocumentViewer;
 using Ionic.Zip;
 
@@ -1839,7 +1838,7 @@ namespace EltaNix.Views
                     Index_NivoIdDet = lNivoId.IndexOf(SelectedPrtNivoDet[0].IDNivo);
                 }
                 var vm = ViewModelSource.Create(() => new PRT_Nivo_Vnos_ViewModel());
-                vm.ParentViewModel = this;
+                ((ISupportParentViewModel)vm).ParentViewModel = this;
                 ObservableCollection<Prt_Nivo> pn = new ObservableCollection<Prt_Nivo>();
                 // Each pass shows the dialog once; the button pressed decides whether the next
                 // pass adds a new row or edits another.
@@ -2453,7 +2452,7 @@ namespace EltaNix.Views
             try
             {
                 var vm = ViewModelSource.Create(() => new EltaNix.DialogViews.PopisSeznamPostavkIsciViewModel());
-                vm.ParentViewModel = this;
+                ((ISupportParentViewModel)vm).ParentViewModel = this;
                 vm.IzvorPodatkov = _SeznamPostavkTip;
                 vm.idsValSource = this.SelectedItemsDok.IDS_Val_SourceID;
                 vm.DemoPodatki = "";

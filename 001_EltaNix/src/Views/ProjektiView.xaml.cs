@@ -194,7 +194,7 @@ namespace EltaNix.Views
                     case "PopProcLas":
 
                         if (Convert.ToBoolean(gridDok.GetFocusedRowCellValue("DokPopProcLasEdit").ToString()) &&
-                           ((PRT_ProViewModel)this.DataContext).isReadonly == false)
+                           ((ProjektiViewModel)this.DataContext).isReadonly == false)
                            {
                                 allowEdit = false;
                                 break;
@@ -204,7 +204,7 @@ namespace EltaNix.Views
                     case "DdvProcLas":
 
                         if (Convert.ToBoolean(gridDok.GetFocusedRowCellValue("DokDDVProcEdit").ToString()) &&
-                           ((PRT_ProViewModel)this.DataContext).isReadonly == false)
+                           ((ProjektiViewModel)this.DataContext).isReadonly == false)
                         {
                             allowEdit = false;
                             break;
@@ -214,7 +214,7 @@ namespace EltaNix.Views
                     case "Pon_Opmb_Pon":
                         
                         if (Convert.ToBoolean(gridDok.GetFocusedRowCellValue("DokOpmbEditEdit").ToString()) &&
-                           ((PRT_ProViewModel)this.DataContext).isReadonly == false)
+                           ((ProjektiViewModel)this.DataContext).isReadonly == false)
                        {
                             allowEdit = false;
                             break;

@@ -18,7 +18,7 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.RichEdit;
 using EltaNix.DialogViews;
 using EltaNix.Reports;
-using PonudbeReportClass;
+using static EltaNix.PonudbeReportClass;
 using System.Windows.Media;
 using System.IO;
 using SQLite;
@@ -802,7 +802,7 @@ namespace EltaNix.Views
             _Tiskam = false;
         }
 
-        private void vgrdNivoDet2_CellValueChanged(object sender, CellValueChangedEventArgs e)
+        private void vgrdNivoDet2_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
         {
             try
             {

@@ -60,7 +60,7 @@ namespace EltaNix.Views
                     }
                     else
                     {
-                        ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid = EltaNixClass.DataAccess.PreberiPRT_S_Faza_Prehodi(ids_Faza, "Sit, " + App._FrmVirov);
+                        ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid = DataAccess.PreberiPRT_S_Faza_Prehodi(ids_Faza, "Sit, " + App._FrmVirov);
                     }
     
                     if (((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid != null && ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid.Count > 0)
@@ -138,7 +138,7 @@ namespace EltaNix.Views
                     {
                         //Faze do katerih lahko pride uporabnik iz trenutne faze
                         ((SituacijeViewModel)this.DataContext).lPRT_S_FazaVGrid
-                                = EltaNixClass.DataAccess.PreberiPRT_S_Faza_Prehodi(ids_Faza, "Sit, " + App._FrmVirov);
+                                = DataAccess.PreberiPRT_S_Faza_Prehodi(ids_Faza, "Sit, " + App._FrmVirov);
                     }
                 }
             }
@@ -181,7 +181,7 @@ namespace EltaNix.Views
                     // loaded the list.
                     if (stDok == 1)
                     {
-                        ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid = EltaNixClass.DataAccess.PreberiPRT_S_Faza_Prehodi(610, "Sit, " + App._FrmVirov);
+                        ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid = DataAccess.PreberiPRT_S_Faza_Prehodi(610, "Sit, " + App._FrmVirov);
                         ComboBoxEditSettings comboBoxEditSettings = this.comboFaza;
                         comboBoxEditSettings.ItemsSource = ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid;
                         comboBoxEditSettings.DisplayMember = "Opis";
@@ -330,9 +330,9 @@ namespace EltaNix.Views
                     ((SituacijeViewModel)this.DataContext).SpremeniStatusSituacije(((SituacijeViewModel)this.DataContext).SelectedItemsDok[0]._id, (int)args.NewValue, (int)args.OldValue);
                     // Pri spremembi Prenesemo na gumbe nov prehod
                     ((SituacijeViewModel)this.DataContext).lPRT_S_FazaVGrid
-                            = EltaNixClass.DataAccess.PreberiPRT_S_Faza_Prehodi((int)args.NewValue, "Sit, " + App._FrmVirov);
+                            = DataAccess.PreberiPRT_S_Faza_Prehodi((int)args.NewValue, "Sit, " + App._FrmVirov);
                     ((SituacijeViewModel)this.DataContext).lPRT_S_FazaGrid 
-                            = EltaNixClass.DataAccess.PreberiPRT_S_Faza_Prehodi((int)args.NewValue, "Sit, " + App._FrmVirov);
+                            = DataAccess.PreberiPRT_S_Faza_Prehodi((int)args.NewValue, "Sit, " + App._FrmVirov);
                 }
             }
             catch (Exception ex)

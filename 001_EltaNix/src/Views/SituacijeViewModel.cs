@@ -8,7 +8,6 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using EltaNix.Models;
 using RestSharp;
 using Newtonsoft.Json.Linq;
 using DevExpress.Mvvm.POCO;
@@ -330,9 +329,9 @@ namespace EltaNix.Views {
 
                         SQLNewEntryPrtDok.OrgKlj = PrtDokParent.OrgKlj;
 
-                        string _SteviloDecimalkCena = mFunctions.VrniDefaultNastavitev("StDecCena", null);
-                        string _SteviloDecimalkKol = mFunctions.VrniDefaultNastavitev("StDecKol", null);
-                        string _SteviloDecimalkVred = mFunctions.VrniDefaultNastavitev("StDecVred", null);
+                        string _SteviloDecimalkCena = mFunctions.VrniDefaultNastavitev("StDecCena", null, null);
+                        string _SteviloDecimalkKol = mFunctions.VrniDefaultNastavitev("StDecKol", null, null);
+                        string _SteviloDecimalkVred = mFunctions.VrniDefaultNastavitev("StDecVred", null, null);
                         // Decimal-place settings fall back to 0 when no default is stored.
                         SQLNewEntryPrtDok.StDecCena = (string.IsNullOrEmpty(_SteviloDecimalkCena)) ? 0 : Convert.ToDecimal(_SteviloDecimalkCena);
                         SQLNewEntryPrtDok.StDecKol = (string.IsNullOrEmpty(_SteviloDecimalkKol)) ? 0 : Convert.ToDecimal(_SteviloDecimalkKol);
@@ -620,7 +619,7 @@ namespace EltaNix.Views {
         public virtual void IzvoziVseSituacije() {
             if (SelectedItemsDok.Count > 0) {                
             bool _export = ExportXML.IzvoziDokVXml(SelectedItemsDok[0]._id, SelectedItemsDok[0]._id_IDPro_parent.Value, SelectedItemsDok[0].IDDok,
-                                                    MessageBoxService, SplashScreenService, SaveFileDialogService, isSituacija: true);
+                                                    MessageBoxService, SplashScreenService, SaveFileDialogService, IzvozSituacij: true);
             }
         }
         public virtual void UvoziSituacije() {

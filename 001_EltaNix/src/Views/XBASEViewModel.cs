@@ -599,7 +599,7 @@ namespace EltaNix.Views
                     // A null filter flag counts as true, so both filters are on unless explicitly
                     // set to false. Offset and Fetch page the rows; parOzn and parNaziv narrow
                     // them further.
-                    PoslPar_Cenik = WebApiVrniCenike(_PoslPar_id.Value, _IDS_Klas_id, (!FilterKlasifikacije.HasValue) || FilterKlasifikacije.Value, (!FilterCelotnaSkupina.HasValue) || FilterCelotnaSkupina.Value, IsFillKatalogInSlika: true, Offset: Offset, Fetch: Fetch, parOzn: parOzn, parNaziv: parNaziv);
+                    PoslPar_Cenik = WebApiVrniCenike(_PoslPar_id.Value, _IDS_Klas_id, (!FilterKlasifikacije.HasValue) || FilterKlasifikacije.Value, (!FilterCelotnaSkupina.HasValue) || FilterCelotnaSkupina.Value, PrikaziSlike: true, Offset: Offset, Fetch: Fetch, Ozn: parOzn, Naziv: parNaziv);
                     // Handlers go on the freshly returned collection; the old collection is
                     // dropped, so its handlers are not carried over. IsDirty was cleared above so
                     // loading itself does not flag the screen as edited.
