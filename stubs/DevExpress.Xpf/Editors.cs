@@ -113,8 +113,9 @@ namespace DevExpress.Xpf.Editors
     public class ListBoxEdit : BaseEdit
     {
         public IList Items { get; } = new ArrayList();
+        public static readonly DependencyProperty SelectedIndexProperty = Dp.R<ListBoxEdit, int>("SelectedIndex", -1);
         public object SelectedItem => SelectedIndex >= 0 && SelectedIndex < Items.Count ? Items[SelectedIndex] : null;
-        public int SelectedIndex { get; set; } = -1;
+        public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }
         public BaseEditStyleSettings StyleSettings { get; set; }
         public bool AllowDragDrop { get; set; }
         public event RoutedEventHandler SelectedIndexChanged;

@@ -183,6 +183,7 @@ namespace DevExpress.Xpf.Grid
         public TreeListNode FocusedNode { get; set; }
         public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
         public event TreeListShowingEditorEventHandler ShowingEditor;
+        public event CellValueChangedEventHandler CellValueChanged;
         public event TreeListNodeEventHandler NodeCheckStateChanged;
         public event TreeListNodeEventHandler NodeExpanded;
         public event TreeListNodeEventHandler NodeCollapsed;

@@ -1,5 +1,5 @@
 // Plain stand-in for DevExpress WPF controls written for this project: DevExpress.Mvvm.UI.Interactivity (behaviours
-// attached through Interaction.Behaviors) and DevExpress.Mvvm.UI (service base, file dialog and navigation services,
+// attached through Interaction.Behaviors) and DevExpress.Mvvm.UI (service base, file dialog services,
 // EventToCommand, the ViewModelSource markup extension, converters). Services register themselves with the view model
 // of the view they are attached to, so that GetService finds them; dialogs show nothing.
 using System;
@@ -112,26 +112,6 @@ namespace DevExpress.Mvvm.UI
         public string DefaultFileName { get; set; }
     }
     public class OpenFileDialogService : FileDialogServiceBase, IOpenFileDialogService { }
-
-    /// <summary>Navigation service over a NavigationFrame: shows the view named by the view type with the view model.</summary>
-    public class FrameNavigationService : ServiceBase, INavigationService
-    {
-        public static readonly DependencyProperty FrameProperty = DependencyProperty.Register("Frame", typeof(NavigationFrame), typeof(FrameNavigationService));
-        public NavigationFrame Frame { get => (NavigationFrame)GetValue(FrameProperty); set => SetValue(FrameProperty, value); }
-        public bool CanGoBack => Frame != null && Frame.CanGoBack;
-
-        public void Navigate(string viewType, object viewModel, object param, object parentViewModel, bool saveToJournal)
-        {
-            Type type = Assembly.GetEntryAssembly()?.GetTypes().FirstOrDefault(t => t.Name == viewType && typeof(FrameworkElement).IsAssignableFrom(t));
-            if (type == null || Frame == null) return;
-            var view = (FrameworkElement)Activator.CreateInstance(type);
-            if (viewModel is ISupportParentViewModel child) child.ParentViewModel = parentViewModel;
-            if (viewModel != null) view.DataContext = viewModel;
-            Frame.Navigate(view);
-            (viewModel as ISupportNavigation)?.OnNavigatedTo();
-        }
-        public void GoBack() => Frame?.GoBack();
-    }
 
     /// <summary>Runs a command when the named event of the associated element occurs.</summary>
     public class EventToCommand : Behavior<FrameworkElement>

@@ -1,16 +1,19 @@
 // Plain stand-in for DevExpress WPF controls written for this project: DevExpress.Xpf.LayoutControl,
-// DevExpress.Xpf.NavBar, DevExpress.Xpf.WindowsUI (app bar, page adorner, navigation frame), .WindowsUI.Navigation
+// DevExpress.Xpf.NavBar, DevExpress.Xpf.WindowsUI (app bar, page adorner, navigation frame and service), .WindowsUI.Navigation
 // and DevExpress.Xpf.Controls (wizard). Nothing is rendered; the navigation frame shows the view it is given as its
 // content and keeps a back journal.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Markup;
+using DevExpress.Mvvm;
+using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Core;
 
 namespace DevExpress.Xpf.LayoutControl
@@ -95,6 +98,26 @@ namespace DevExpress.Xpf.WindowsUI
         {
             if (CanGoBack) Content = journal.Pop();
         }
+    }
+
+    /// <summary>Navigation service over a NavigationFrame: shows the view named by the view type with the view model.</summary>
+    public class FrameNavigationService : ServiceBase, INavigationService
+    {
+        public static readonly DependencyProperty FrameProperty = DependencyProperty.Register("Frame", typeof(NavigationFrame), typeof(FrameNavigationService));
+        public NavigationFrame Frame { get => (NavigationFrame)GetValue(FrameProperty); set => SetValue(FrameProperty, value); }
+        public bool CanGoBack => Frame != null && Frame.CanGoBack;
+
+        public void Navigate(string viewType, object viewModel, object param, object parentViewModel, bool saveToJournal)
+        {
+            Type type = System.Reflection.Assembly.GetEntryAssembly()?.GetTypes().FirstOrDefault(t => t.Name == viewType && typeof(FrameworkElement).IsAssignableFrom(t));
+            if (type == null || Frame == null) return;
+            var view = (FrameworkElement)Activator.CreateInstance(type);
+            if (viewModel is ISupportParentViewModel child && parentViewModel != null) child.ParentViewModel = parentViewModel;
+            if (viewModel != null) view.DataContext = viewModel;
+            Frame.Navigate(view);
+            (viewModel as ISupportNavigation)?.OnNavigatedTo();
+        }
+        public void GoBack() => Frame?.GoBack();
     }
 }
 

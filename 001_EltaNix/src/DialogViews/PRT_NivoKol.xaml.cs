@@ -433,6 +433,7 @@ namespace EltaNix.DialogViews
                 }
 
             }
+            (DataContext as PRT_NivoKolViewModel).ShraniPodatke();
         }
     }
 }

@@ -196,7 +196,7 @@ namespace EltaNix.DialogViews
                 if (_PasswordCount > 1)
                 {
                     e.Handled = true;
-                    ((CustomPdfViewerControl)d).CloseDocumentCommand.Execute(null);
+                    ((Views.CustomPdfViewerControl)d).CloseDocumentCommand.Execute(null);
                     pdfView.IsSplashScreenShown = false;
                 }
                 else

@@ -972,6 +972,7 @@ namespace EltaNix.Views
             {
                 nlog.Error(ex, "PonudbeView_vgrdNivoDet2_CellValueChanged_Error");
             }           
+            ((PonudbeViewModel)this.DataContext).grdiNivo_CellValueChanged(e.Row);
         }
         /// <summary>
         /// Takes both operands as strings because the grid cells are read with ToString(). A
@@ -2278,6 +2279,11 @@ namespace EltaNix.Views
                 ((PonudbeViewModel)this.DataContext).XLS_PreberiPRT_DokSklNivo(((PRT_DokSkl)grdXLSVariante.CurrentItem)._id);
             }
         }//private void grdXLSVariante_CurrentItemChanged(object sender, DevExpress.Xpf.Grid.CurrentItemChangedEventArgs e)
+
+        private void treeListViewXLSSklopNivo_CellValueChanged(object sender, CellValueChangedEventArgs e)
+        {
+            ((PonudbeViewModel)this.DataContext).tvXLSSklopNivo_CellValueChanged(e.Row);
+        }
 
         private void treeListViewXLSSklopNivo_ShowingEditor(object sender, DevExpress.Xpf.Grid.TreeList.TreeListShowingEditorEventArgs e)
         {

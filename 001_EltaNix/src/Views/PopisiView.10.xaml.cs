@@ -202,6 +202,11 @@ namespace EltaNix.Views
 
         }
 
+        private void treeListViewXLSSklopNivo_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
+        {
+            ((PopisiViewModel)this.DataContext).tvXLSSklopNivo_CellValueChanged(e.Row);
+        }
+
         /// <summary>
         /// Only some columns can be edited, depending on the row type: 1 allows Opis columns, 2
         /// allows Globina and Opis, and 4 allows WBS and Opis. A null idTip throws here, and the

@@ -480,6 +480,7 @@ namespace EltaNix.Views
             {
                 nlog.Error(ex, "PopisiView_vgrdNivoDet2_CellValueChanged_Error");
             }
+            ((PopisiViewModel)this.DataContext).grdiNivo_CellValueChanged(e.Row);
         }
         #region IzracunVredPpd
         /// <summary>

@@ -492,6 +492,7 @@ namespace EltaNix.Views
                     else
                     {
                         ((ProjektiViewModel)this.DataContext).isProjektReadonly = true;
+                        dGridOdkleniProjekt.IsChecked = true;
                         dGridOdkleniProjekt.IsEnabled = false;
                     }
                 }
@@ -500,6 +501,8 @@ namespace EltaNix.Views
             {
                 dGridOdkleniProjekt.IsEnabled = true;
             }
+
+            ((ProjektiViewModel)this.DataContext).OsveziDokumenteZaProjekt((e.NewItem as Prt_Pro)?._id);
 
             // Calling BeginInit/EndInit on the property grid makes it rebuild its cell templates
             // for the new current item. ToggleSwitchAkcija stays true meanwhile, so the reloaded
@@ -527,6 +530,7 @@ namespace EltaNix.Views
                     else
                     {
                         ((ProjektiViewModel)this.DataContext).isReadonly = true;
+                        dGridOdkleni.IsChecked = true;
                         dGridOdkleni.IsEnabled = false;
                     }
                 }
@@ -2400,6 +2404,11 @@ namespace EltaNix.Views
 
         private void view_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
         {
+            ((ProjektiViewModel)this.DataContext).gridDok_cellValueChanged(e.Row);
+        }
+        private void gridViewProj_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
+        {
+            ((ProjektiViewModel)this.DataContext).gridPrtPro_CellValueChanged(e.Row);
         }
         private void view_CellValueChanging(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
         {

@@ -40,12 +40,8 @@ namespace EltaNix.Views
 
         protected IDialogService DialogVnosDokumenta { get { return this.GetService<IDialogService>("DialogVnosDokumenta"); } }
 
-        /// <summary>
-        /// The virtual getters returning null are overridden by the generated POCO type, which
-        /// supplies the service found in the view.
-        /// </summary>
-        public virtual IGridControlService GridControlServicePrtPro => null;
-        public virtual IGridControlService GridControlServicePrtDok => null;
+        public IGridControlService GridControlServicePrtPro => this.GetService<IGridControlService>("GridControlServicePrtPro");
+        public IGridControlService GridControlServicePrtDok => this.GetService<IGridControlService>("GridControlServicePrtDok");
 
         protected IDialogService DialogSeznamPostavkIsci { get { return this.GetService<IDialogService>("DialogSeznamPostavkIsci"); } }
 

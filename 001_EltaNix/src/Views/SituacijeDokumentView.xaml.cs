@@ -972,6 +972,7 @@ namespace EltaNix.Views
             {
                 nlog.Error(ex, "PonudbeView_vgrdNivoDet2_CellValueChanged_Error");
             }
+            ((SituacijeDokumentViewModel)this.DataContext).grdiNivo_CellValueChanged(e.Row);
         }
 
         /// <summary>
@@ -1847,8 +1848,8 @@ namespace EltaNix.Views
             }
             else
             {
-                this.nGridNivoOdkleni.IsEnabled = true;
-                this.nGridOdkleni.IsEnabled = true;
+                this.nGridNivoOdkleni.IsEnabled = ((SituacijeDokumentViewModel)this.DataContext).ToggleSwitchEnabled;
+                this.nGridOdkleni.IsEnabled = ((SituacijeDokumentViewModel)this.DataContext).ToggleSwitchEnabled;
             }
 
             if (PoljeFaza == 620)
@@ -2048,6 +2049,11 @@ namespace EltaNix.Views
             {
                 ((SituacijeDokumentViewModel)this.DataContext).XLS_PreberiPRT_DokSklNivo(((PRT_DokSkl)this.grdXLSVariante.CurrentItem)._id);
             }
+        }
+
+        private void treeListViewXLSSklopNivo_CellValueChanged(object sender, DevExpress.Xpf.Grid.CellValueChangedEventArgs e)
+        {
+            ((SituacijeDokumentViewModel)this.DataContext).tvXLSSklopNivo_CellValueChanged(e.Row);
         }
 
         private void treeListViewXLSSklopNivo_ShowingEditor(object sender, TreeListShowingEditorEventArgs e)

@@ -275,7 +275,7 @@ namespace EltaNix.Views
 
         private void navBarUvozSituacij_Click(object sender, EventArgs e)
         {
-            
+            ((SituacijeViewModel)this.DataContext).UvoziSituacije();
         }
 
         private void SlikaProjekt_Loaded(object sender, RoutedEventArgs e)
