@@ -682,8 +682,8 @@ namespace EltaNix
                     Vsote.VredObr = Vsote.VredObr + (n.VredObr == null ? 0.0M : n.VredObr);
                     Vsote.VredObrDdv = Vsote.VredObrDdv + (n.VredObrDdv == null ? 0.0M : n.VredObrDdv);
                     Vsote.VredObrBru = Vsote.VredObrBru + (n.VredObrBru == null ? 0.0M : n.VredObrBru);
-                    Vsote.VredIzvBrezPopMes = Vsote.VredIzvBrezPopMes + (podnivo.VredIzvBrezPopMes == null ? 0.0M : podnivo.VredIzvBrezPopMes);
-                    Vsote.VredIzvBrezPop = Vsote.VredIzvBrezPop + (podnivo.VredIzvBrezPop == null ? 0.0M : podnivo.VredIzvBrezPop);
+                    Vsote.VredIzvBrezPopMes = Vsote.VredIzvBrezPopMes + (n.VredIzvBrezPopMes == null ? 0.0M : n.VredIzvBrezPopMes);
+                    Vsote.VredIzvBrezPop = Vsote.VredIzvBrezPop + (n.VredIzvBrezPop == null ? 0.0M : n.VredIzvBrezPop);
 
                     Vsote.VredObrBrezPopMes = Vsote.VredObrBrezPopMes + (n.VredObrBrezPopMes == null ? 0.0M : n.VredObrBrezPopMes);
                     Vsote.VredObrMes = Vsote.VredObrMes + (n.VredObrMes == null ? 0.0M : n.VredObrMes);
