@@ -1,7 +1,6 @@
 // Stand-in for DevExpress MVVM (DevExpress.Mvvm.dll), written for this project from how its code calls it:
 // view model bases, commands, view injection, data-annotation attributes and small helpers.
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq.Expressions;
@@ -90,39 +89,15 @@ namespace DevExpress.Mvvm
     }
 
     /// <summary>
-    /// Regions hold view models injected under keys; navigating a region to a key activates that
-    /// view model (made on first use) and calls the handlers it registered for being navigated to.
+    /// Regions show view models injected under keys. Nothing injects one here (App.InitViewInjection,
+    /// the only caller of Inject, is compiled out), so navigating finds no view model and calls no handler.
     /// </summary>
     public class ViewInjectionManager
     {
         public static ViewInjectionManager Default { get; } = new ViewInjectionManager();
 
-        readonly Dictionary<Tuple<object, object>, Func<object>> factories = new Dictionary<Tuple<object, object>, Func<object>>();
-        readonly Dictionary<Tuple<object, object>, object> viewModels = new Dictionary<Tuple<object, object>, object>();
-        readonly Dictionary<object, object> activeKeys = new Dictionary<object, object>();
-        readonly ConditionalWeakTable<object, List<Action>> navigatedHandlers = new ConditionalWeakTable<object, List<Action>>();
-
-        public void Inject(object regionName, object key, Func<object> viewModelFactory, Type viewType)
-        {
-            factories[Tuple.Create(regionName, key)] = viewModelFactory;
-        }
-        public void Navigate(object regionName, object key)
-        {
-            var id = Tuple.Create(regionName, key);
-            if (activeKeys.TryGetValue(regionName, out object active) && Equals(active, key)) return;
-            if (!viewModels.TryGetValue(id, out object viewModel))
-            {
-                if (!factories.TryGetValue(id, out Func<object> factory)) return;
-                viewModels[id] = viewModel = factory();
-            }
-            activeKeys[regionName] = key;
-            if (viewModel != null && navigatedHandlers.TryGetValue(viewModel, out List<Action> handlers))
-                foreach (Action handler in handlers.ToArray()) handler();
-        }
-        public void RegisterNavigatedEventHandler(object viewModel, Action eventHandler)
-        {
-            navigatedHandlers.GetOrCreateValue(viewModel).Add(eventHandler);
-        }
+        public void Navigate(object regionName, object key) { }
+        public void RegisterNavigatedEventHandler(object viewModel, Action eventHandler) { }
     }
 }
 

@@ -56,7 +56,6 @@ namespace DevExpress.Xpf.Core
     }
 
     public class CancelRoutedEventArgs : RoutedEventArgs { public bool Cancel { get; set; } }
-    public delegate void CancelRoutedEventHandler(object sender, CancelRoutedEventArgs e);
 
     // Record drag-and-drop of the grid views.
     public enum DropPosition { None, Append, Inside, Before, After }
@@ -70,7 +69,6 @@ namespace DevExpress.Xpf.Core
         public object[] Records { get; set; }
         public bool AllowDrag { get; set; }
         public DragDropEffects AllowedEffects { get; set; }
-        public IDataObject Data { get; set; }
     }
     public class DragRecordOverEventArgs : RoutedEventArgs
     {
@@ -78,14 +76,12 @@ namespace DevExpress.Xpf.Core
         public DragDropEffects Effects { get; set; }
         public DropPosition DropPosition { get; set; }
         public object TargetRecord { get; set; }
-        public int TargetRowHandle { get; set; }
         public bool IsFromOutside { get; set; }
         public Type GetRecordType() => (Data?.GetData(typeof(RecordDragDropData)) as RecordDragDropData)?.Records?.GetType().GetElementType();
     }
     public class DropRecordEventArgs : RoutedEventArgs
     {
         public IDataObject Data { get; set; }
-        public DragDropEffects Effects { get; set; }
         public DropPosition DropPosition { get; set; }
         public object TargetRecord { get; set; }
         public int TargetRowHandle { get; set; }
@@ -94,7 +90,6 @@ namespace DevExpress.Xpf.Core
     public class CompleteRecordDragDropEventArgs : RoutedEventArgs
     {
         public object[] Records { get; set; }
-        public DragDropEffects Effects { get; set; }
     }
     public delegate void StartRecordDragEventHandler(object sender, StartRecordDragEventArgs e);
     public delegate void DragRecordOverEventHandler(object sender, DragRecordOverEventArgs e);

@@ -46,13 +46,11 @@ namespace DevExpress.Xpf.PdfViewer
     public class SelectionEventArgs : RoutedEventArgs { }
     public class PopupMenuShowingEventArgs : RoutedEventArgs { }
     public class PdfPrintPageEventArgs : EventArgs { public bool Cancel { get; set; } }
-    public class UriOpeningEventArgs : EventArgs { public Uri Uri { get; set; } public bool Cancel { get; set; } }
+    public class UriOpeningEventArgs : EventArgs { public bool Cancel { get; set; } }
     public delegate void GetDocumentPasswordEventHandler(DependencyObject d, GetDocumentPasswordEventArgs e);
     public delegate void DocumentClosingEventHandler(DependencyObject d, DocumentClosingEventArgs e);
     public delegate void SelectionEventHandler(DependencyObject d, SelectionEventArgs e);
-    public delegate void PopupMenuShowingEventHandler(DependencyObject d, PopupMenuShowingEventArgs e);
     public delegate void PdfPrintPageEventHandler(DependencyObject d, PdfPrintPageEventArgs e);
-    public delegate void UriOpeningEventHandler(DependencyObject d, UriOpeningEventArgs e);
 
     /// <summary>The open document: there is no PDF reader here, so it has no outlines.</summary>
     public class PdfDocumentViewModel
@@ -67,9 +65,7 @@ namespace DevExpress.Xpf.PdfViewer
         public event GetDocumentPasswordEventHandler GetDocumentPassword;
         public event DocumentClosingEventHandler DocumentClosing;
         public event SelectionEventHandler SelectionStarted;
-        public event PopupMenuShowingEventHandler PopupMenuShowing;
         public event PdfPrintPageEventHandler PrintPage;
-        public event UriOpeningEventHandler UriOpening;
     }
 
     // Panes of the viewer that behaviours attach to.

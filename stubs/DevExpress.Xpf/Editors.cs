@@ -41,7 +41,6 @@ namespace DevExpress.Xpf.Editors
     public delegate void EditValueChangingEventHandler(object sender, EditValueChangingEventArgs e);
     public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
     public delegate void ConvertEditValueEventHandler(DependencyObject sender, ConvertEditValueEventArgs e);
-    public delegate void HyperlinkEditRequestNavigationEventHandler(object sender, HyperlinkEditRequestNavigationEventArgs e);
 
     public enum MaskType { None, Simple, Regular, RegEx, Numeric, DateTime, DateTimeAdvancingCaret, TimeSpan }
 
@@ -81,10 +80,7 @@ namespace DevExpress.Xpf.Editors
     {
         public string Password { get => Text; set => Text = value; }
     }
-    public class HyperlinkEdit : TextEditBase
-    {
-        public event HyperlinkEditRequestNavigationEventHandler RequestNavigation;
-    }
+    public class HyperlinkEdit : TextEditBase { }
 
     public class CheckEdit : BaseEdit
     {

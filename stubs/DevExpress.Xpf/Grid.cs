@@ -168,7 +168,6 @@ namespace DevExpress.Xpf.Grid
         public bool AutoWidth { get; set; }
         public bool ShowTotalSummary { get; set; }
         public event CustomRowAppearanceEventHandler CustomRowAppearance;
-        public event CancelRoutedEventHandler BeforeLayoutRefresh;
         public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(int.MinValue + 1);
     }
     public class CardView : GridViewBase { }
@@ -247,7 +246,6 @@ namespace DevExpress.Xpf.Grid
     }
     public class SelectedItemChangedEventArgs : RoutedEventArgs
     {
-        public object OldItem { get; set; }
         public object NewItem { get; set; }
     }
     public class CurrentColumnChangedEventArgs : RoutedEventArgs
@@ -268,7 +266,6 @@ namespace DevExpress.Xpf.Grid
     {
         public GridColumn Column { get; set; }
         public object Row { get; set; }
-        public int RowHandle { get; set; }
         public object Value { get; set; }
         public object OldValue { get; set; }
     }
@@ -291,7 +288,6 @@ namespace DevExpress.Xpf.Grid
     {
         public GridColumn Column { get; set; }
         public object Row { get; set; }
-        public int RowHandle { get; set; }
     }
     public delegate void CurrentItemChangedEventHandler(object sender, CurrentItemChangedEventArgs e);
     public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);

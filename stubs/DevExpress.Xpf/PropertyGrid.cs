@@ -36,7 +36,6 @@ namespace DevExpress.Xpf.PropertyGrid
         public event CellValueChangingEventHandler CellValueChanging;
         public event ShowingPropertyGridEditorEventHandler ShowingEditor;
         public event ValidateCellEventHandler ValidateCell;
-        public event CustomExpandEventHandler CustomExpand;
         public void Collapse(string path) { }
     }
 
@@ -71,11 +70,9 @@ namespace DevExpress.Xpf.PropertyGrid
     public class CustomExpandEventArgs : RoutedEventArgs
     {
         public RowData Row { get; set; }
-        public bool IsExpanded { get; set; }
     }
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs args);
     public delegate void CellValueChangingEventHandler(object sender, CellValueChangingEventArgs args);
     public delegate void ShowingPropertyGridEditorEventHandler(object sender, ShowingPropertyGridEditorEventArgs e);
     public delegate void ValidateCellEventHandler(object sender, ValidateCellEventArgs args);
-    public delegate void CustomExpandEventHandler(object sender, CustomExpandEventArgs args);
 }
