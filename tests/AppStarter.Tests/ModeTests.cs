@@ -80,7 +80,7 @@ namespace AppStarter.Tests
         {
             Assert.Equal("data", File.ReadAllText(Path.Combine(dir, "sub", "data.txt")));
             string marker = Path.Combine(dir, "started.txt");
-            for (int i = 0; i < 100 && !File.Exists(marker); i++) Thread.Sleep(100);
+            for (int i = 0; i < 100 && !(File.Exists(marker) && File.ReadAllText(marker) == Started); i++) Thread.Sleep(100);
             Assert.Equal(Started, File.ReadAllText(marker));
         }
 
@@ -262,7 +262,7 @@ namespace AppStarter.Tests
             PointWcfAt(FreePort());
             Run($"\"{target}\"", "^Posodobitev opozorilo.$");
             string marker = Path.Combine(target, "started.txt");
-            for (int i = 0; i < 100 && !File.Exists(marker); i++) Thread.Sleep(100);
+            for (int i = 0; i < 100 && !(File.Exists(marker) && File.ReadAllText(marker) == Started); i++) Thread.Sleep(100);
             Assert.Equal(Started, File.ReadAllText(marker));
         }
     }

@@ -52,7 +52,7 @@ namespace AppStarter
             Control.CheckForIllegalCrossThreadCalls = false;
             this.Text = AppStarter.Properties.Settings.Default.FormCaption;
 
-            bgWorker.RunWorkerAsync(_destinationPath);
+            BeginInvoke(new MethodInvoker(() => bgWorker_DoWork(bgWorker, new DoWorkEventArgs(_destinationPath))));
         }
 
 
@@ -95,7 +95,7 @@ namespace AppStarter
                     httpLoader.Dispose();
                     break;
                 case enumTypeOver.WCF:
-
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(null); // Mono's WCF client would wait on this thread's queue
                     AppWCFUpdater sWCFLoader = new AppWCFUpdater(_FTPSource, _UserName, _Password, _targetDir);
                     sWCFLoader._lblLabel = lblAction;
                     sWCFLoader._Bar = pBar;
