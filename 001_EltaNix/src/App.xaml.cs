@@ -138,11 +138,11 @@ namespace EltaNix
         }
 
         /// <summary>
-        /// Elapsed.Seconds is only the seconds part (0 to 59), so after 75 seconds this returns 15.
+        /// Seconds since the start, against which the web API tokens' expiry is checked.
         /// </summary>
         public int ElapsedSeconds
         {
-            get { return _StopWatch.Elapsed.Seconds; }
+            get { return (int)_StopWatch.Elapsed.TotalSeconds; }
 
 
         }
