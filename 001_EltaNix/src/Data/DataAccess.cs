@@ -479,20 +479,7 @@ namespace EltaNix
             db.Insert(nivo);
             nivo.IDNivo = nivo._id;
             db.Update(nivo);
-            PRT_Nivo_TXT t = new PRT_Nivo_TXT
-            {
-                _id_IDNivo_parent = nivo._id,
-                IDNivo = nivo._id,
-                IDS_Jez_SourceID = JezikBesedila(dok.IDS_Jez_SourceID),
-                Opis = nivo.Opis,
-                KrOpis = nivo.KrOpis,
-                OrgOpis = nivo.OrgOpis,
-                OrgOpom = nivo.OrgOpom,
-                Opom = nivo.Opom,
-                DopoOpis = nivo.DopoOpis
-            };
-            db.Insert(t);
-            nivo.Prt_Nivo_TXT_id = t._id;
+            Prt_Nivo_Add_Besedilo(db, nivo, dok);
             return nivo._id;
         }
 
@@ -526,15 +513,34 @@ namespace EltaNix
             SQLiteConnection conn = mFunctions.SQLConnection();
             try
             {
-                Prt_Dok dok = conn.Get<Prt_Dok>(nivo._id_IDDok_parent);
-                PRT_Nivo_TXT t = new PRT_Nivo_TXT { _id_IDNivo_parent = nivo._id, IDNivo = nivo.IDNivo ?? 0, IDS_Jez_SourceID = JezikBesedila(dok.IDS_Jez_SourceID), Opis = nivo.Opis, KrOpis = nivo.KrOpis, OrgOpis = nivo.OrgOpis, OrgOpom = nivo.OrgOpom, Opom = nivo.Opom, DopoOpis = nivo.DopoOpis };
-                conn.Insert(t);
-                nivo.Prt_Nivo_TXT_id = t._id;
+                Prt_Nivo_Add_Besedilo(conn, nivo, conn.Get<Prt_Dok>(nivo._id_IDDok_parent));
             }
             finally
             {
                 conn.Close();
             }
+        }
+
+        /// <summary>
+        /// Besedila vrstice vpiše v PRT_Nivo_TXT v jeziku besedil dokumenta dok (JezikBesedila)
+        /// in v vrstico zapiše _id besedila.
+        /// </summary>
+        private static void Prt_Nivo_Add_Besedilo(SQLiteConnection db, Prt_Nivo nivo, Prt_Dok dok)
+        {
+            PRT_Nivo_TXT t = new PRT_Nivo_TXT
+            {
+                _id_IDNivo_parent = nivo._id,
+                IDNivo = nivo.IDNivo ?? 0,
+                IDS_Jez_SourceID = JezikBesedila(dok.IDS_Jez_SourceID),
+                Opis = nivo.Opis,
+                KrOpis = nivo.KrOpis,
+                OrgOpis = nivo.OrgOpis,
+                OrgOpom = nivo.OrgOpom,
+                Opom = nivo.Opom,
+                DopoOpis = nivo.DopoOpis
+            };
+            db.Insert(t);
+            nivo.Prt_Nivo_TXT_id = t._id;
         }
 
         private static List<Prt_Nivo> NivoInPodnivoji(SQLiteConnection conn, int? idNivo, int idDok)
