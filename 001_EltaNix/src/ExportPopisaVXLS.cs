@@ -174,7 +174,7 @@ namespace EltaNix
             foreach (PRT_DokSklNivo p in popisi)
             {
                 List<DataRow> vrstice = deli[p].Rows.Cast<DataRow>().ToList();
-                var ids = vrstice.Select(r => r["IDNivo"]).ToList();
+                var ids = new HashSet<object>(vrstice.Select(r => r["IDNivo"]));
                 for (int i = 0; i < vrstice.Count; i++)
                 {
                     DataRow r = vrstice[i];

@@ -38,12 +38,8 @@ namespace GemBox.Spreadsheet
                 return new ExcelFile(WorkbookFactory.Create(stream));
         }
 
-        /// <summary>Recalculates every formula of every worksheet.</summary>
-        public void Calculate()
-        {
-            foreach (var worksheet in Worksheets)
-                worksheet.Calculate();
-        }
+        /// <summary>Recalculates every formula of every worksheet, with one evaluator for the workbook.</summary>
+        public void Calculate() => Workbook.GetCreationHelper().CreateFormulaEvaluator().EvaluateAll();
 
         /// <summary>Writes the workbook; Open XML workbooks become macro-enabled for .xlsm.</summary>
         public void Save(string fileName)
