@@ -287,18 +287,18 @@ namespace EltaNix.Reports
         private DevExpress.XtraReports.UI.XRLine xrLine1;
         private DevExpress.XtraReports.UI.XRPageInfo xrPageInfo1;
         private DevExpress.XtraReports.UI.DetailReportBand DetailReport;
-        private DevExpress.XtraReports.UI.GroupHeaderBand GroupHeader1;
+        protected DevExpress.XtraReports.UI.GroupHeaderBand GroupHeader1;
         private DevExpress.XtraReports.UI.XRLabel lWBS;
-        private DevExpress.XtraReports.UI.XRLabel lOpis;
-        private DevExpress.XtraReports.UI.XRLabel lVred1;
+        protected DevExpress.XtraReports.UI.XRLabel lOpis;
+        protected DevExpress.XtraReports.UI.XRLabel lVred1;
         private DevExpress.XtraReports.UI.XRLine xrLine2;
-        private DevExpress.XtraReports.UI.DetailBand Detail1;
+        protected DevExpress.XtraReports.UI.DetailBand Detail1;
         private DevExpress.XtraReports.UI.XRLabel lblSif;
-        private DevExpress.XtraReports.UI.XRLabel lblOpis;
-        private DevExpress.XtraReports.UI.XRLabel lblVred1;
+        protected DevExpress.XtraReports.UI.XRLabel lblOpis;
+        protected DevExpress.XtraReports.UI.XRLabel lblVred1;
         private DevExpress.XtraReports.UI.DetailReportBand DetailReport1;
-        private DevExpress.XtraReports.UI.DetailBand DetailDdv;
-        private DevExpress.XtraReports.UI.XRLabel lblTip;
-        private DevExpress.XtraReports.UI.XRLabel lblVred;
+        protected DevExpress.XtraReports.UI.DetailBand DetailDdv;
+        protected DevExpress.XtraReports.UI.XRLabel lblTip;
+        protected DevExpress.XtraReports.UI.XRLabel lblVred;
     }
 }

@@ -1,26 +1,15 @@
-using System;
-using System.Drawing.Printing;
-
 namespace EltaNix.Reports
 {
     /// <summary>
-    /// Recapitulation of an interim statement: its groups down to the chosen depth with their cumulative
-    /// and monthly billed values, then the statement summary (lPrtDokDdvVertical, Vred and VredMes).
+    /// Recapitulation of an interim statement: as PrintPrtDokRekapitulacija (the same groups down to the
+    /// chosen depth), with their cumulative and monthly billed values, then the statement summary
+    /// (lPrtDokDdvVertical, Vred and VredMes).
     /// </summary>
-    public partial class PrintPrtDokRekapitulacijaSituacija : DevExpress.XtraReports.UI.XtraReport
+    public partial class PrintPrtDokRekapitulacijaSituacija : PrintPrtDokRekapitulacija
     {
         public PrintPrtDokRekapitulacijaSituacija()
         {
             InitializeComponent();
-        }
-
-        private void Detail1_BeforePrint(object sender, PrintEventArgs e)
-        {
-            // Only groups (IDS_NivoTip 1) are recapitulated, down to the depth chosen in the print
-            // dialog; without one, only the top level.
-            int? globina = ((PonudbeReportClass.PrintPrtNivo)GetCurrentRow()).LParametri[0].Globina;
-            e.Cancel = Convert.ToInt32(DetailReport.GetCurrentColumnValue("IDS_NivoTip")) != 1
-                || Convert.ToInt32(DetailReport.GetCurrentColumnValue("Globina")) > (globina ?? 1);
         }
     }
 }

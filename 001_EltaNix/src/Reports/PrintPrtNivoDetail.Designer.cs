@@ -293,7 +293,7 @@ namespace EltaNix.Reports
         #endregion
 
         private DevExpress.XtraReports.UI.DetailBand Detail;
-        private DevExpress.XtraReports.UI.TopMarginBand TopMargin;
+        protected DevExpress.XtraReports.UI.TopMarginBand TopMargin;
         private DevExpress.XtraReports.UI.XRLabel lblProjekt;
         private DevExpress.XtraReports.UI.XRLabel lblDokument;
         private DevExpress.XtraReports.UI.BottomMarginBand BottomMargin;
@@ -308,9 +308,9 @@ namespace EltaNix.Reports
         private DevExpress.XtraReports.UI.XRLabel lCenaEM;
         private DevExpress.XtraReports.UI.XRLabel lVrednost;
         private DevExpress.XtraReports.UI.XRLine xrLine2;
-        private DevExpress.XtraReports.UI.DetailBand Detail1;
+        protected DevExpress.XtraReports.UI.DetailBand Detail1;
         private DevExpress.XtraReports.UI.XRLabel lblSif;
-        private DevExpress.XtraReports.UI.XRRichText richOpis;
+        protected DevExpress.XtraReports.UI.XRRichText richOpis;
         private DevExpress.XtraReports.UI.XRLabel lblEM;
         private DevExpress.XtraReports.UI.XRLabel lblKol;
         private DevExpress.XtraReports.UI.XRLabel lblCena;
