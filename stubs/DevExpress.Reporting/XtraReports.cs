@@ -2,7 +2,6 @@
 // from how its reports and their callers use it. A report keeps its bands, controls, data source and parameters,
 // but nothing is rendered: CreateDocument, PDF export and BeforePrint/AfterPrint handlers never run a layout here.
 using System;
-using System.Collections;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
@@ -245,14 +244,10 @@ namespace DevExpress.XtraReports.UI
         public XRCollection<Band> Bands { get; } = new XRCollection<Band>();
         public XtraReportBase Report => this;
 
-        /// <summary>No document is built, so the current row is the first row of a list data source.</summary>
-        public object GetCurrentRow() => RowAt(0);
-        public object GetCurrentColumnValue(string columnName) => ColumnValue(RowAt(0), columnName);
-        public object GetNextColumnValue(string columnName) => ColumnValue(RowAt(1), columnName);
-
-        object RowAt(int index) => DataSource is IList rows && rows.Count > index ? rows[index] : null;
-        static object ColumnValue(object row, string columnName) =>
-            row == null ? null : TypeDescriptor.GetProperties(row)[columnName]?.GetValue(row);
+        /// <summary>No document is built, so there is no current row.</summary>
+        public object GetCurrentRow() => null;
+        public object GetCurrentColumnValue(string columnName) => null;
+        public object GetNextColumnValue(string columnName) => null;
     }
 
     public class DetailReportBand : XtraReportBase

@@ -1,5 +1,6 @@
 // Plain stand-in for DevExpress WPF controls written for this project: DevExpress.Xpf.Bars (toolbar, bar items,
 // popup menu). Items keep their content and state; PerformClick raises ItemClick. Nothing is rendered.
+using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,14 +15,13 @@ namespace DevExpress.Xpf.Bars
         public ItemClickEventArgs(BarItem item) { Item = item; }
         public BarItem Item { get; }
     }
-    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
     public class BarItem : FrameworkContentElement
     {
         public static readonly DependencyProperty IsVisibleProperty = Dp.R<BarItem, bool>("IsVisible", true);
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
         public object Content { get; set; }
-        public event ItemClickEventHandler ItemClick;
+        public event EventHandler<ItemClickEventArgs> ItemClick;
         public virtual void PerformClick() => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
     }
     public class BarButtonItem : BarItem { }
@@ -33,7 +33,7 @@ namespace DevExpress.Xpf.Bars
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
                 (d, e) => { var item = (BarCheckItem)d; item.CheckedChanged?.Invoke(item, new ItemClickEventArgs(item)); }));
         public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
-        public event ItemClickEventHandler CheckedChanged;
+        public event EventHandler<ItemClickEventArgs> CheckedChanged;
         public override void PerformClick() { IsChecked = IsChecked != true; base.PerformClick(); }
     }
 

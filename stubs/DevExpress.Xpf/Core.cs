@@ -91,10 +91,6 @@ namespace DevExpress.Xpf.Core
     {
         public object[] Records { get; set; }
     }
-    public delegate void StartRecordDragEventHandler(object sender, StartRecordDragEventArgs e);
-    public delegate void DragRecordOverEventHandler(object sender, DragRecordOverEventArgs e);
-    public delegate void DropRecordEventHandler(object sender, DropRecordEventArgs e);
-    public delegate void CompleteRecordDragDropEventHandler(object sender, CompleteRecordDragDropEventArgs e);
 
     // UI services: they register with the view model of the view they are attached to and show nothing.
     public class DialogService : ServiceBase, IDialogService

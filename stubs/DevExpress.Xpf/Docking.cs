@@ -1,5 +1,6 @@
 // Plain stand-in for DevExpress WPF controls written for this project: DevExpress.Xpf.Docking (dock layout manager,
 // layout groups and panels, auto-hide groups, dock controller) and DevExpress.Xpf.Docking.Base. Nothing is rendered.
+using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -53,8 +54,8 @@ namespace DevExpress.Xpf.Docking
         public LayoutGroup LayoutRoot { get; set; }
         public ObservableCollection<AutoHideGroup> AutoHideGroups { get; } = new ObservableCollection<AutoHideGroup>();
         public IDockController DockController { get; } = new DockController();
-        public event DockItemExpandedEventHandler DockItemExpanded;
-        public event DockItemCancelEventHandler DockItemClosing;
+        public event EventHandler<DockItemExpandedEventArgs> DockItemExpanded;
+        public event EventHandler<ItemCancelEventArgs> DockItemClosing;
     }
 }
 
@@ -74,6 +75,4 @@ namespace DevExpress.Xpf.Docking.Base
     {
         public DockItemExpandedEventArgs(BaseLayoutItem item) : base(item) { }
     }
-    public delegate void DockItemExpandedEventHandler(object sender, DockItemExpandedEventArgs e);
-    public delegate void DockItemCancelEventHandler(object sender, ItemCancelEventArgs e);
 }

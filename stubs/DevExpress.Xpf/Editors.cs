@@ -37,9 +37,6 @@ namespace DevExpress.Xpf.Editors
     }
     public class ConvertEditValueEventArgs : RoutedEventArgs { public object EditValue { get; set; } }
     public class HyperlinkEditRequestNavigationEventArgs : RoutedEventArgs { }
-    public delegate void EditValueChangedEventHandler(object sender, EditValueChangedEventArgs e);
-    public delegate void EditValueChangingEventHandler(object sender, EditValueChangingEventArgs e);
-    public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
     public delegate void ConvertEditValueEventHandler(DependencyObject sender, ConvertEditValueEventArgs e);
 
     public enum MaskType { None, Simple, Regular, RegEx, Numeric, DateTime, DateTimeAdvancingCaret, TimeSpan }
@@ -53,11 +50,11 @@ namespace DevExpress.Xpf.Editors
         public bool ShowBorder { get; set; } = true;
         public bool AllowNullInput { get; set; }
         public BaseValidationError ValidationError { get; set; }
-        public event EditValueChangedEventHandler EditValueChanged;
-        public event EditValueChangingEventHandler EditValueChanging;
+        public event EventHandler<EditValueChangedEventArgs> EditValueChanged;
+        public event EventHandler<EditValueChangingEventArgs> EditValueChanging;
         public static readonly RoutedEvent ValidateEvent =
-            EventManager.RegisterRoutedEvent("Validate", RoutingStrategy.Direct, typeof(ValidationEventHandler), typeof(BaseEdit));
-        public event ValidationEventHandler Validate { add => AddHandler(ValidateEvent, value); remove => RemoveHandler(ValidateEvent, value); }
+            EventManager.RegisterRoutedEvent("Validate", RoutingStrategy.Direct, typeof(EventHandler<ValidationEventArgs>), typeof(BaseEdit));
+        public event EventHandler<ValidationEventArgs> Validate { add => AddHandler(ValidateEvent, value); remove => RemoveHandler(ValidateEvent, value); }
     }
 
     public class TextEditBase : BaseEdit
@@ -115,8 +112,8 @@ namespace DevExpress.Xpf.Editors
         public BaseEditStyleSettings StyleSettings { get; set; }
         public bool AllowDragDrop { get; set; }
         public event RoutedEventHandler SelectedIndexChanged;
-        public event DragRecordOverEventHandler DragRecordOver;
-        public event DropRecordEventHandler DropRecord;
+        public event EventHandler<DragRecordOverEventArgs> DragRecordOver;
+        public event EventHandler<DropRecordEventArgs> DropRecord;
     }
     public class ListBoxEditItem : ListBoxItem { }
 

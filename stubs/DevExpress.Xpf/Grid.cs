@@ -1,6 +1,6 @@
 // Plain stand-in for DevExpress WPF controls written for this project: DevExpress.Xpf.Grid (grid control, columns,
 // table/card/tree-list views, nodes, event arguments), .TreeList, .LookUp and .Printing. The grid keeps its items
-// source, columns and current/selected item and works on its rows through reflection on the items; it renders nothing.
+// source, columns and current/selected item; it renders nothing and has no rows to read or write.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,7 +39,7 @@ namespace DevExpress.Xpf.Grid
         public BaseEditSettings EditSettings { get; set; }
         public UnboundColumnType UnboundType { get; set; }
         public ColumnSortOrder SortOrder { get; set; }
-        public event GridCellValidationEventHandler Validate;
+        public event EventHandler<GridCellValidationEventArgs> Validate;
     }
     public class GridColumn : ColumnBase
     {
@@ -61,6 +61,7 @@ namespace DevExpress.Xpf.Grid
 
     public class DataControlBase : Control
     {
+        internal const int InvalidRowHandle = int.MinValue + 1;
         public static readonly DependencyProperty ItemsSourceProperty = Dp.R<DataControlBase, object>("ItemsSource");
         public static readonly DependencyProperty CurrentItemProperty = Dp.R<DataControlBase, object>("CurrentItem");
         public static readonly DependencyProperty SelectedItemProperty = Dp.R<DataControlBase, object>("SelectedItem");
@@ -70,10 +71,10 @@ namespace DevExpress.Xpf.Grid
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
         public MultiSelectMode SelectionMode { get; set; }
-        public event CurrentItemChangedEventHandler CurrentItemChanged;
-        public event SelectedItemChangedEventHandler SelectedItemChanged;
-        public event CurrentColumnChangedEventHandler CurrentColumnChanged;
-        public event GridSelectionChangedEventHandler SelectionChanged;
+        public event EventHandler<CurrentItemChangedEventArgs> CurrentItemChanged;
+        public event EventHandler<SelectedItemChangedEventArgs> SelectedItemChanged;
+        public event EventHandler<CurrentColumnChangedEventArgs> CurrentColumnChanged;
+        public event EventHandler<GridSelectionChangedEventArgs> SelectionChanged;
     }
 
     [ContentProperty("Columns")]
@@ -85,35 +86,29 @@ namespace DevExpress.Xpf.Grid
         public GridColumnCollection Columns { get; } = new GridColumnCollection();
         public ObservableCollection<GridSummaryItem> TotalSummary { get; } = new ObservableCollection<GridSummaryItem>();
         public AutoGenerateColumnsMode AutoGenerateColumns { get; set; }
-        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+        public event EventHandler<CustomColumnDisplayTextEventArgs> CustomColumnDisplayText;
 
-        // Rows are the items of ItemsSource in their order; the row handle is the index.
-        IList Rows => ItemsSource as IList ?? (ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
-        int FocusedRowHandle => View?.FocusedRowHandle ?? 0;
-        public IList VisibleItems => Rows;
-        public int VisibleRowCount => Rows.Count;
-        public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < Rows.Count ? Rows[rowHandle] : null;
-        public object GetFocusedRow() => GetRow(FocusedRowHandle);
-        public object GetCellValue(int rowHandle, string fieldName) => GetRow(rowHandle)?.GetType().GetProperty(fieldName ?? "")?.GetValue(GetRow(rowHandle));
-        public object GetCellValue(int rowHandle, GridColumn column) => GetCellValue(rowHandle, column?.FieldName);
-        public void SetCellValue(int rowHandle, string fieldName, object value) => GetRow(rowHandle)?.GetType().GetProperty(fieldName ?? "")?.SetValue(GetRow(rowHandle), value);
-        public void SetCellValue(int rowHandle, GridColumn column, object value) => SetCellValue(rowHandle, column?.FieldName, value);
-        public object GetFocusedRowCellValue(string fieldName) => GetCellValue(FocusedRowHandle, fieldName);
-        public object GetFocusedRowCellValue(GridColumn column) => GetCellValue(FocusedRowHandle, column?.FieldName);
-        public void SetFocusedRowCellValue(string fieldName, object value) => SetCellValue(FocusedRowHandle, fieldName, value);
-        public void SetFocusedRowCellValue(GridColumn column, object value) => SetCellValue(FocusedRowHandle, column?.FieldName, value);
-        public int FindRowByValue(string fieldName, object value)
-        {
-            for (int i = 0; i < Rows.Count; i++) if (Equals(GetCellValue(i, fieldName), value)) return i;
-            return int.MinValue + 1;
-        }
+        // There is no data engine behind the grid: it shows no rows, so row and cell lookups find
+        // nothing and cell writes go nowhere.
+        public IList VisibleItems { get; } = new object[0];
+        public int VisibleRowCount => 0;
+        public object GetRow(int rowHandle) => null;
+        public object GetFocusedRow() => null;
+        public object GetCellValue(int rowHandle, string fieldName) => null;
+        public object GetCellValue(int rowHandle, GridColumn column) => null;
+        public void SetCellValue(int rowHandle, string fieldName, object value) { }
+        public void SetCellValue(int rowHandle, GridColumn column, object value) { }
+        public object GetFocusedRowCellValue(string fieldName) => null;
+        public object GetFocusedRowCellValue(GridColumn column) => null;
+        public void SetFocusedRowCellValue(string fieldName, object value) { }
+        public void SetFocusedRowCellValue(GridColumn column, object value) { }
+        public int FindRowByValue(string fieldName, object value) => InvalidRowHandle;
         public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
         public int GetRowVisibleIndexByHandle(int rowHandle) => rowHandle;
-        public int[] GetSelectedRowHandles() => (SelectedItems ?? new object[0]).Cast<object>().Select(Rows.IndexOf).ToArray();
-        public void SelectItem(int rowHandle) => SelectedItems?.Add(GetRow(rowHandle));
+        public int[] GetSelectedRowHandles() => new int[0];
+        public void SelectItem(int rowHandle) { }
         public void UnselectAll() => SelectedItems?.Clear();
-        public object GetTotalSummaryValue(GridSummaryItem item) => item.SummaryType != SummaryItemType.Sum ? null
-            : (object)Enumerable.Range(0, Rows.Count).Sum(i => Convert.ToDecimal(GetCellValue(i, item.FieldName) ?? 0m));
+        public object GetTotalSummaryValue(GridSummaryItem item) => null;
         public void RefreshData() { }
         public void RefreshRow(int rowHandle) { }
         public void ClearSorting() { }
@@ -124,8 +119,7 @@ namespace DevExpress.Xpf.Grid
 
     public abstract class DataViewBase : Control, IGridViewFactory<ColumnWrapper, RowBaseWrapper>
     {
-        public static readonly DependencyProperty FocusedRowHandleProperty = DependencyProperty.Register("FocusedRowHandle", typeof(int), typeof(DataViewBase),
-            new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static readonly DependencyProperty FocusedRowHandleProperty = Dp.R<DataViewBase, int>("FocusedRowHandle");
         public static readonly DependencyProperty AllowEditingProperty = Dp.R<DataViewBase, bool>("AllowEditing", true);
         internal GridControl DataControl { get; set; }
         public int FocusedRowHandle { get => (int)GetValue(FocusedRowHandleProperty); set => SetValue(FocusedRowHandleProperty, value); }
@@ -135,12 +129,12 @@ namespace DevExpress.Xpf.Grid
         public bool ShowColumnHeaders { get; set; } = true;
         public GridViewNavigationStyle NavigationStyle { get; set; }
         public ObservableCollection<BarItem> RowCellMenuCustomizations { get; } = new ObservableCollection<BarItem>();
-        public event FocusedRowChangedEventHandler FocusedRowChanged;
-        public event RowDoubleClickEventHandler RowDoubleClick;
-        public event StartRecordDragEventHandler StartRecordDrag;
-        public event DragRecordOverEventHandler DragRecordOver;
-        public event DropRecordEventHandler DropRecord;
-        public event CompleteRecordDragDropEventHandler CompleteRecordDragDrop;
+        public event EventHandler<FocusedRowChangedEventArgs> FocusedRowChanged;
+        public event EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+        public event EventHandler<StartRecordDragEventArgs> StartRecordDrag;
+        public event EventHandler<DragRecordOverEventArgs> DragRecordOver;
+        public event EventHandler<DropRecordEventArgs> DropRecord;
+        public event EventHandler<CompleteRecordDragDropEventArgs> CompleteRecordDragDrop;
 
         public static RowHandle GetRowHandle(DependencyObject d) => null;
         public void MoveFocusedRow(int rowHandle) => FocusedRowHandle = rowHandle;
@@ -158,17 +152,17 @@ namespace DevExpress.Xpf.Grid
     {
         public GridControl Grid => DataControl;
         public bool ShowGroupPanel { get; set; } = true;
-        public event ShowingEditorEventHandler ShowingEditor;
-        public event CellValueChangedEventHandler CellValueChanged;
-        public event CellValueChangedEventHandler CellValueChanging;
-        public event GridCellValidationEventHandler ValidateCell;
+        public event EventHandler<ShowingEditorEventArgs> ShowingEditor;
+        public event EventHandler<CellValueChangedEventArgs> CellValueChanged;
+        public event EventHandler<CellValueChangedEventArgs> CellValueChanging;
+        public event EventHandler<GridCellValidationEventArgs> ValidateCell;
     }
     public class TableView : GridViewBase
     {
         public bool AutoWidth { get; set; }
         public bool ShowTotalSummary { get; set; }
-        public event CustomRowAppearanceEventHandler CustomRowAppearance;
-        public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(int.MinValue + 1);
+        public event EventHandler<CustomRowAppearanceEventArgs> CustomRowAppearance;
+        public TableViewHitInfo CalcHitInfo(DependencyObject d) => new TableViewHitInfo(DataControlBase.InvalidRowHandle);
     }
     public class CardView : GridViewBase { }
 
@@ -181,18 +175,18 @@ namespace DevExpress.Xpf.Grid
         public bool ShowCheckboxes { get; set; }
         public TreeListNode FocusedNode { get; set; }
         public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
-        public event TreeListShowingEditorEventHandler ShowingEditor;
-        public event CellValueChangedEventHandler CellValueChanged;
-        public event TreeListNodeEventHandler NodeCheckStateChanged;
-        public event TreeListNodeEventHandler NodeExpanded;
-        public event TreeListNodeEventHandler NodeCollapsed;
-        public event TreeListUnboundColumnDataEventHandler CustomUnboundColumnData;
+        public event EventHandler<TreeListShowingEditorEventArgs> ShowingEditor;
+        public event EventHandler<CellValueChangedEventArgs> CellValueChanged;
+        public event EventHandler<TreeListNodeEventArgs> NodeCheckStateChanged;
+        public event EventHandler<TreeListNodeEventArgs> NodeExpanded;
+        public event EventHandler<TreeListNodeEventArgs> NodeCollapsed;
+        public event EventHandler<TreeListUnboundColumnDataEventArgs> CustomUnboundColumnData;
 
         public TreeListNode GetNodeByRowHandle(int rowHandle) => null;
         public TreeListNode GetNodeByContent(object content) => null;
         public TreeListNode GetNodeByKeyValue(object key) => null;
         public TreeListNode GetNodeByCellValue(string fieldName, object value) => null;
-        public object GetNodeValue(TreeListNode node, ColumnBase column) => node?.Content?.GetType().GetProperty(column?.FieldName ?? "")?.GetValue(node.Content);
+        public object GetNodeValue(TreeListNode node, ColumnBase column) => null;
         public void DeleteNode(TreeListNode node) => Nodes.Remove(node);
         public void ExpandNode(int rowHandle) { }
         public void CollapseNode(int rowHandle) { }
@@ -238,7 +232,7 @@ namespace DevExpress.Xpf.Grid
         public int RowHandle { get; }
     }
 
-    // Event arguments and handlers.
+    // Event arguments.
     public class CurrentItemChangedEventArgs : RoutedEventArgs
     {
         public object OldItem { get; set; }
@@ -289,17 +283,6 @@ namespace DevExpress.Xpf.Grid
         public GridColumn Column { get; set; }
         public object Row { get; set; }
     }
-    public delegate void CurrentItemChangedEventHandler(object sender, CurrentItemChangedEventArgs e);
-    public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);
-    public delegate void CurrentColumnChangedEventHandler(object sender, CurrentColumnChangedEventArgs e);
-    public delegate void GridSelectionChangedEventHandler(object sender, GridSelectionChangedEventArgs e);
-    public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
-    public delegate void CustomRowAppearanceEventHandler(object sender, CustomRowAppearanceEventArgs e);
-    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
-    public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
-    public delegate void GridCellValidationEventHandler(object sender, GridCellValidationEventArgs e);
-    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
-    public delegate void ShowingEditorEventHandler(object sender, ShowingEditorEventArgs e);
 }
 
 namespace DevExpress.Xpf.Grid.TreeList
@@ -321,9 +304,6 @@ namespace DevExpress.Xpf.Grid.TreeList
         public bool IsGetData { get; set; }
         public object Value { get; set; }
     }
-    public delegate void TreeListNodeEventHandler(object sender, TreeListNodeEventArgs e);
-    public delegate void TreeListShowingEditorEventHandler(object sender, TreeListShowingEditorEventArgs e);
-    public delegate void TreeListUnboundColumnDataEventHandler(object sender, TreeListUnboundColumnDataEventArgs e);
 }
 
 namespace DevExpress.Xpf.Grid.LookUp

@@ -119,15 +119,16 @@ namespace DevExpress.Mvvm.UI
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(EventToCommand));
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
         public string EventName { get; set; }
+        EventInfo info;
         Delegate handler;
 
         protected override void OnAttached()
         {
-            EventInfo info = AssociatedObject.GetType().GetEvent(EventName);
+            info = AssociatedObject.GetType().GetEvent(EventName);
             handler = Delegate.CreateDelegate(info.EventHandlerType, this, typeof(EventToCommand).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance));
             info.AddEventHandler(AssociatedObject, handler);
         }
-        protected override void OnDetaching() => AssociatedObject.GetType().GetEvent(EventName).RemoveEventHandler(AssociatedObject, handler);
+        protected override void OnDetaching() => info.RemoveEventHandler(AssociatedObject, handler);
         void OnEvent(object sender, EventArgs e)
         {
             if (Command != null && Command.CanExecute(null)) Command.Execute(null);

@@ -1,5 +1,6 @@
 // Plain stand-in for DevExpress WPF controls written for this project: DevExpress.Xpf.PropertyGrid (property grid,
 // property definitions, row data and event arguments). Nothing is rendered.
+using System;
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -20,7 +21,7 @@ namespace DevExpress.Xpf.PropertyGrid
         public bool? IsReadOnly { get; set; }
         public DataTemplate CellTemplate { get; set; }
         public BaseEditSettings EditSettings { get; set; }
-        public event ValidateCellEventHandler ValidateCell;
+        public event EventHandler<ValidateCellEventArgs> ValidateCell;
     }
 
     [ContentProperty("PropertyDefinitions")]
@@ -32,10 +33,10 @@ namespace DevExpress.Xpf.PropertyGrid
         public IEnumerable SelectedObjects { get => (IEnumerable)GetValue(SelectedObjectsProperty); set => SetValue(SelectedObjectsProperty, value); }
         public ObservableCollection<PropertyDefinition> PropertyDefinitions { get; } = new ObservableCollection<PropertyDefinition>();
         public ShowPropertiesMode ShowProperties { get; set; }
-        public event CellValueChangedEventHandler CellValueChanged;
-        public event CellValueChangingEventHandler CellValueChanging;
-        public event ShowingPropertyGridEditorEventHandler ShowingEditor;
-        public event ValidateCellEventHandler ValidateCell;
+        public event EventHandler<CellValueChangedEventArgs> CellValueChanged;
+        public event EventHandler<CellValueChangingEventArgs> CellValueChanging;
+        public event EventHandler<ShowingPropertyGridEditorEventArgs> ShowingEditor;
+        public event EventHandler<ValidateCellEventArgs> ValidateCell;
         public void Collapse(string path) { }
     }
 
@@ -71,8 +72,4 @@ namespace DevExpress.Xpf.PropertyGrid
     {
         public RowData Row { get; set; }
     }
-    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs args);
-    public delegate void CellValueChangingEventHandler(object sender, CellValueChangingEventArgs args);
-    public delegate void ShowingPropertyGridEditorEventHandler(object sender, ShowingPropertyGridEditorEventArgs e);
-    public delegate void ValidateCellEventHandler(object sender, ValidateCellEventArgs args);
 }
