@@ -79,6 +79,11 @@ namespace AppStarter.Tests
         static void AssertUpdatedAndStarted(string dir)
         {
             Assert.Equal("data", File.ReadAllText(Path.Combine(dir, "sub", "data.txt")));
+            AssertStarted(dir);
+        }
+
+        static void AssertStarted(string dir)
+        {
             string marker = Path.Combine(dir, "started.txt");
             for (int i = 0; i < 100 && !(File.Exists(marker) && File.ReadAllText(marker) == Started); i++) Thread.Sleep(100);
             Assert.Equal(Started, File.ReadAllText(marker));
@@ -261,9 +266,7 @@ namespace AppStarter.Tests
             File.WriteAllBytes(Path.Combine(target, "XPERT.exe"), Xpert.Value);
             PointWcfAt(FreePort());
             Run($"\"{target}\"", "^Posodobitev opozorilo.$");
-            string marker = Path.Combine(target, "started.txt");
-            for (int i = 0; i < 100 && !(File.Exists(marker) && File.ReadAllText(marker) == Started); i++) Thread.Sleep(100);
-            Assert.Equal(Started, File.ReadAllText(marker));
+            AssertStarted(target);
         }
     }
 }
