@@ -123,13 +123,21 @@ namespace DevExpress.Mvvm
     /// <summary>
     /// Services of one view model. A lookup that the local services can't answer (or that prefers
     /// parents, or whose local match yields to the parent) goes on to the container of the owner's
-    /// ParentViewModel.
+    /// ParentViewModel, and one that none of them answers to the application-wide Default.
     /// </summary>
     public class ServiceContainer : IServiceContainer
     {
         class Entry { public string Key; public object Service; public bool YieldToParent; }
         readonly List<Entry> entries = new List<Entry>();
         readonly object owner;
+        static IServiceContainer defaultContainer;
+
+        /// <summary>The application-wide container (the WPF part sets one that also holds the services of the application's resources).</summary>
+        public static IServiceContainer Default
+        {
+            get { return defaultContainer ?? (defaultContainer = new ServiceContainer(null)); }
+            set { defaultContainer = value; }
+        }
 
         public ServiceContainer(object owner) { this.owner = owner; }
 
@@ -145,7 +153,7 @@ namespace DevExpress.Mvvm
         public T GetService<T>(ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal) where T : class { return (T)GetService(typeof(T), null, searchMode); }
         public T GetService<T>(string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal) where T : class { return (T)GetService(typeof(T), key, searchMode); }
 
-        public object GetService(Type type, string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal)
+        public virtual object GetService(Type type, string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal)
         {
             // The last registration wins; without a key, services registered without one come first.
             Entry local = entries.FindLast(e => type.IsInstanceOfType(e.Service) && (key == null ? e.Key == null : e.Key == key))
@@ -156,7 +164,7 @@ namespace DevExpress.Mvvm
                 object fromParent = ParentContainer?.GetService(type, key, searchMode);
                 if (fromParent != null) return fromParent;
             }
-            return local?.Service;
+            return local?.Service ?? (this == Default ? null : Default.GetService(type, key, searchMode));
         }
 
         IServiceContainer ParentContainer

@@ -78,6 +78,8 @@ namespace DevExpress.Mvvm.UI
     /// <summary>A service attached to a view: registers itself (by x:Name and by type) with the view's view model.</summary>
     public abstract class ServiceBase : Behavior<FrameworkElement>
     {
+        static ServiceBase() { ServiceContainer.Default = new ApplicationServiceContainer(); }
+
         protected override void OnAttached()
         {
             AssociatedObject.DataContextChanged += OnDataContextChanged;
@@ -97,6 +99,21 @@ namespace DevExpress.Mvvm.UI
             if (container == null) return;
             if (string.IsNullOrEmpty(Name)) container.RegisterService(this);
             else container.RegisterService(Name, this);
+        }
+    }
+
+    /// <summary>ServiceContainer.Default once a service exists: the services declared in the application's resources (the
+    /// resource key as the service key) answer first, then those registered with it.</summary>
+    class ApplicationServiceContainer : ServiceContainer
+    {
+        public ApplicationServiceContainer() : base(null) { }
+        public override object GetService(Type type, string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal)
+        {
+            ResourceDictionary resources = Application.Current?.Resources;
+            if (resources != null)
+                foreach (object resourceKey in resources.Keys.Cast<object>().ToList())
+                    if ((key == null || Equals(resourceKey, key)) && resources[resourceKey] is ServiceBase service && type.IsInstanceOfType(service)) return service;
+            return base.GetService(type, key, searchMode);
         }
     }
 
