@@ -14,7 +14,7 @@ namespace EltaNix
         public int? Zap { get; set; }
         public string Sender { get; set; }
         public int? IDS_NivoTip { get; set; }
-        public int? PelvonorWebApiWebId { get; set; }
+        public int? XpertWebApiWebId { get; set; }
     }
     public class Prt_PrtDokSklNivoDragDrop
     {

@@ -265,12 +265,12 @@ namespace EltaNix
         /// source baze za web api, ki so v lokanli bazi
         /// </summary>
         [XmlIgnore]
-        public string PelvonorBazaSource { get; set; }
+        public string XpertBazaSource { get; set; }
         /// <summary>
         /// ID Webapi
         /// </summary>
         [XmlIgnore]
-        public int? PelvonorWebApiWebId { get; set; }
+        public int? XpertWebApiWebId { get; set; }
         #endregion
         /// <summary>
         /// Datum urejanja

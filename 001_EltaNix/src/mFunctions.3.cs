@@ -86,8 +86,8 @@ namespace EltaNix
                             SouceCode = Web.Code;
                         }
                     }
-                    Prt_Nivo.PelvonorBazaSource = WebApiSouce;
-                    Prt_Nivo.PelvonorWebApiWebId = WebApiID;
+                    Prt_Nivo.XpertBazaSource = WebApiSouce;
+                    Prt_Nivo.XpertWebApiWebId = WebApiID;
                     Prt_Nivo.PRTWPF_WebID = WebApiID;
                     Prt_Nivo.SifraWebApi = SouceCode;
                 }
@@ -296,8 +296,8 @@ namespace EltaNix
                                         SouceCode = Web.Code;
                                     }
                                 }
-                                Prt_Nivo.PelvonorBazaSource = WebApiSouce;
-                                Prt_Nivo.PelvonorWebApiWebId = WebApiID;
+                                Prt_Nivo.XpertBazaSource = WebApiSouce;
+                                Prt_Nivo.XpertWebApiWebId = WebApiID;
                                 Prt_Nivo.PRTWPF_WebID = WebApiID;
                                 Prt_Nivo.SifraWebApi = SouceCode;
 
@@ -459,8 +459,8 @@ namespace EltaNix
                                         SouceCode = Web.Code;
                                     }
                                 }
-                                Prt_Nivo.PelvonorBazaSource = WebApiSouce;
-                                Prt_Nivo.PelvonorWebApiWebId = WebApiID;
+                                Prt_Nivo.XpertBazaSource = WebApiSouce;
+                                Prt_Nivo.XpertWebApiWebId = WebApiID;
                                 Prt_Nivo.PRTWPF_WebID = WebApiID;
                                 Prt_Nivo.SifraWebApi = SouceCode;
                             }

@@ -214,7 +214,7 @@ namespace EltaNix
                     Sif = n.Sif, IDS_MerEnot_SourceID = n.IDS_MerEnot_SourceID, KrOpis = n.KrOpis, Kol = n.Kol, OznWSP = n.OznWSP, CenaPpd = n.CenaPpd, Zap = n.Zap,
                     VredPpd = n.VredPpd, IDS_NivoPostTip = n.IDS_NivoPostTip, Opis = n.Opis, OrgOpom = n.OrgOpom, Opom = n.Opom, DopoOpis = n.DopoOpis, OrgOpis = n.OrgOpis,
                     MerEnotaKrOpis = n.MerEnotaKrOpis, MerEnotaOpis = n.MerEnotaOpis, WBSOpis = n.WBSOpis,
-                    PelvonorWebApiWebId = webApiId, PelvonorBazaSource = web?.Description, SifraWebApi = web?.Code
+                    XpertWebApiWebId = webApiId, XpertBazaSource = web?.Description, SifraWebApi = web?.Code
                 };
                 p.PRT_NivoWSPVred.AddRange(n.PRT_NivoWSPVred);
                 seznam.Add(p);

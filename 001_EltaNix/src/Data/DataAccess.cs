@@ -351,7 +351,7 @@ namespace EltaNix
 
         public static void KopiranjeDokumenta(int _idDok)
         {
-            mFunctions.PrtDokKopirajNew(_idDok, false, null);
+            mFunctions.PrtDokKopiraj(_idDok, false, null);
         }
 
         public static void PreracunProjekta(int _idDok)

@@ -66,7 +66,7 @@ namespace EltaNix.Views
                     ii.IDNivoPrej = ((Prt_Nivo)item).IDNivoPrej;
                     ii.IDNivoPrejCase = ((Prt_Nivo)item).IDNivoPrejCase;
                     ii.Sender = imeGrida;
-                    ii.PelvonorWebApiWebId = ((Prt_Nivo)item).PelvonorWebApiWebId;
+                    ii.XpertWebApiWebId = ((Prt_Nivo)item).XpertWebApiWebId;
                     NivojiDragDrop.Add(ii);
                 }
                 // Only the second detail grid offers copy. The other grids keep the default
@@ -418,8 +418,8 @@ namespace EltaNix.Views
                 OrgOpom = n.OrgOpom,
                 Opom = n.Opom,
                 DopoOpis = n.DopoOpis,
-                PelvonorBazaSource = n.PelvonorBazaSource,
-                PelvonorWebApiWebId = n.PelvonorWebApiWebId,
+                XpertBazaSource = n.XpertBazaSource,
+                XpertWebApiWebId = n.XpertWebApiWebId,
                 WBSOpis = n.WBSOpis,
                 ImagePath = n.ImagePath
             };
@@ -429,9 +429,9 @@ namespace EltaNix.Views
             if (n.IDS_NivoTip == 2 && n.PRT_NivoWSPVred.Count > 0)
             {
                 novNivo.SifraWebApi = n.SifraWebApi;
-                novNivo.PRTWPF_WebID = n.PelvonorWebApiWebId;
+                novNivo.PRTWPF_WebID = n.XpertWebApiWebId;
                 novNivo.OznWSP = n.OznWSP;
-                n.PRTWPF_WebID = n.PelvonorWebApiWebId;
+                n.PRTWPF_WebID = n.XpertWebApiWebId;
             }
 
             int getNivoid = DataAccess.Prt_Nivo_Add_DragDrop_SeznamPostavk(db, novNivo, dok);
