@@ -1406,8 +1406,7 @@ namespace EltaNix.Views
             {
                 try
                 {
-                    // Replaces the tree rows without a change notice; the caller refreshes the
-                    // binding.
+                    // Replaces the tree rows; the change is raised once their icons are set.
                     _PrtNivo = DataAccess.PreberiNivo(SelectedItemsDok._id, null, false, false, VrniEnZapis, "Popis");
                     string tmp = string.Empty;
                     System.Data.SQLite.SQLiteConnection dbConnectionSys = mFunctions.SQLConnectionSystem();
@@ -1434,6 +1433,7 @@ namespace EltaNix.Views
                         }
                     }
                     dbConnectionSys.Close();
+                    RaisePropertiesChanged("PrtNivo");
                 }
                 catch (Exception ex)
                 {
