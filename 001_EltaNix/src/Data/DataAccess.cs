@@ -484,8 +484,9 @@ namespace EltaNix
         }
 
         /// <summary>
-        /// Shrani vrstico (mFunctions.Update_Prt_Nivo_row) in opombo v njenem besedilu; z opisi še
-        /// vsa ostala besedila. Vrstica brez besedila ga dobi v jeziku besedil dokumenta.
+        /// Shrani vrstico (mFunctions.Update_Prt_Nivo_row) in vsa njena besedila, ki jih vrstica
+        /// nosi, odkar je bila prebrana (mreža, stranski pano in urejevalnik jih urejajo na njej).
+        /// Vrstica brez besedila ga dobi v jeziku besedil dokumenta.
         /// </summary>
         public static void Prt_Nivo_Update(Prt_Nivo nivo, bool opisi = false)
         {
@@ -497,14 +498,11 @@ namespace EltaNix
                 return;
             }
             t.Opom = nivo.Opom;
-            if (opisi)
-            {
-                t.Opis = nivo.Opis;
-                t.KrOpis = nivo.KrOpis;
-                t.OrgOpis = nivo.OrgOpis;
-                t.OrgOpom = nivo.OrgOpom;
-                t.DopoOpis = nivo.DopoOpis;
-            }
+            t.Opis = nivo.Opis;
+            t.KrOpis = nivo.KrOpis;
+            t.OrgOpis = nivo.OrgOpis;
+            t.OrgOpom = nivo.OrgOpom;
+            t.DopoOpis = nivo.DopoOpis;
             mFunctions.Update_Prt_NivoTXT_row(t);
         }
 
@@ -694,22 +692,17 @@ namespace EltaNix
         }
 
         /// <summary>
-        /// Sklopi XLS variante v prikazanem vrstnem redu dobijo zaporedno Zap pod svojim nadrejenim,
-        /// globino in WBS (npr. 1, 1.1, 1.2, 2).
+        /// Sklopi XLS variante v prikazanem vrstnem redu dobijo zaporedno Zap pod svojim nadrejenim
+        /// (1, 2, ... pod vsakim); WBS in Globina, ki ju vpiše uporabnik, ostaneta.
         /// </summary>
         public static bool PrestevilciPRT_DokSklNivoDragDrop(List<int> ids)
         {
-            Dictionary<int, PRT_DokSklNivo> obdelani = new Dictionary<int, PRT_DokSklNivo>();
             Dictionary<int, int> stevci = new Dictionary<int, int>();
             return Prestevilci<PRT_DokSklNivo>(ids, (s, i) =>
             {
-                PRT_DokSklNivo nad = s._idParent != null && obdelani.ContainsKey(s._idParent.Value) ? obdelani[s._idParent.Value] : null;
-                int kljuc = nad?._id ?? 0;
+                int kljuc = s._idParent ?? 0;
                 stevci[kljuc] = (stevci.ContainsKey(kljuc) ? stevci[kljuc] : 0) + 1;
                 s.Zap = stevci[kljuc];
-                s.Globina = (nad?.Globina ?? 0) + 1;
-                s.WBS = nad == null ? $"{s.Zap}" : $"{nad.WBS}.{s.Zap}";
-                obdelani[s._id] = s;
             });
         }
 
@@ -750,13 +743,24 @@ namespace EltaNix
             return Preberi(c => (tip == "SITUACIJA" ? c.Table<PRT_DokSkl>().Where(s => s.IDDok_pog == id) : c.Table<PRT_DokSkl>().Where(s => s._idDok == id)).OrderBy(s => s.Varianta).ToList());
         }
 
+        /// <summary>
+        /// Nova varianta z osnovnim sklopom (tip 1, za situacijo 8) in glavno rekapitulacijo (tip 2,
+        /// za situacijo 6; GlRekapitulacija 1), ki ju pogled ne pusti brisati.
+        /// </summary>
         public static void XLS_VpisiPRT_DokSkl(int id, string tip)
         {
             SQLiteConnection conn = mFunctions.SQLConnection();
             try
             {
                 int varianta = XLS_PreberiPRT_DokSkl(id, tip).Select(s => s.Varianta ?? 0).DefaultIfEmpty(0).Max() + 1;
-                conn.Insert(tip == "SITUACIJA" ? new PRT_DokSkl { IDDok_pog = id, Varianta = varianta } : new PRT_DokSkl { _idDok = id, Varianta = varianta });
+                bool situacija = tip == "SITUACIJA";
+                PRT_DokSkl skl = situacija ? new PRT_DokSkl { IDDok_pog = id, Varianta = varianta } : new PRT_DokSkl { _idDok = id, Varianta = varianta };
+                conn.RunInTransaction(() =>
+                {
+                    conn.Insert(skl);
+                    XLS_VpisiPRT_DokSklNivo(conn, skl._id, situacija ? 8 : 1, null);
+                    XLS_VpisiPRT_DokSklNivo(conn, skl._id, situacija ? 6 : 2, 1);
+                });
             }
             finally
             {
@@ -804,23 +808,29 @@ namespace EltaNix
             return seznam;
         }
 
-        /// <summary>
-        /// Doda sklop tipa idTip na konec vrha variante, z opisom predloge tega tipa.
-        /// </summary>
         public static void XLS_VpisiPRT_DokSklNivo(int _PRT_DokSkl, int idTip)
         {
-            string jez = Jezik;
             SQLiteConnection conn = mFunctions.SQLConnection();
             try
             {
-                PRT_S_PonSklTemplate p = conn.Table<PRT_S_PonSklTemplate>().Where(x => x.idTip == idTip && x.IDS_Jez_SourceID == jez).FirstOrDefault();
-                int zap = conn.Table<PRT_DokSklNivo>().Where(n => n._PRT_DokSkl == _PRT_DokSkl && n._idParent == null).ToList().Select(n => n.Zap ?? 0).DefaultIfEmpty(0).Max() + 1;
-                conn.Insert(new PRT_DokSklNivo { _PRT_DokSkl = _PRT_DokSkl, idTip = idTip, Opis = p?.Opis, Zap = zap, Globina = 1, WBS = $"{zap}", GlRekapitulacija = 0 });
+                XLS_VpisiPRT_DokSklNivo(conn, _PRT_DokSkl, idTip, null);
             }
             finally
             {
                 conn.Close();
             }
+        }
+
+        /// <summary>
+        /// Doda sklop tipa idTip na konec vrha variante, z opisom predloge tega tipa. Rekapitulacija
+        /// brez GlRekapitulacija sprejme dele popisa, ki jih uporabnik povleče vanjo.
+        /// </summary>
+        private static void XLS_VpisiPRT_DokSklNivo(SQLiteConnection conn, int _PRT_DokSkl, int idTip, int? glRekapitulacija)
+        {
+            string jez = Jezik;
+            PRT_S_PonSklTemplate p = conn.Table<PRT_S_PonSklTemplate>().Where(x => x.idTip == idTip && x.IDS_Jez_SourceID == jez).FirstOrDefault();
+            int zap = conn.Table<PRT_DokSklNivo>().Where(n => n._PRT_DokSkl == _PRT_DokSkl && n._idParent == null).ToList().Select(n => n.Zap ?? 0).DefaultIfEmpty(0).Max() + 1;
+            conn.Insert(new PRT_DokSklNivo { _PRT_DokSkl = _PRT_DokSkl, idTip = idTip, Opis = p?.Opis, Zap = zap, Globina = 1, WBS = $"{zap}", GlRekapitulacija = glRekapitulacija });
         }
 
         /// <summary>
