@@ -30,9 +30,9 @@ namespace EltaNix.DialogViews
                 if (((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija.Count > 0)
                 {
                         string idPELVONOR = ((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija[0]._idXPERT.ToString();
-                        // ToString on the id never gives null, so this check fails only for an
-                        // empty string.
-                        if (!string.IsNullOrEmpty(idPELVONOR))
+                        // Rows with _idXPERT 0 (the System notices of a new version) are not
+                        // confirmed, as in the main window's list.
+                        if (((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija[0]._idXPERT != 0)
                         {
                             if (((PRTWPFNotifikacije_WindowViewModel)DataContext).SelectedNotifikacija[0].Potrjen != 1)
                             {

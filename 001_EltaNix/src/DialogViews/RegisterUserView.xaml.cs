@@ -239,7 +239,7 @@ namespace EltaNix.DialogViews
 				RegisterUserPasswordChangeView wpWebUserPassChange = new RegisterUserPasswordChangeView();
 				wpWebUserPassChange.Owner = this;
 				RegisterUserPasswordChangeViewModel vmWebUserPassChange = ViewModelSource.Create(() => new RegisterUserPasswordChangeViewModel());
-				vmWebUserPassChange.OldPasswordApp = this.txtPassword.Password;
+				vmWebUserPassChange.OldPassword = this.txtPassword.Password;
 				wpWebUserPassChange.DataContext = vmWebUserPassChange;
 				wpWebUserPassChange.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 				wpWebUserPassChange.WindowState = WindowState.Normal;
@@ -882,6 +882,11 @@ namespace EltaNix.DialogViews
 					throw new Exception(Properties.Resources.WebApiNarociloUrejanjeNarocilaNiMoznoNiOznaceno.ToString());
 				}
 
+				if (((PRTWPF_NarociloSeznam)rowData).StatusID != 10)
+				{
+					throw new Exception(Properties.Resources.WebApiNarociloUrejanjeNarocilaNiUstrezenStatus.ToString());
+				}
+
 				Boolean _oddajStatus = OddajNarocilo(((PRTWPF_NarociloSeznam)rowData).id, 20);
 				if (_oddajStatus)
 				{
@@ -906,11 +911,6 @@ namespace EltaNix.DialogViews
 
 			try
 			{
-				if (StatusID != 10)
-				{
-					throw new Exception(Properties.Resources.WebApiNarociloUrejanjeNarocilaNiUstrezenStatus.ToString());
-				}
-
 				((RegisterUserViewModel)this.DataContext).SplashScreenService.ShowSplashScreen(Properties.Resources.WebApiNarociloOddaja.ToString());
 				var wpWebOddaj = WebApiConnect.WebApiNakupUpateNarocila(NarociloID, StatusID);
 				if (!wpWebOddaj.Preneseno)
