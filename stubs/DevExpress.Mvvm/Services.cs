@@ -155,24 +155,31 @@ namespace DevExpress.Mvvm
 
         public virtual object GetService(Type type, string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal)
         {
+            object service = Find(type, key, searchMode);
+            return service != null || searchMode == ServiceSearchMode.LocalOnly || this == Default ? service : Default.GetService(type, key, searchMode);
+        }
+
+        /// <summary>The lookup through this container and its parents, without Default.</summary>
+        object Find(Type type, string key, ServiceSearchMode searchMode)
+        {
             // The last registration wins; without a key, services registered without one come first.
             Entry local = entries.FindLast(e => type.IsInstanceOfType(e.Service) && (key == null ? e.Key == null : e.Key == key))
                 ?? (key == null ? entries.FindLast(e => type.IsInstanceOfType(e.Service)) : null);
             if (searchMode == ServiceSearchMode.LocalOnly) return local?.Service;
             if (local == null || local.YieldToParent || searchMode == ServiceSearchMode.PreferParents)
             {
-                object fromParent = ParentContainer?.GetService(type, key, searchMode);
+                object fromParent = ParentContainer?.Find(type, key, searchMode);
                 if (fromParent != null) return fromParent;
             }
-            return local?.Service ?? (this == Default ? null : Default.GetService(type, key, searchMode));
+            return local?.Service;
         }
 
-        IServiceContainer ParentContainer
+        ServiceContainer ParentContainer
         {
             get
             {
                 object parent = (owner as ISupportParentViewModel)?.ParentViewModel;
-                return parent == null || parent == owner ? null : (parent as ISupportServices)?.ServiceContainer;
+                return parent == null || parent == owner ? null : (parent as ISupportServices)?.ServiceContainer as ServiceContainer;
             }
         }
     }
