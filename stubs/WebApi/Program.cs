@@ -166,6 +166,11 @@ namespace WebApi
                     status = (int)e.Status;
                     body = e.Body;
                 }
+                catch (Exception e)
+                {
+                    status = 500;
+                    body = new JObject { ["Message"] = e.Message };
+                }
             }
             else
             {
