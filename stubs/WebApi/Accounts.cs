@@ -12,6 +12,7 @@ namespace WebApi
     {
         static void RegisterAccounts()
         {
+            Anonymous.UnionWith(new[] { "POST api/accounts/create", "PUT Token", "POST api/Accounts/ForgotPassword", "GET api/Country/ListOfCountries", "GET api/Help/XPERTHelpVsebina", "GET api/Help/XPERTHelpFileOpis" });
             Routes["POST api/accounts/create"] = CreateAccount;
             Routes["PUT Token"] = IssueToken;
             Routes["GET api/Accounts/GetUserInfo"] = c => UserInfo(c.User);
@@ -19,18 +20,13 @@ namespace WebApi
             Routes["POST api/accounts/changepassword"] = ChangePassword;
             Routes["POST api/Accounts/ForgotPassword"] = ForgotPassword;
 
-            Routes["GET api/Registration/LicencesPerUser"] = c => { JObject user = c.User; return new JArray(); };
+            Routes["GET api/Registration/LicencesPerUser"] = c => new JArray();
             Routes["POST api/Registration/LicencesUserActivate1"] = c =>
             {
-                JObject user = c.User;
                 throw new ApiError(HttpStatusCode.BadRequest, new JObject { ["Message"] = "Licences are not issued by this server." });
             };
 
-            Routes["GET api/Purchase/PacketsPerUser"] = c =>
-            {
-                JObject user = c.User;
-                return new JArray(Data("purchase.json")["Packets"].Where(p => c.Q("Skupina") == null || (string)p["Skupina"] == c.Q("Skupina")));
-            };
+            Routes["GET api/Purchase/PacketsPerUser"] = c => new JArray(Data("purchase.json")["Packets"].Where(p => c.Q("Skupina") == null || (string)p["Skupina"] == c.Q("Skupina")));
             Routes["GET api/Purchase/CouponForUser"] = FindCoupon;
             Routes["POST api/Purchase/InsertOrder"] = c => SaveOrder(c, true);
             Routes["POST api/Purchase/UpdateOrder"] = c => SaveOrder(c, false);
@@ -49,7 +45,6 @@ namespace WebApi
             Routes["GET api/Country/ListOfCountries"] = c => Data("countries.json");
             Routes["GET api/Registration/WebApiPerUser"] = c =>
             {
-                JObject user = c.User;
                 JArray sources = (JArray)Data("websources.json");
                 foreach (JObject s in sources)
                 {
@@ -123,20 +118,18 @@ namespace WebApi
         /// <summary>The token's account takes the sent details; the user name and password stay.</summary>
         static object UpdateAccount(Call c)
         {
-            JObject user = c.User;
             JObject sent = (JObject)c.Json();
             foreach (string name in new[] { "FirstName", "LastName", "Company", "isocodealpha2", "PhoneNumber" })
             {
-                user[name] = sent[name];
+                c.User[name] = sent[name];
             }
-            return UserInfo(user);
+            return UserInfo(c.User);
         }
 
         static object ChangePassword(Call c)
         {
-            JObject user = c.User;
             JObject sent = (JObject)c.Json();
-            if ((string)sent["OldPassword"] != (string)user["Password"])
+            if ((string)sent["OldPassword"] != (string)c.User["Password"])
             {
                 throw ApiError.ModelState("ModelState", "Incorrect password.");
             }
@@ -144,7 +137,7 @@ namespace WebApi
             {
                 throw ApiError.ModelState("ModelState", "The new password and confirmation password do not match.");
             }
-            user["Password"] = sent["NewPassword"];
+            c.User["Password"] = sent["NewPassword"];
             return null;
         }
 
@@ -161,7 +154,6 @@ namespace WebApi
         /// <summary>The coupon of that code whose dates hold today, as a list of one (or none).</summary>
         static object FindCoupon(Call c)
         {
-            JObject user = c.User;
             return new JArray(Data("purchase.json")["Coupons"].Where(k => (string)k["Sifra"] == c.Q("Sifra")
                 && DateTime.Parse((string)k["DatVelOd"]) <= DateTime.Now && DateTime.Now < DateTime.Parse((string)k["DatVelDo"]).AddDays(1)));
         }

@@ -19,13 +19,13 @@ namespace WebApi
             foreach (string pdf in Directory.GetFiles(DataFolder, "*.pdf"))
             {
                 Routes["GET Data/" + System.IO.Path.GetFileName(pdf)] = c => File.ReadAllBytes(pdf);
+                Anonymous.Add("GET Data/" + System.IO.Path.GetFileName(pdf));
             }
-            Routes["GET api/PRT_S_VrsDel_Tree_File"] = c => { JObject user = c.User; return new JArray(Data("documentation.json").Select(r => Encrypted(r, c))); };
+            Routes["GET api/PRT_S_VrsDel_Tree_File"] = c => new JArray(Data("documentation.json").Select(r => Encrypted(r, c)));
 
             // The documents (Demo=1 the demo ones, Demo=0 the others, none: all), in the currency asked for.
             Routes["GET api/PRT_Dok"] = c =>
             {
-                JObject user = c.User;
                 return new JArray(Documents().Where(d => c.Q("Demo") == null || ((int?)d.Dok.Element("Dok_demo") == 1) == (c.Q("Demo") == "1")).Select(d => new JObject
                 {
                     ["_id"] = (int)d.Dok.Element("IDDok"),
@@ -34,11 +34,10 @@ namespace WebApi
                     ["Dok_demo"] = (int?)d.Dok.Element("Dok_demo")
                 }));
             };
-            Routes["GET api/DemoDokument"] = c => { JObject user = c.User; return new JObject { ["Dok"] = File.ReadAllText(Document(c).File) }; };
+            Routes["GET api/DemoDokument"] = c => new JObject { ["Dok"] = File.ReadAllText(Document(c).File) };
             // The document's items as PRTWPF_Nivoji: each Prt_Nivo with its text in the asked language (else its first).
             Routes["GET api/PRTWPF_NivoTreePop"] = c =>
             {
-                JObject user = c.User;
                 return new JObject
                 {
                     ["Nivoji"] = new XElement("Prt_Nivoji", Document(c).Dok.Element("Prt_Nivo").Elements().Select(n => new XElement("Prt_Nivo",
@@ -48,24 +47,19 @@ namespace WebApi
                 };
             };
 
-            Routes["GET api/PRT_S_VrsDel"] = c => { JObject user = c.User; return Data("catalogue.json")["PRT_S_VrsDel"]; };
+            Routes["GET api/PRT_S_VrsDel"] = c => Data("catalogue.json")["PRT_S_VrsDel"];
             Routes["GET api/PRT_WSPGru"] = c =>
             {
-                JObject user = c.User;
                 JToken catalogue = Data("catalogue.json");
                 string grp = (string)catalogue["PRT_S_VrsDel"].FirstOrDefault(v => (int)v["IDS_VrsDel"] == c.QInt("IDS_VrsDel"))?["Grp"] ?? "";
                 return new JArray(catalogue["PRT_WSPGru"].Where(g => grp.Contains("a" + g["IDWSPgru"] + "a")));
             };
             foreach (string list in new[] { "PRT_WSPKor", "PRT_WSPSkupPov", "PRT_WSPVred", "PRT_WSPGru_File" })
             {
-                Routes["GET api/" + list] = c =>
-                {
-                    JObject user = c.User;
-                    return new JArray(Data("catalogue.json")[list].Where(r => (int?)((JObject)r).GetValue("IDWSPGru", StringComparison.OrdinalIgnoreCase) == c.QInt("IDWSPGru")).Select(r => Encrypted(r, c)));
-                };
+                Routes["GET api/" + list] = c => new JArray(Data("catalogue.json")[list].Where(r => (int?)((JObject)r).GetValue("IDWSPGru", StringComparison.OrdinalIgnoreCase) == c.QInt("IDWSPGru")).Select(r => Encrypted(r, c)));
             }
             // The server's reference price has a rule the client does not show: no result, so the typed price stays.
-            Routes["POST api/PRT_WSPGruCalc"] = c => { JObject user = c.User; return new JArray(); };
+            Routes["POST api/PRT_WSPGruCalc"] = c => new JArray();
         }
 
         /// <summary>A data row as answered: Url1 (a path of the stand-in) as its full address, Url1 and Geslo encrypted.</summary>

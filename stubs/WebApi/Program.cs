@@ -61,20 +61,20 @@ namespace WebApi
             return Program.Parse(Body);
         }
 
+        /// <summary>The account of the bearer token; set by Program.Handle for every route not in Program.Anonymous.</summary>
+        public JObject User;
+
         /// <summary>The account of the bearer token; 401 without a valid one.</summary>
-        public JObject User
+        public JObject Authorize()
         {
-            get
+            string auth = Request.Headers["Authorization"] ?? "";
+            string token = auth.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? auth.Substring(7).Trim() : "";
+            JObject user = Store.Accounts.OfType<JObject>().FirstOrDefault(a => token.Length > 0 && (a["Tokens"] as JArray)?.Any(t => (string)t == token) == true);
+            if (user == null)
             {
-                string auth = Request.Headers["Authorization"] ?? "";
-                string token = auth.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? auth.Substring(7).Trim() : "";
-                JObject user = Store.Accounts.OfType<JObject>().FirstOrDefault(a => token.Length > 0 && (a["Tokens"] as JArray)?.Any(t => (string)t == token) == true);
-                if (user == null)
-                {
-                    throw new ApiError(HttpStatusCode.Unauthorized, new JObject { ["Message"] = "Authorization has been denied for this request." });
-                }
-                return user;
+                throw new ApiError(HttpStatusCode.Unauthorized, new JObject { ["Message"] = "Authorization has been denied for this request." });
             }
+            return user;
         }
     }
 
@@ -82,6 +82,9 @@ namespace WebApi
     {
         /// <summary>Handlers by "METHOD path" (case ignored).</summary>
         public static readonly Dictionary<string, Func<Call, object>> Routes = new Dictionary<string, Func<Call, object>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The routes answered without a bearer token; every other one needs a valid token.</summary>
+        public static readonly HashSet<string> Anonymous = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Data/ beside the program.</summary>
         public static readonly string DataFolder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data");
@@ -158,6 +161,10 @@ namespace WebApi
             {
                 try
                 {
+                    if (!Anonymous.Contains(req.HttpMethod + " " + call.Path))
+                    {
+                        call.User = call.Authorize();
+                    }
                     body = handler(call);
                     Store.Save();
                 }

@@ -22,19 +22,14 @@ namespace WebApi
 
         static void RegisterViri()
         {
-            Routes["GET api/Viri/ListOfPartners"] = c => { JObject user = c.User; return Data("pricelists.json")["Partners"]; };
-            Routes["GET api/Viri/ListOfKlasifikacija"] = c => { JObject user = c.User; return new JArray(Classification(c.QInt("PoslParId"))); };
-            Routes["GET api/Viri/ViriDefault"] = c => { JObject user = c.User; return Data("pricelists.json")["Defaults"]; };
+            Routes["GET api/Viri/ListOfPartners"] = c => Data("pricelists.json")["Partners"];
+            Routes["GET api/Viri/ListOfKlasifikacija"] = c => new JArray(Classification(c.QInt("PoslParId")));
+            Routes["GET api/Viri/ViriDefault"] = c => Data("pricelists.json")["Defaults"];
             Routes["GET api/Viri/ListOfPrices"] = ListPrices;
-            Routes["GET api/Viri/ListOfPricesHistory"] = c =>
-            {
-                JObject user = c.User;
-                return new JArray(Store.List("PriceHistory").Where(h => (int?)h["PRTWPF_PoslPar_CenikId"] == c.QInt("PoslPar_CenikId")));
-            };
+            Routes["GET api/Viri/ListOfPricesHistory"] = c => new JArray(Store.List("PriceHistory").Where(h => (int?)h["PRTWPF_PoslPar_CenikId"] == c.QInt("PoslPar_CenikId")));
             Routes["POST api/Viri/PricesMerge"] = MergePrices;
             Routes["POST api/Viri/PricesDelete"] = c =>
             {
-                JObject user = c.User;
                 JObject sent = (JObject)c.Json();
                 foreach (JObject row in sent["id"].Select(id => PriceRow(sent["PRTWPF_PoslParId"], id)).Where(r => r != null).ToList())
                 {
@@ -45,7 +40,6 @@ namespace WebApi
             };
             Routes["POST api/Viri/PricesRecount"] = c =>
             {
-                JObject user = c.User;
                 JObject sent = (JObject)c.Json();
                 foreach (JToken pair in sent["id"])
                 {
@@ -75,7 +69,6 @@ namespace WebApi
         /// </summary>
         static object ListPrices(Call c)
         {
-            JObject user = c.User;
             int? partner = c.QInt("PoslParId"), klas = c.QInt("IDS_Klas");
             JToken[] tree = Classification(partner).ToArray();
             List<int?> classes = new List<int?> { klas };
@@ -125,7 +118,6 @@ namespace WebApi
         /// </summary>
         static object MergePrices(Call c)
         {
-            JObject user = c.User;
             bool pictures = string.Equals(c.Q("ShraniSlike"), "true", StringComparison.OrdinalIgnoreCase);
             bool import = string.Equals(c.Q("UvozExcel"), "true", StringComparison.OrdinalIgnoreCase);
             JArray prices = Store.List("Prices");
