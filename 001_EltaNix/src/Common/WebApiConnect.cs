@@ -292,16 +292,22 @@ namespace EltaNix.Common
             result.Ikona = "user";
 
             SQLite.SQLiteConnection Connection = mFunctions.SQLConnection();
-
-            PRTWPF_Web main_webapi = Connection.Table<PRTWPF_Web>().Where(t => t.isMaster == true).FirstOrDefault();
-            if (main_webapi != null)
+            try
             {
-                PRTWPF_Web_Login Login = Connection.Table<PRTWPF_Web_Login>().Where(l => l.PRTWPF_Web_Id == main_webapi._id && l.IsRegistred == true).FirstOrDefault();
-                if (Login != null)
+                PRTWPF_Web main_webapi = Connection.Table<PRTWPF_Web>().Where(t => t.isMaster == true).FirstOrDefault();
+                if (main_webapi != null)
                 {
-                    result.Uporabnik = Login.UserName;
-                    result.WebApiLogin = Login;
+                    PRTWPF_Web_Login Login = Connection.Table<PRTWPF_Web_Login>().Where(l => l.PRTWPF_Web_Id == main_webapi._id && l.IsRegistred == true).FirstOrDefault();
+                    if (Login != null)
+                    {
+                        result.Uporabnik = Login.UserName;
+                        result.WebApiLogin = Login;
+                    }
                 }
+            }
+            finally
+            {
+                Connection.Close();
             }
 
             return result;
