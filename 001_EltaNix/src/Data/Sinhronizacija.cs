@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Web;
 using System.Windows;
@@ -91,6 +92,7 @@ namespace EltaNix.Data
                         // import, gets an empty OrgKlj and a null OrgID as its parent key.
                         if (!P_IDNivoPrej.Equals(n.IDNivoPrej))
                         {
+                            P_IDNivoPrej = n.IDNivoPrej;
                             Prt_Nivo f = lPrtNivo.Where(x => x.IDNivo.Equals(n.IDNivoPrej)).FirstOrDefault();
                             if (f == null)
                             {
@@ -225,7 +227,7 @@ namespace EltaNix.Data
                             if (nteXpert != null)
                             {
                                 // The update carries only the local row key and the new field
-                                // values. Opom is not copied into this object.
+                                // values. Opom is copied into this object as well.
                                 t.lPrt_Nivo_txt_Spremenjeni.Add(
                                     new PRT_Nivo_TXT()
                                     {
@@ -234,6 +236,7 @@ namespace EltaNix.Data
                                         KrOpis = n.KrOpis,
                                         OrgOpis = n.OrgOpis,
                                         OrgOpom = n.OrgOpom,
+                                        Opom = n.Opom,
                                         DopoOpis = n.DopoOpis
                                     });
                             }
@@ -964,12 +967,12 @@ namespace EltaNix.Data
 
                 foreach (DataRow row in t.tsyncCenaPpd.Rows)
                 {
-                    // Numbers arrive as culture-formatted strings. Dots are dropped as thousands
-                    // separators and the comma becomes the decimal point, so "1.234,50" becomes
-                    // "1234.50". An empty cell writes NULL.
+                    // Numbers arrive as culture-formatted strings. The culture's group separator
+                    // is dropped and its decimal separator becomes a point, so with a comma as the
+                    // decimal separator "1.234,50" becomes "1234.50". An empty cell writes NULL.
                     db.Execute(@"update prt_nivo set cenappd=?2 where idnivo=?1 and _id_IDDok_parent=?3",
                                             row[0].ToString(),
-                                            (string.IsNullOrEmpty(row[1].ToString())) ? null : row[1].ToString().Replace(".", "").Replace(",", "."),
+                                            (string.IsNullOrEmpty(row[1].ToString())) ? null : row[1].ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, "").Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."),
                                             _idDok);
 
                 }
@@ -978,7 +981,7 @@ namespace EltaNix.Data
                 {
                     db.Execute(@"update prt_nivo set kol=?2 where idnivo=?1 and _id_IDDok_parent=?3",
                                             row[0].ToString(),
-                                            (string.IsNullOrEmpty(row[1].ToString())) ? null : row[1].ToString().Replace(".", "").Replace(",", "."),
+                                            (string.IsNullOrEmpty(row[1].ToString())) ? null : row[1].ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, "").Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."),
                                             _idDok);
 
                 }
@@ -1005,7 +1008,7 @@ namespace EltaNix.Data
                     // When nothing matches, both subqueries give NULL and the item becomes top
                     // level.
                     db.Execute(@"update prt_nivo set idnivoprej=(select idnivo from prt_nivo where orgid=?2 and _id_IDDok_parent=?1),
-                                            idnivoprejcase = (select idnivoprejcase from prt_nivo where orgid = ?2 and _id_IDDok_parent = ?1)
+                                            idnivoprejcase = (select idnivo from prt_nivo where orgid = ?2 and _id_IDDok_parent = ?1)
                                             where idnivo = ?3 and _id_IDDok_parent = ?1",
                                             _idDok,
                                             row[1].ToString(),
