@@ -193,7 +193,7 @@ namespace EltaNix.Data
             tsyncNivoPov.Rows.Clear();
             tPRT_Nivo.Rows.Clear();
             tNivojiBrisanje.Rows.Clear();
-            tsyncWSPSQL.Rows.Clear();
+            tPRT_NivoPov.Rows.Clear();
         }
     }
 }
