@@ -28,6 +28,7 @@ namespace EltaNix.DialogViews
                 byte[] tmpA = imgLogotype.EditValue as byte[];
                 MemoryStream tmpMS = new MemoryStream();
                 tmpMS.Write(tmpA, 0, tmpA.Length);
+                tmpMS.Position = 0;
                 // Image.FromStream reads the bytes just written into the stream.
                 System.Drawing.Image tmpImg = System.Drawing.Image.FromStream(tmpMS);
 
