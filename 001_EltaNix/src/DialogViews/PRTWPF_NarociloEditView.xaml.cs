@@ -72,14 +72,13 @@ namespace EltaNix.DialogViews
 
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            // Uses the focused row, not the clicked link, so clicking a link in an unfocused card
-            // opens the focused package's page.
-            PRTWPF_Paket activeItem = (PRTWPF_Paket)this.gcPostavke.GetFocusedRow();
-            if (activeItem != null && !string.IsNullOrEmpty(activeItem.web_stran))
+            // The clicked link's own address (its cell's web_stran), not the focused row's.
+            string web_stran = e.Uri != null ? e.Uri.OriginalString : null;
+            if (!string.IsNullOrEmpty(web_stran))
             {
                 // Trimmed because stray whitespace around the stored URL would make Process.Start
                 // fail.
-                Process.Start(activeItem.web_stran.Trim());
+                Process.Start(web_stran.Trim());
             }
         }
 
