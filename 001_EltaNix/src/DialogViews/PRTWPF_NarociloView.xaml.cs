@@ -230,6 +230,11 @@ namespace EltaNix.DialogViews
                         item.NarociloPaketId = NarociloPaket.Id;
                         item.ProcPop = NarociloPaket.ProcPopusta;
                     }
+                    else
+                    {
+                        item.Oznacen = false;
+                        item.NarociloPaketId = null;
+                    }
                     // pretvorimo byte arraya v sliko
                     if (!String.IsNullOrEmpty(item.SlikaByte))
                     {
@@ -279,7 +284,7 @@ namespace EltaNix.DialogViews
                         var np = new EltaNix.Common.WebApiConnect.PRTWPF_NarociloPaket();
 
                         // NarociloPaketId maps to the line Id and id maps to PaketID. A line
-                        // picked anew keeps whatever NarociloPaketId the catalog item holds.
+                        // picked anew has no NarociloPaketId.
                         np.Id = item.NarociloPaketId;
                         np.PaketID = item.id;
                         np.Kol = item.Kol;
