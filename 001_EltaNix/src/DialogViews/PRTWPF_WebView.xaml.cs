@@ -114,18 +114,18 @@ namespace EltaNix.DialogViews
       }
 
       // OldValue and Value are compared as objects, so this is a reference check; a null Value
-      // would throw at ToString.
+      // is stored as null.
       if (e.Column.FieldName == "Description" && e.OldValue != e.Value)
       {
         var row = gcPRTWPF_Web.GetFocusedRow();
-        ((PRTWPF_Web)row).Description = e.Value.ToString();
+        ((PRTWPF_Web)row).Description = e.Value?.ToString();
         ((PRTWPF_WebViewModel)DataContext).gcPRTWPF_Web_Edit(row);
       }
 
       if (e.Column.FieldName == "HttpAddress" && e.OldValue != e.Value)
       {
         var row = gcPRTWPF_Web.GetFocusedRow();
-        ((PRTWPF_Web)row).HttpAddress = e.Value.ToString();
+        ((PRTWPF_Web)row).HttpAddress = e.Value?.ToString();
         ((PRTWPF_WebViewModel)DataContext).gcPRTWPF_Web_Edit(row);
       }
 
