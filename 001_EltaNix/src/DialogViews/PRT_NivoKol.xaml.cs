@@ -375,7 +375,7 @@ namespace EltaNix.DialogViews
                 EltaNix.PRT_NivoKol b = e.Row as EltaNix.PRT_NivoKol;
                 // An empty formula skips evaluation entirely, so Calc_Result keeps its previous
                 // value rather than dropping to zero.
-                if (!string.IsNullOrEmpty(e.Value.ToString()) && b != null)
+                if (!string.IsNullOrEmpty(e.Value?.ToString()) && b != null)
                 {
                     string formula = e.Value.ToString();
                     try
