@@ -331,7 +331,7 @@ namespace EltaNix
                     {
                         throw new Exception(string.Format(Resources.PRT_NivoKol_DelFormuleNiVpisan.ToString(), sifraKol));
                     }
-                    formula = formula.Replace(sifraKol, (valDecimal == null ? decimal.Zero : valDecimal).ToString());
+                    formula = Regex.Replace(formula, @"(?<!\w)" + Regex.Escape(sifraKol) + @"(?!\w)", (valDecimal == null ? decimal.Zero : valDecimal).ToString());
                 }
                 //replace vejice z piko da bo sistem vedel izvesti rezultat vn programu
                 formula = formula.Replace(",", ".");
