@@ -769,8 +769,6 @@ namespace EltaNix.DialogViews
                         calcInput.IDWSPGru = _wsp.GroupID;
                         firstPass = true;
                     }
-
-                    tWspVred.Add(t);
                 }
                 calcInput.tPRT_WSPVred = tWspVred;
                 ((PRT_Nivo_VnosWizardViewModel)DataContext).SplashScreenService.ShowSplashScreen(Properties.Resources.Wizard_PrenasamIzWebApi.ToString());
@@ -788,6 +786,10 @@ namespace EltaNix.DialogViews
             }
             catch (Exception ex)
             {
+                if (((PRT_Nivo_VnosWizardViewModel)DataContext).SplashScreenService.IsSplashScreenActive)
+                {
+                    ((PRT_Nivo_VnosWizardViewModel)DataContext).SplashScreenService.HideSplashScreen();
+                }
                 nlog.Error(ex, "PreracunajCenoPpd - branje cene");
                 MessageBox.Show(ex.Message);
             }
