@@ -53,9 +53,8 @@ namespace EltaNix.DialogViews
                 // The selected row's _id becomes the dialog result that the caller reads after
                 // ZapriDialog closes the dialog.
                 viewModel.OznacenIdDok = Convert.ToString(grdSeznamDok.GetCellValue(rowHandle, "_id"));
-                // Shown as "_id - Opis"; a null Opis cell throws here and leaves the dialog open
-                // with an error message.
-                viewModel.OznacenIdDokName = string.Format("{0} - {1}", grdSeznamDok.GetCellValue(rowHandle, "_id").ToString(), grdSeznamDok.GetCellValue(rowHandle, "Opis").ToString());
+                // Shown as "_id - Opis"; a null Opis cell is shown as an empty description.
+                viewModel.OznacenIdDokName = string.Format("{0} - {1}", grdSeznamDok.GetCellValue(rowHandle, "_id").ToString(), Convert.ToString(grdSeznamDok.GetCellValue(rowHandle, "Opis")));
                 viewModel.ZapriDialog();
             }
             catch (Exception ex)
