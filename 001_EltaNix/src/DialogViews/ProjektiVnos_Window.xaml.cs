@@ -35,7 +35,8 @@ namespace EltaNix.DialogViews
                 MemoryStream ms = new MemoryStream();
                 ms.Write(bitmap, 0, bitmap.Length);
                 // Image.FromStream reads from the stream's current position, which is the end
-                // after Write. Decoding relies on the image library rewinding the stream.
+                // after Write, so the stream is rewound before decoding.
+                ms.Position = 0;
                 System.Drawing.Image img = System.Drawing.Image.FromStream(ms);
                 ((ProjektiVnos_WindowViewModel)DataContext).Logo = DataAccess.PretvoriBitMapImageVString(img, 320, 320);
                 ((ProjektiVnos_WindowViewModel)DataContext).LogoMin = DataAccess.PretvoriBitMapImageVString(img, 80, 80);
@@ -60,6 +61,7 @@ namespace EltaNix.DialogViews
                 var bitmap = (imgSli.EditValue as byte[]);
                 MemoryStream ms = new MemoryStream();
                 ms.Write(bitmap, 0, bitmap.Length);
+                ms.Position = 0;
                 System.Drawing.Image img = System.Drawing.Image.FromStream(ms);
                 ((ProjektiVnos_WindowViewModel)DataContext).Sli= DataAccess.PretvoriBitMapImageVString(img, 320, 320);
                 ((ProjektiVnos_WindowViewModel)DataContext).SliMin = DataAccess.PretvoriBitMapImageVString(img, 80, 80);
