@@ -99,14 +99,14 @@ namespace EltaNix.DialogViews
             ocPRTWPF_WebApi = _ocPRTWPF_WebApi;
         }
         /// <summary>
-        /// Copies IsDefault from a fresh read onto the items already shown, so the same collection
-        /// and row objects stay bound. OsveziWeb must have run first, because the loop needs the
-        /// field to be non-null.
+        /// Copies IsDefault from a fresh read onto the items already shown, drops the rows the read
+        /// no longer has and adds its new ones, so the same collection and row objects stay bound.
+        /// OsveziWeb must have run first, because the loop needs the field to be non-null.
         /// </summary>
         public void OsveziWebObservable()
         {
             var obsloc = DataAccess.PreberiWeb(false, true);
-            foreach (var ispraviti in _ocPRTWPF_WebApi)
+            foreach (var ispraviti in _ocPRTWPF_WebApi.ToList())
             {
                 var j = obsloc.Where(f => f._id == ispraviti._id).FirstOrDefault();
                 if (j != null)
@@ -115,8 +115,12 @@ namespace EltaNix.DialogViews
                 }
                 else
                 {
-                    _ocPRTWPF_WebApi.Add(j);
+                    _ocPRTWPF_WebApi.Remove(ispraviti);
                 }
+            }
+            foreach (var nov in obsloc.Where(f => !_ocPRTWPF_WebApi.Any(s => s._id == f._id)).ToList())
+            {
+                _ocPRTWPF_WebApi.Add(nov);
             }
             ocPRTWPF_WebApi = _ocPRTWPF_WebApi;
         }
