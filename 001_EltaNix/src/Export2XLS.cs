@@ -54,6 +54,7 @@ namespace EltaNix
             }
 
             SQLite.SQLiteConnection SQLConn = mFunctions.SQLConnection();
+            SQLiteConnection SQLConnSystem = null;
             try
             {
                 // The header is read through the SQLite-net connection. When no row has this id,
@@ -199,7 +200,7 @@ namespace EltaNix
                 List<Podatki> list = new List<Podatki>();
                 // The raw ADO.NET queries run on a separate System.Data.SQLite connection. The
                 // SQLite-net connection above is only used for the typed Table<> reads.
-                SQLiteConnection SQLConnSystem = mFunctions.SQLConnectionSystem();
+                SQLConnSystem = mFunctions.SQLConnectionSystem();
                 SQLConnSystem.Open();
                 var cmd = new SQLiteCommand(ukaz, SQLConnSystem);
                 // @jezik is bound even for the JezikDok "1" query, which never references it. This
@@ -252,6 +253,7 @@ namespace EltaNix
                     podatki.VredObrBrezPop = dr["VredObrBrezPop"].ToString();
                     list.Add(podatki);
                 }
+                dr.Close();
 
                 // This second query produces the single document total line. It uses the same
                 // column layout as the item lines, so both can go into one table.
@@ -371,6 +373,7 @@ namespace EltaNix
                     podatki.VredObrBrezPop = dr["VredObrBrezPop"].ToString();
                     listPonujbe.Add(podatki);
                 }
+                dr.Close();
                 // Prvo dodaj vrstico z podatki iz celotne ponudbe (neposredno PRT_Dok)
                 DataTable table = dtPodatki();
                 // The total line is added before the items. The final sort, however, decides the
@@ -534,6 +537,7 @@ namespace EltaNix
                     podatki.DokKrOPIS = dr["DokKrOpis"].ToString();
                     listPodatki.Add(podatki);
                 }
+                dr.Close();
                 // listPodatki is created just above, so only an empty result can cause trouble
                 // later. listPodatki[0] then throws, and that exception ends up in the catch.
                 if (listPodatki == null)
@@ -564,6 +568,11 @@ namespace EltaNix
                 SplashScreenService.HideSplashScreen();
                 MessageBoxService.ShowMessage(ex.Message.ToString());
                 throw;
+            }
+            finally
+            {
+                SQLConnSystem?.Dispose();
+                SQLConn.Close();
             }
         }
 
@@ -678,6 +687,7 @@ namespace EltaNix
             // fallback texts are used throughout.
             cmd.Parameters.AddWithValue("@jezik", jezikApp);
             SQLiteDataReader dr = cmd.ExecuteReader();
+            dr.Close();
             cmd = new SQLiteCommand(ukaz, SQLConnSystem);
             cmd.Parameters.AddWithValue("@jezik", jezikApp);
             dr = cmd.ExecuteReader();
@@ -717,6 +727,8 @@ namespace EltaNix
                 podatki.IDDok_parent = !string.IsNullOrEmpty(dr["IDDok_parent"].ToString()) ? (int?)(int)(long.Parse(dr["IDDok_parent"].ToString())) : (int?)null;
                 listPodatki.Add(podatki);
             }
+            dr.Close();
+            SQLConnSystem.Dispose();
             // The list is never null here. An unknown document id returns an empty list, not an
             // exception, so callers must check Count before indexing.
             if (listPodatki == null)
