@@ -109,17 +109,17 @@ namespace EltaNix
                             // later match overwrites the PDF icon.
                             if (row.FileID.HasValue)
                             {
-                                // Throws on a null FileIkonaViewer or FileIkonaSif, which drops
-                                // all rows not yet added and keeps only those added so far.
-                                if (row.FileIkonaViewer.ToUpper() == "PDF")
+                                // A null FileIkonaViewer or FileIkonaSif matches no icon, and
+                                // the row is still added.
+                                if (row.FileIkonaViewer?.ToUpper() == "PDF")
                                 {
                                     row.ImagePath = @"/EltaNix;component/Image/pdf-32.png";
                                 }
-                                if (row.FileIkonaSif.ToUpper() == "GIF")
+                                if (row.FileIkonaSif?.ToUpper() == "GIF")
                                 {
                                     row.ImagePath = @"/EltaNix;component/Image/playIcon_32.png";
                                 }
-                                if (row.FileIkonaSif.ToUpper() == "YOUTUBE")
+                                if (row.FileIkonaSif?.ToUpper() == "YOUTUBE")
                                 {
                                     row.ImagePath = @"/EltaNix;component/Image/youtubeICO.png";
                                 }
