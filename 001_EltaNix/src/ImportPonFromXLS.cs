@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -92,7 +93,7 @@ namespace EltaNix
                         // row leaves CenaPonBrezPop null, and the price pass below only runs for
                         // type-2 levels.
                         if (dataRow[10].ToString() == "2")
-                            imx.CenaPonBrezPop = string.IsNullOrEmpty(dataRow[7].ToString()) ? (decimal?)null : decimal.Parse(dataRow[7].ToString());
+                            imx.CenaPonBrezPop = string.IsNullOrEmpty(dataRow[7].ToString()) ? (decimal?)null : decimal.Parse(dataRow[7].ToString(), CultureInfo.InvariantCulture);
                         WorkSheet.Add(imx);
                     }
                 }
@@ -162,7 +163,7 @@ namespace EltaNix
                             // Reader text turns a null note into an empty string, while the sheet
                             // gives null for an empty cell. Because of this, an empty note on both
                             // sides still counts as different and is rewritten as an empty string.
-                            if (isDifOpom.Opom != tmpDBTable.Opom)
+                            if (tmpDBTable.PrtNivoTxt_id != null && isDifOpom.Opom != tmpDBTable.Opom)
                             {
                                 command = m_dbConnectionSystem.CreateCommand();
                                 command.Transaction = transaction;
@@ -183,23 +184,23 @@ namespace EltaNix
                                 // from the stored one.
                                 if (!LockCena.Any(s1 => s1.Contains("-1")) && mFunctions.PrimerjajPrtNivoSifAtribut(isDifOpom.Sif,LockCena))
                                 {
-                                    // Builds the SQL literal from the culture-formatted decimal by
-                                    // removing dots and turning the comma into a dot. With a comma
-                                    // decimal separator, 1.234,50 becomes 1234.50. A null price
+                                    // The price is passed as a parameter, so no culture
+                                    // formatting touches it. A null price
                                     // writes SQL null.
-                                    string decimalValue = isDifOpom.CenaPonBrezPop != null ? isDifOpom.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", ".") : "null";
                                     SQLiteCommand commandUpdatePrtNivo = m_dbConnectionSystem.CreateCommand();
                                     commandUpdatePrtNivo.Transaction = transaction;
+                                    commandUpdatePrtNivo.Parameters.AddWithValue("@Cena", (object)isDifOpom.CenaPonBrezPop ?? DBNull.Value);
+                                    commandUpdatePrtNivo.Parameters.AddWithValue("@id", tmpDBTable.PrtNivo_id);
                                     if (Dokument == "Ponudba")
                                     {
                                         // For an offer, the imported price is written to both
                                         // CenaPonBrezPop and CenaPonBrezPopLas. For a bill of
                                         // quantities, only cenaPPD is written.
-                                        commandUpdatePrtNivo.CommandText = String.Format("Update Prt_Nivo set CenaPonBrezPop={0}, CenaPonBrezPopLas={0} where _id={1}", decimalValue, tmpDBTable.PrtNivo_id);
+                                        commandUpdatePrtNivo.CommandText = "Update Prt_Nivo set CenaPonBrezPop=@Cena, CenaPonBrezPopLas=@Cena where _id=@id";
                                     }
                                     if (Dokument == "Popis")
                                     {
-                                        commandUpdatePrtNivo.CommandText = String.Format("Update Prt_Nivo set cenaPPD={0} where _id={1}", decimalValue, tmpDBTable.PrtNivo_id);
+                                        commandUpdatePrtNivo.CommandText = "Update Prt_Nivo set cenaPPD=@Cena where _id=@id";
                                     }
                                     commandUpdatePrtNivo.ExecuteNonQuery();
                                 }
@@ -321,7 +322,7 @@ namespace EltaNix
                             tmpPrt_Nivo.IDS_NivoTip = 1;
                             tmpPrt_Nivo.ImagePath = "/EltaNix;component/Image/10_B_P_nivoji.png";
                             tmpPrt_Nivo.WBSOpis = string.Format("{0} - {1}", (string.IsNullOrEmpty(dataRow[9].ToString()) ? "" : dataRow[9].ToString().TrimEnd()), opis);
-                            tmpPrt_Nivo.VredPpd = string.IsNullOrEmpty(dataRow[16].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[16].ToString());
+                            tmpPrt_Nivo.VredPpd = string.IsNullOrEmpty(dataRow[16].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[16].ToString(), CultureInfo.InvariantCulture);
 
 
                             tmpPRT_Nivo_TXT.Opis = !string.IsNullOrEmpty(opis) ? opis : dataRow[10].ToString();
@@ -333,10 +334,10 @@ namespace EltaNix
                             tmpPrt_Nivo.ImagePath = "/EltaNix;component/Image/11_N_B_postavka.png";
                             tmpPrt_Nivo.WBSOpis = string.Format("{0} - {1}", (string.IsNullOrEmpty(dataRow[9].ToString()) ? "" : dataRow[9].ToString().TrimEnd()), (string.IsNullOrEmpty(dataRow[10].ToString()) ? "" : dataRow[10].ToString().TrimEnd()));
                             tmpPrt_Nivo.IDS_MerEnot_SourceID = string.IsNullOrEmpty(dataRow[11].ToString()) ? string.Empty : dataRow[11].ToString();
-                            tmpPrt_Nivo.Kol = string.IsNullOrEmpty(dataRow[12].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[12].ToString());
-                            tmpPrt_Nivo.CenaPpd = string.IsNullOrEmpty(dataRow[13].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[13].ToString());
+                            tmpPrt_Nivo.Kol = string.IsNullOrEmpty(dataRow[12].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[12].ToString(), CultureInfo.InvariantCulture);
+                            tmpPrt_Nivo.CenaPpd = string.IsNullOrEmpty(dataRow[13].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[13].ToString(), CultureInfo.InvariantCulture);
 
-                            tmpPrt_Nivo.VredPpd = string.IsNullOrEmpty(dataRow[17].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[17].ToString());
+                            tmpPrt_Nivo.VredPpd = string.IsNullOrEmpty(dataRow[17].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[17].ToString(), CultureInfo.InvariantCulture);
 
                             tmpPRT_Nivo_TXT.Opis = string.IsNullOrEmpty(dataRow[10].ToString()) ? "" : dataRow[10].ToString().TrimEnd();
                             // OrgOpis keeps the item text with every line break style turned into
