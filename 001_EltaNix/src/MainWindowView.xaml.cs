@@ -40,9 +40,16 @@ namespace EltaNix
             {
                 InitializeComponent();
                 
-                // This runs before the title and timers are set up. Any exception here skips the
-                // rest of the constructor, because the catch below only logs.
-                OsveziIzMAsterWebApi();
+                // This runs before the title and timers are set up. An exception here is logged
+                // and the rest of the constructor still runs.
+                try
+                {
+                    OsveziIzMAsterWebApi();
+                }
+                catch (Exception eApi)
+                {
+                    nlog.Error(eApi, "MainWindowViev_OsveziIzMAsterWebApi_Error");
+                }
 
                 Title = ConfigurationManager.AppSettings["AppTitle"].ToString();
 
@@ -69,20 +76,27 @@ namespace EltaNix
 
                 PreveriCeSeZaceneNovaVerzija();
 
-                TimeSpan Interval = new TimeSpan();
+                try
+                {
+                    TimeSpan Interval = new TimeSpan();
 
-                SymCryptography sym = new SymCryptography();
+                    SymCryptography sym = new SymCryptography();
 
-                // The setting is encrypted and holds a number of minutes. double.Parse uses the
-                // current culture, so a plain value such as "30" gives a 30-minute interval.
-                Interval = TimeSpan.FromMinutes(double.Parse(sym.Decrypt(ConfigurationManager.AppSettings["IntervalPreverjanjaNoveVerzijeVMinutah"].ToString())));
+                    // The setting is encrypted and holds a number of minutes. double.Parse uses the
+                    // current culture, so a plain value such as "30" gives a 30-minute interval.
+                    Interval = TimeSpan.FromMinutes(double.Parse(sym.Decrypt(ConfigurationManager.AppSettings["IntervalPreverjanjaNoveVerzijeVMinutah"].ToString())));
 
-                System.Windows.Threading.DispatcherTimer dispatcherTimer = new System.Windows.Threading.DispatcherTimer();
-                // Each tick runs the same check as PreveriNovoVerzijo, on the worker declared in
-                // XAML.
-                dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
-                dispatcherTimer.Interval = Interval;
-                dispatcherTimer.Start();
+                    System.Windows.Threading.DispatcherTimer dispatcherTimer = new System.Windows.Threading.DispatcherTimer();
+                    // Each tick runs the same check as PreveriNovoVerzijo, on the worker declared in
+                    // XAML.
+                    dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
+                    dispatcherTimer.Interval = Interval;
+                    dispatcherTimer.Start();
+                }
+                catch (Exception eTimer)
+                {
+                    nlog.Error(eTimer, "MainWindowViev_MainWindow_Timer_Error");
+                }
 
                 PreveriNovoVerzijo();
 
