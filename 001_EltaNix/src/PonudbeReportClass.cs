@@ -603,7 +603,7 @@ namespace EltaNix
             // discount rate only when no item in it has its own positive discount. With no VAT
             // rows the reader yields nothing and every value stays null.
             string sCmd = @"select sum(VredObr) as VredObr, 
-                                           sum(DDVProc) as DDVProc, 
+                                           max(DDVProc) as DDVProc, 
                                            sum(VredObrBrezPop) as VredObrBrezPop,
                                            sum(VredObrPop) as VredObrPop,
                                            sum(VredObrDdv) as VredObrDdv,
@@ -705,6 +705,10 @@ namespace EltaNix
                 { VredTotBru = decimal.Parse(dr1["VredBru"].ToString()); }
                 else { VredTotBru = null; }
             }
+
+            dr.Close();
+            dr1.Close();
+            dbSys.Close();
 
             // Row order in the recap is set by zap, which grows by one per added row. The report
             // sorts on zap, so adding a row in the middle shifts every later zap.
