@@ -94,6 +94,11 @@ namespace EltaNix
                         PreracunVrednostiPoNivojih_Podnivo(podnivo, d_StDecVred, Globina, n.Sif, nWBS_Podnivo, ref ZapDok);
                     }
                 }
+                else
+                {
+                    decimal d_CenaPpd = (n.CenaPpd == null ? 0 : n.CenaPpd) ?? 0;
+                    n.VredPpd = Math.Round(d_CenaPpd * n.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
+                }
             }
             return dok;
         }
