@@ -117,12 +117,12 @@ namespace EltaNix.Reports {
 
             xrLabelStrMst.Text = (lParametri.Count > 0 ? lParametri[0].StroskovnoMestoTekst.ToString() : "Ni podatka");
 
-            xrLabelObjekt.Text = lParametri[0].ObjektTekst.ToString();
+            xrLabelObjekt.Text = (lParametri.Count > 0 ? lParametri[0].ObjektTekst.ToString() : "Ni podatka");
 
             xrLabelNivo.Text = DetailReport.GetCurrentColumnValue("IDNivoPrejOpis").ToString();
 
-            var izpisiBrezCene = lParametri[0].IzpisiBrezCene;
-            var izpisiCeneSPopustom = lParametri[0].IzpisiCeneSPopustom;
+            var izpisiBrezCene = lParametri.Count > 0 && lParametri[0].IzpisiBrezCene;
+            var izpisiCeneSPopustom = lParametri.Count > 0 && lParametri[0].IzpisiCeneSPopustom;
 
             var CenaSPopustom = DetailReport.GetCurrentColumnValue("CenaPon");
             var CenaBrezPopusta = DetailReport.GetCurrentColumnValue("CenaPonBrezPop");
