@@ -427,8 +427,8 @@ namespace EltaNix.Reports
         private void GroupFooter1_BeforePrint(object sender, PrintEventArgs e)
         {
             // Only rows with globina 1 enter the totals. Rows at any other depth add 0.
-            var exSum = new ExpressionBinding("BeforePrint", "Text", "Sum(Iif([globina]==1,[VredObr],0 ))");
-            var exSumMes = new ExpressionBinding("BeforePrint", "Text", "Sum(Iif([globina]==1,[VredObrMes],0 ))");
+            var exSum = new ExpressionBinding("BeforePrint", "Text", "Sum(Iif([globina]==1,[" + (cenaSPop ? "VredObr" : "VredObrBrezPop") + "],0 ))");
+            var exSumMes = new ExpressionBinding("BeforePrint", "Text", "Sum(Iif([globina]==1,[" + (cenaSPop ? "VredObrMes" : "VredObrBrezPopMes") + "],0 ))");
             xrSitKumSum.ExpressionBindings.Add(exSum);
             xrSitMesecnoSum.ExpressionBindings.Add(exSumMes);
         }
@@ -446,7 +446,7 @@ namespace EltaNix.Reports
             }
 
             // Level rows have no take-off rows.
-            if (DetailReport.GetCurrentColumnValue("IDS_NivoTip").ToString() == "1")
+            if (Convert.ToInt32(DetailReport.GetCurrentColumnValue("IDS_NivoTip")) == 1)
             {
                 e.Cancel = true;
                 return;
