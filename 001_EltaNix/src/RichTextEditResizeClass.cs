@@ -23,6 +23,7 @@ namespace EltaNix
             // and the method returns true at once, before the height has changed.
             edit.BeginInvoke((Action)(() =>
             {
+                if (currentDocumentLayout.GetFormattedPageCount() == 0) return;
                 SubDocument updatableDocument = currentDocument.CaretPosition.BeginUpdateDocument();
                 // Steps back one character from the caret so a caret at the very end still maps to
                 // a laid-out position, and clamps at 0 so an empty document gives 0 rather than
