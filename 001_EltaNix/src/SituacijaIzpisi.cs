@@ -116,7 +116,7 @@ namespace EltaNix
                     neto.PredhodnaKumulativa = osnova.PredhodnaKumulativa - popust.PredhodnaKumulativa;
                 else
                     neto.PredhodnaKumulativa = osnova.PredhodnaKumulativa + (predSituacija.VredObrPodrBrezPop == null ? 0 : (decimal)predSituacija.VredObrPodrBrezPop) - popust.PredhodnaKumulativa;
-                neto.TekocaKumulativa = osnova.TekocaKumulativa + situacija.VredObrPodrBrezPop - popust.TekocaKumulativa;
+                neto.TekocaKumulativa = osnova.TekocaKumulativa + (situacija.VredObrPodrBrezPop == null ? 0 : (decimal)situacija.VredObrPodrBrezPop) - popust.TekocaKumulativa;
             }
             else
             {
