@@ -23,6 +23,7 @@ namespace EltaNix.Views
 
         void Control_Loaded(object sender, RoutedEventArgs e)
         {
+            this.AssociatedObject.Loaded -= Control_Loaded;
             IPopupControl menu = BarManager.GetDXContextMenu(this.AssociatedObject);
             ((PopupMenu)menu).Items.RemoveAt(0);
         }
@@ -45,6 +46,7 @@ namespace EltaNix.Views
 
         void Control_Loaded(object sender, RoutedEventArgs e)
         {
+            this.AssociatedObject.Loaded -= Control_Loaded;
             IPopupControl menu = BarManager.GetDXContextMenu(this.AssociatedObject);
             ((PopupMenu)menu).Items.RemoveAt(0);
         }
