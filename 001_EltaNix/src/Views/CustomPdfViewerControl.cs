@@ -7,6 +7,8 @@ namespace EltaNix.Views
 {
     public class CustomPdfViewerControl : PdfViewerControl
     {
+        private bool pendingSplashScreenShown;
+
         public bool IsSplashScreenShown
         {
             // Reports the service's actual state, not the last value assigned.
@@ -15,6 +17,8 @@ namespace EltaNix.Views
             {
                 if (!IsLoaded)
                 {
+                    pendingSplashScreenShown = value;
+                    Loaded -= OnLoaded;
                     Loaded += OnLoaded;
                     return;
                 }
@@ -27,9 +31,8 @@ namespace EltaNix.Views
             // Unsubscribe first so a later Loaded, such as on re-entering the visual tree, does
             // not show the indicator again.
             Loaded -= OnLoaded;
-            // The value set before loading is not kept, so once loaded the indicator is always
-            // shown, even if false was set.
-            ShowHideSplashScreen();
+            // The last value set before loading is applied once loaded.
+            ShowHideSplashScreen(pendingSplashScreenShown);
         }
 
         private void ShowHideSplashScreen(bool isShow = true)
