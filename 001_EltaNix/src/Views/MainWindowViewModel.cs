@@ -283,7 +283,7 @@ namespace EltaNix.Views
 
                 // With no stored location, the relative default path is used; it resolves against
                 // the process working directory.
-                _XpertDB = r.XpertWPFDbLocation == null ? "..\\Data\\XpertWPF.db" : r.XpertWPFDbLocation.ToString();
+                _XpertDB = (r.XpertWPFDbLocation == null || r.XpertWPFDbLocation.ToString() == "") ? "..\\Data\\XpertWPF.db" : r.XpertWPFDbLocation.ToString();
 
                 // A stored value of "1" turns jezikDokumenta off; anything else, including null or
                 // a missing value, turns it on.
@@ -291,9 +291,16 @@ namespace EltaNix.Views
 
                 _Notifikacije = new ObservableCollection<Notifikacje>();
 
-                // Reading notifications here rethrows on failure, which drops into the constructor
-                // catch and skips the flag, the loaded command and the user registration check.
-                PreberiNotifikacije();
+                // Reading notifications here logs and rethrows on failure; the constructor carries
+                // on with the flag, the loaded command and the registration check. (No service is
+                // attached yet, so MessageBoxService is null here.)
+                try
+                {
+                    PreberiNotifikacije();
+                }
+                catch (Exception)
+                {
+                }
                 this.NastaviZastavoGledeNaJezikAPP();
 
 
