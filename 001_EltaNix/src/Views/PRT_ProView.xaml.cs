@@ -1202,7 +1202,7 @@ namespace EltaNix.Views
                         break;
 
                     case ("txtEditPon_Opmb_PonTree"):  //tree view 
-                        txtLastn.OldValue = grdTreeView.GetFocusedRowCellValue("Opom") == null ? null : grdTreeView.GetFocusedRowCellValue("Opom").ToString();
+                        txtLastn.OldValue = grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon") == null ? null : grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon").ToString();
                         txtLastn.editKolona = Convert.ToBoolean(grdTreeView.GetFocusedRowCellValue("OpomEdit").ToString());
                         txtLastn.EditValue = ((PRT_ProViewModel)DataContext).SelectedPrtNivo[0].Pon_Opmb_Pon;
                         break;
