@@ -355,8 +355,8 @@ namespace EltaNix.Views
                         PreberiPrtNivo();
                         // SelectedPrtNivo[0] is read without a count check, so an empty level
                         // selection throws here and is reported through the message box. In that
-                        // case HideSplashScreen below is skipped, because the catch block does not
-                        // hide the splash screen.
+                        // case HideSplashScreen below is skipped, and the catch block hides the
+                        // splash screen instead.
                         PreberiPrtNivoDetail(SelectedPrtNivo[0].IDNivo);
                         this.SplashScreenService.HideSplashScreen();
 
@@ -368,6 +368,7 @@ namespace EltaNix.Views
                 catch (Exception ex)
                 {
                     nlog.Error(ex, "PRT_ProViewModel_PreracunajDokument");
+                    this.SplashScreenService.HideSplashScreen();
                     MessageBoxService.ShowMessage(ex.Message);
                 }
             }
@@ -1042,7 +1043,7 @@ namespace EltaNix.Views
             {
                
                 //za prikaz odprtega uc
-                if (s1 == null)
+                if (s1 == null || s1.IsLoaded == false)
                 {
                     s1 = new EltaNix.DialogViews.PrtNivoOpisS1();
                     s1.Topmost = true;
