@@ -1360,7 +1360,7 @@ namespace EltaNix.Views
 
                 if (t.Name == "txtEditDDVProcLas")
                 {
-                    grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["DDVProcLas"], e.NewValue == null ? (string)null : e.NewValue.ToString());
+                    grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["DdvProcLas"], e.NewValue == null ? (string)null : e.NewValue.ToString());
                 }
 
                 if (t.Name == "txtEditCenaPonBrezPopLas")
@@ -1626,7 +1626,7 @@ namespace EltaNix.Views
                         txtEditLast.EditValue = ((PonudbeViewModel)this.DataContext).SelectedPrtNivo[0].Opom;
                         break;
                     case "txtEditPon_Opmb_PonTree":
-                        txtEditLast.OldValue = grdTreeView.GetFocusedRowCellValue("Opom") == null ? (string)null : grdTreeView.GetFocusedRowCellValue("Opom").ToString();
+                        txtEditLast.OldValue = grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon") == null ? (string)null : grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon").ToString();
                         txtEditLast.editKolona = Convert.ToBoolean(grdTreeView.GetFocusedRowCellValue("OpomEdit").ToString());
                         txtEditLast.EditValue = ((PonudbeViewModel)this.DataContext).SelectedPrtNivo[0].Pon_Opmb_Pon;
                         break;
