@@ -209,7 +209,7 @@ namespace EltaNix.Views
 
         /// <summary>
         /// Only some columns can be edited, depending on the row type: 1 allows Opis columns, 2
-        /// allows Globina and Opis, and 4 allows WBS and Opis. A null idTip throws here, and the
+        /// allows Globina and Opis, and 3 and 4 allow WBS and Opis. A null idTip throws here, and the
         /// exception is only logged.
         /// </summary>
         private void treeListViewXLSSklopNivo_ShowingEditor(object sender, DevExpress.Xpf.Grid.TreeList.TreeListShowingEditorEventArgs e)
@@ -222,7 +222,7 @@ namespace EltaNix.Views
                 if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "2" && !e.Column.FieldName.Contains("Globina") && !e.Column.FieldName.Contains("Opis") )
                     e.Cancel = true;
 
-                if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "3" && !e.Column.FieldName.Contains("WBS") && e.Column.FieldName.Contains("Opis"))
+                if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "3" && !e.Column.FieldName.Contains("WBS") && !e.Column.FieldName.Contains("Opis"))
                     e.Cancel = true;
 
                 if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "4" && !e.Column.FieldName.Contains("WBS") && !e.Column.FieldName.Contains("Opis") )
