@@ -439,9 +439,9 @@ namespace EltaNix.Views
                         sPrenos.EditValue = (DataContext as PopisiViewModel).SelectedPrtNivo[0].Opom;
                         break;
                     case "txtEditPon_Opmb_PonTree":
-                        // The old value comes from Opom and the edit flag from OpomEdit, not from
-                        // Pon_Opmb_Pon.
-                        sPrenos.OldValue = grdTreeView.GetFocusedRowCellValue("Opom") == null ? null : grdTreeView.GetFocusedRowCellValue("Opom").ToString();
+                        // The old value comes from Pon_Opmb_Pon; the edit flag is OpomEdit, as
+                        // Prt_Nivo has no edit flag of its own for Pon_Opmb_Pon.
+                        sPrenos.OldValue = grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon") == null ? null : grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon").ToString();
                         sPrenos.editKolona = Convert.ToBoolean((grdTreeView.GetFocusedRowCellValue("OpomEdit")).ToString());
                         sPrenos.EditValue = (DataContext as PopisiViewModel).SelectedPrtNivo[0].Pon_Opmb_Pon;
                         break;
