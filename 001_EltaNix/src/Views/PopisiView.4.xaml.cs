@@ -273,7 +273,7 @@ namespace EltaNix.Views
                 {
                     MessageBox.Show(ex.Message);
                     nlog.Error(ex, "PopisiView_btnDodajTip1_Click_Error");
-                    throw;
+                    Spreminjam = false;
                 }
             }
             
@@ -341,7 +341,7 @@ namespace EltaNix.Views
                 {
                     MessageBox.Show(ex.Message);
                     nlog.Error(ex, "PopisiView_btnDodajTip1_Click_Error");
-                    throw;
+                    Spreminjam = false;
                 }
             }
         }
