@@ -367,12 +367,13 @@ namespace EltaNix.Views
                 return;
             }
 
-            // This refusal does not return, so the Append check below may still allow the drop.
+            // Nodes that are not editable refuse every drop.
             if (!((Prt_Nivo)e.TargetRecord).NivoTreeEdit)
             {
 
                 e.Effects = DragDropEffects.None;
                 e.Handled = true;
+                return;
  
 
             }
