@@ -48,8 +48,7 @@ namespace EltaNix.Views
                 RezultatZap = ((Prt_Nivo)e.TargetRecord).Zap.Value;
                 zap_inicialni = ((Prt_Nivo)e.TargetRecord).Zap.Value;
                 // Records dragged from the catalogue are created as new rows rather than moved.
-                // The early return below skips the sibling renumbering that the After branch does
-                // for moved records.
+                // The later siblings are renumbered below for both paths.
                 if (NivojiDragDrop[0].Sender == "treeSeznamPostavk")
                 {
                     DropNivojiTip1.Clear();
@@ -72,9 +71,10 @@ namespace EltaNix.Views
                         // dodajanje nove postavke iz seznama postavk in postavk iz prej≈°njag postopka
                         foreach (Prt_Nivo tipNivo in ((RecordDragDropData)data).Records)
                         {
-                            // The position is the target's row handle + 1. All new rows share that
-                            // value and the same parent level taken from the first selected level.
-                            VpisiNivoDragDropSeznam(tipNivo, ((DropRecordEventArgs)e).TargetRowHandle + 1, ((PopisiViewModel)DataContext).SelectedPrtNivo[0].IDNivo, Prt_Parent, conn);
+                            // Each new row follows the previous one, starting at target Zap + 1,
+                            // under the parent level taken from the first selected level.
+                            RezultatZap++;
+                            ObdelaniNivoji.Add(VpisiNivoDragDropSeznam(tipNivo, RezultatZap, ((PopisiViewModel)DataContext).SelectedPrtNivo[0].IDNivo, Prt_Parent, conn));
                         };
                         conn.Commit();
 
@@ -99,13 +99,15 @@ namespace EltaNix.Views
                         // The splash screen is hidden before the message box, so the error is not
                         // covered. Rollback follows the message.
                         conn.Rollback();
+                        return;
                     }
                     finally
                     {
                         conn.Close();
                     }
-                    return;
                 }
+                else
+                {
                 foreach (Prt_Nivo tipNivo in ((RecordDragDropData)data).Records)
                 {
                     // The counter is incremented before use, so the first record lands right after
@@ -135,6 +137,7 @@ namespace EltaNix.Views
                         OsvezenIdNivo = ((Prt_Nivo)e.TargetRecord).IDNivo.Value;
                     }
                 };
+                }
 
                                                 // The strict > leaves the target and earlier
                                                 // siblings untouched. Records already placed are
@@ -287,7 +290,7 @@ namespace EltaNix.Views
 
 
                 // Inside appends after the child with the highest Zap in memory. If the target has
-                // no loaded children, the database is asked for one child row and its Zap is used.
+                // no loaded children, the database is asked for the child row with the highest Zap.
                 // If there is none at all, counting starts at 0, so the first child gets Zap 1.
                 Prt_Nivo rezultatZapStevilka = ((PopisiViewModel)DataContext).PrtNivo.Where(s => s.IDNivoPrej == IDNivo).OrderByDescending(t => t.Zap).FirstOrDefault();
                 if (rezultatZapStevilka == null)
@@ -295,7 +298,7 @@ namespace EltaNix.Views
                     SQLiteConnection conn = mFunctions.SQLConnection();
                     // The connection is closed right after this single query, and no transaction
                     // is opened on this path.
-                    Prt_Nivo rezultatProviZap = (conn.Table<Prt_Nivo>().Where(d => d.IDNivoPrej == IDNivo).FirstOrDefault());
+                    Prt_Nivo rezultatProviZap = (conn.Table<Prt_Nivo>().Where(d => d.IDNivoPrej == IDNivo).OrderByDescending(d => d.Zap).FirstOrDefault());
                     conn.Close();
                     if (rezultatProviZap != null)
                     {
