@@ -551,6 +551,7 @@ namespace EltaNix.Views
             catch (Exception ex)
             {
                 nlog.Error(ex, "comboNivoPostTip_Loaded_Error");
+                LoadingPodatkov = false;
             }
         }
 
