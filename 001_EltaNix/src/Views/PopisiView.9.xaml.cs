@@ -108,6 +108,10 @@ namespace EltaNix.Views
         {
             if (LoadingPodatkov || MenjavaKolon)
                 return;
+            if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet.Count == 0)
+            {
+                return;
+            }
             ComboBoxEdit PB = sender as ComboBoxEdit;
             if (!PB.IsKeyboardFocusWithin)
                 return;
@@ -136,8 +140,8 @@ namespace EltaNix.Views
                 return;
             }
             // The _id cell is read from the grid here instead of from SelectedItem. If no row is
-            // focused the value is null and ToString throws.
-            if ((grdNivoDet2.GetFocusedRowCellValue("_id")).ToString() != ((PopisiViewModel)this.DataContext).SelectedPrtNivoDet[0]._id.ToString())
+            // focused the value is null and the edit is skipped.
+            if ((grdNivoDet2.GetFocusedRowCellValue("_id"))?.ToString() != ((PopisiViewModel)this.DataContext).SelectedPrtNivoDet[0]._id.ToString())
             {
                 e.Handled = true;
                 return;
@@ -423,9 +427,9 @@ namespace EltaNix.Views
         private void tsPovezanePostavke_Checked(object sender, RoutedEventArgs e)
         {
             ((PopisiViewModel)this.DataContext).isPovChecked = true;
-            // The linked-positions panel is hidden when there are no detail rows, or when the
+            // The linked-positions panel is hidden when no detail row is selected, or when the
             // selected row is not the position the links were loaded for (PovIDNivo).
-            if (((PopisiViewModel)this.DataContext).PrtNivoDet.Count == 0)
+            if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet.Count == 0)
             {
                 this.lpPovPostavke.Visibility = Visibility.Hidden;
                 return;
