@@ -2260,7 +2260,7 @@ namespace EltaNix.Views
                                     }
                                     else
                                     {
-                                        Index_NivoId = lNivoId[0];
+                                        Index_NivoId = lNivoId[lNivoId.Count - 1];
                                     }
                                     Index_NivoIdDet = lNivoId.IndexOf(Index_NivoId);
                                 }
