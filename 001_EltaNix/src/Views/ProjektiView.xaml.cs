@@ -1544,7 +1544,7 @@ namespace EltaNix.Views
                 ToggleSwitchAkcija = false;
             }
 
-            if (((ProjektiViewModel)this.DataContext).SelectedItems[0].Pro_AdmPod_Edit)
+            if (((ProjektiViewModel)this.DataContext).SelectedItems.Count > 0 && ((ProjektiViewModel)this.DataContext).SelectedItems[0].Pro_AdmPod_Edit)
             {
                 ((ProjektiViewModel)this.DataContext).isProjektReadonly = false;
                 ((ProjektiViewModel)this.DataContext).PrikaziBarvoKolonePro = true;
@@ -1586,7 +1586,7 @@ namespace EltaNix.Views
                 return;
             }
 
-            if (e.NewValue.ToString() != (oldValue == null ? "" : oldValue))
+            if ((e.NewValue == null ? "" : e.NewValue.ToString()) != (oldValue == null ? "" : oldValue))
             {
                 if (hyperlink.Name == "txtUrl_Pro")
                     grid.SetFocusedRowCellValue(this.grid.Columns["Url"], e.NewValue);
