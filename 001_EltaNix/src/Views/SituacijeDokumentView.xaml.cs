@@ -172,7 +172,7 @@ namespace EltaNix.Views
         }
 
         /// <summary>
-        /// There are two layouts. With grdPrint collapsed, the data docks are hidden and only the
+        /// There are two layouts. With grdPrint visible, the data docks are hidden and only the
         /// print group remains, with a back command that returns through btnBackClick. Otherwise
         /// the docks and all groups are shown, and back goes to the previous page.
         /// </summary>
@@ -181,7 +181,7 @@ namespace EltaNix.Views
             bool PonovniPrikaz = false;
             try
             {
-                if (grdPrint.Visibility == Visibility.Collapsed)
+                if (grdPrint.Visibility == Visibility.Visible)
                 {
                     dockPrtNivo.Visibility = Visibility.Collapsed;
                     dockPrtNivoDet.Visibility = Visibility.Collapsed;
@@ -778,7 +778,7 @@ namespace EltaNix.Views
                     }
 
                     // After the report is built, the print preview is marked visible and _Tiskam
-                    // is set. ToggleVisibility then takes its else branch with _Tiskam true.
+                    // is set. ToggleVisibility then shows the print layout.
                     grdPrint.Visibility = Visibility.Visible;
                     _Tiskam = true;
 
@@ -1520,7 +1520,7 @@ namespace EltaNix.Views
                         Res.EditValue = ((SituacijeDokumentViewModel)this.DataContext).SelectedPrtNivo[0].Opom;
                         break;
                     case "txtEditPon_Opmb_PonTree":
-                        Res.OldValue = this.grdTreeView.GetFocusedRowCellValue("Opom") == null ? null : this.grdTreeView.GetFocusedRowCellValue("Opom").ToString();
+                        Res.OldValue = this.grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon") == null ? null : this.grdTreeView.GetFocusedRowCellValue("Pon_Opmb_Pon").ToString();
                         Res.editKolona = Convert.ToBoolean(this.grdTreeView.GetFocusedRowCellValue("OpomEdit").ToString());
                         Res.EditValue = ((SituacijeDokumentViewModel)this.DataContext).SelectedPrtNivo[0].Pon_Opmb_Pon;
                         break;
