@@ -348,10 +348,10 @@ namespace EltaNix.Views
             {
                 if (sender != null)
                 {
-                    // This shows the first transition's description, not an IDS_Faza, and throws
+                    // This selects the first transition by its IDS_Faza, and throws
                     // if lPRT_S_FazaVGrid is null.
                     if (((SituacijeViewModel)this.DataContext).lPRT_S_FazaVGrid.Count != 0)
-                       (sender as DevExpress.Xpf.Bars.BarEditItem).EditValue = ((SituacijeViewModel)this.DataContext).lPRT_S_FazaVGrid[0].Opis;
+                       (sender as DevExpress.Xpf.Bars.BarEditItem).EditValue = ((SituacijeViewModel)this.DataContext).lPRT_S_FazaVGrid[0].IDS_Faza;
                 }
             }
             catch (Exception)
