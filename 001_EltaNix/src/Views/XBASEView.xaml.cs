@@ -465,7 +465,7 @@ namespace EltaNix.Views
                     // grid shows the new phase on the same instances that are saved.
                     foreach (PRTWPF_PoslPar_Cenik obj in ((XBASEViewModel)DataContext).PoslPar_Cenik)
                     {
-                        if (aVredu.Contains(obj.id.Value))
+                        if (obj.id.HasValue && aVredu.Contains(obj.id.Value))
                         {
                             obj.IDS_Faza = IDS_Faza_v_new;
                             lVREDU.Add(obj);
@@ -614,7 +614,7 @@ namespace EltaNix.Views
                 // History is loaded only when its panel is visible, docked and not auto-hidden.
                 // Otherwise it is cleared, and dockCene_DockItemExpanded loads it when the
                 // auto-hidden panel is opened.
-                if (LayouPanelCeneZgodovina.DockItemState == DevExpress.Xpf.Docking.DockItemState.Hidden && !LayouPanelCeneZgodovina.IsAutoHidden && LayouPanelCeneZgodovina.IsVisible)
+                if (LayouPanelCeneZgodovina.DockItemState == DevExpress.Xpf.Docking.DockItemState.Normal && !LayouPanelCeneZgodovina.IsAutoHidden && LayouPanelCeneZgodovina.IsVisible)
                 {
                     ((XBASEViewModel)DataContext).PreberiPoslParZgodovina(((PRTWPF_PoslPar_Cenik)e.NewItem).id);
                 } else
@@ -912,6 +912,7 @@ namespace EltaNix.Views
                 if (byteBLOBData != null)
                 {
                     stmBLOBData.Write(byteBLOBData, 0, byteBLOBData.Length);
+                    stmBLOBData.Position = 0;
                     System.Drawing.Image InputImage = System.Drawing.Image.FromStream(stmBLOBData);
                     // The picked image is stored twice in the focused row: 320×320 for Sli1 and
                     // 80×80 for the SliMin1 thumbnail.
