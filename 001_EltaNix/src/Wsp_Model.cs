@@ -224,7 +224,9 @@ namespace EltaNix
                         if (!string.IsNullOrEmpty(s.SelectedValueInput)) {
                             // Copies the typed value into the chosen group so the input field
                             // shows it again.
-                            s.Groups.Find(x => x.ValueID == s.SelectedValueID).InputText = s.SelectedValueInput;
+                            WspGroup sg = s.Groups.Find(x => x.ValueID == s.SelectedValueID);
+                            if (sg != null)
+                                sg.InputText = s.SelectedValueInput;
                         }
                         s.Visited = true;
                     }
