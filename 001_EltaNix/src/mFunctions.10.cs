@@ -729,9 +729,8 @@ namespace EltaNix
             }
            
             // Opening and closing the backup file comes before anything is deleted. The open
-            // creates an empty database file when backupFile does not exist, so the Exists check
-            // below is true even then.
-            System.Data.SQLite.SQLiteConnection sqliteConnection = new System.Data.SQLite.SQLiteConnection(string.Format("Data Source={0}; Version=3;", backupFile));
+            // throws when backupFile does not exist, so nothing is deleted then.
+            System.Data.SQLite.SQLiteConnection sqliteConnection = new System.Data.SQLite.SQLiteConnection(string.Format("Data Source={0}; Version=3; FailIfMissing=True;", backupFile));
             sqliteConnection.Open();
             sqliteConnection.Close();
 
