@@ -220,7 +220,8 @@ namespace EltaNix
                 // contract's OrgKlj.
                 if (_idDok_pogodbe != null)
                 {
-
+                    if (PrtDok == null)
+                        PrtDok = db.Table<Prt_Dok>().Where(d1 => d1._id == _idDok_pogodbe).FirstOrDefault();
 
                     foreach (var PrtPro in prtProList.Prt_Pro)
                     {
@@ -406,7 +407,7 @@ namespace EltaNix
 
                     foreach (var PRT_Dok in Prt_Pro.Prt_Dok)
                     {
-                        SplashScreenService.SetSplashScreenState(EltaNix.Properties.Resources.SplashScreenImporting);
+                        SplashScreenService?.SetSplashScreenState(EltaNix.Properties.Resources.SplashScreenImporting);
                         int IDDok;
 
                         // On a fresh import every document is written. In synchronisation mode
@@ -457,7 +458,7 @@ namespace EltaNix
 
                                 if (!db.IsInTransaction)
                                     db.BeginTransaction();
-                                SplashScreenService.SetSplashScreenState(String.Format(EltaNix.Properties.Resources.SplashScreenImportingSituacije, Sit.Obdo));
+                                SplashScreenService?.SetSplashScreenState(String.Format(EltaNix.Properties.Resources.SplashScreenImportingSituacije, Sit.Obdo));
 
                                 // The result decides whether escalation indices and escalation are
                                 // recalculated for this situation.
