@@ -191,9 +191,9 @@ namespace EltaNix
                         textTxt.OrgOpom = Prt_Nivo_TXT.OrgOpom;
                         textTxt._id_IDNivo_parent = IDNIV;
                         textTxt.IDNivo = Prt_Nivo.IDNivo.Value;
-                        // Takes the note from this item's text in the same language. The call
-                        // throws if no such text exists or its note is null.
-                        textTxt.Opom = Prt_Nivo.PRT_Nivo_TXT.Where(r => textTxt.IDS_Jez_SourceID == r.IDS_Jez_SourceID).Select(o => o.Opom).FirstOrDefault().ToString();
+                        // Takes the note from this item's text in the same language. If no such
+                        // text exists or its note is null, the note is an empty string.
+                        textTxt.Opom = Prt_Nivo.PRT_Nivo_TXT.Where(r => textTxt.IDS_Jez_SourceID == r.IDS_Jez_SourceID).Select(o => o.Opom).FirstOrDefault()?.ToString() ?? string.Empty;
 
                         db.Insert(textTxt);
                     }
@@ -303,9 +303,9 @@ namespace EltaNix
 
                                 if (SinhronizacijaPonudba)
                                 {
-                                    // This serialises the item texts, not the attribute values,
-                                    // into the WSP JSON field.
-                                    Prt_Nivo.PRT_NivoWSPVred_json = JsonConvert.SerializeObject(Prt_Nivo.PRT_Nivo_TXT);
+                                    // This serialises the attribute values into the WSP JSON
+                                    // field.
+                                    Prt_Nivo.PRT_NivoWSPVred_json = JsonConvert.SerializeObject(Prt_Nivo.PRT_NivoWSPVred);
 
                                     foreach (var PRT_NivoWSPVred in Prt_Nivo.PRT_NivoWSPVred)
                                     {
