@@ -64,9 +64,9 @@ namespace EltaNix
 
 				// These fragments repeat in SQL the same level filter used by the LINQ queries
 				// above, so the texts read here match the levels in ls. IdDok and IdNivo are
-				// formatted straight into the statement, and only the language values are passed
-				// as parameters.
-				string pogojNivo = IdNivo < 0 ? "n.IDNivoPrej is null" : "n.IDNivoPrej=" + IdNivo.ToString();
+				// passed as parameters and compared with "is", so a null matches as in the LINQ
+				// queries; a negative IdNivo asks for IDNivoPrej null.
+				object idNivoPrej = IdNivo < 0 ? null : IdNivo;
 				string pogojTip = IdNivo < 0 ? "and n.IDS_NivoTip=1" : "";
 				string sqlNivoTXT;
 				object[] sqlArgs;
@@ -79,8 +79,8 @@ namespace EltaNix
                                             from PRT_Nivo_TXT as t
                                             inner join PRT_Nivo n on t._id_IDNivo_Parent = n._id
                                             inner join PRT_DOK d on n._id_idDok_Parent = d._id
-                                            where n._id_IDDok_parent = {0} and t.IDS_Jez_SourceID=coalesce(case when length(trim(d.IDS_Jez_SourceID))=0 then null else d.IDS_Jez_SourceID end, ?) and {1} {2}", IdDok.ToString(), pogojNivo, pogojTip);
-					sqlArgs = new object[] { Jezik };
+                                            where n._id_IDDok_parent is ? and t.IDS_Jez_SourceID=coalesce(case when length(trim(d.IDS_Jez_SourceID))=0 then null else d.IDS_Jez_SourceID end, ?) and n.IDNivoPrej is ? {0}", pogojTip);
+					sqlArgs = new object[] { IdDok, Jezik, idNivoPrej };
 				}
 				else
 				{
@@ -102,8 +102,8 @@ namespace EltaNix
                                             left join PRT_Nivo_TXT tDok on tDok._id_IDNivo_Parent = n._id and tDok.IDS_Jez_SourceID = coalesce(case when length(trim(d.IDS_Jez_SourceID))=0 then null else d.IDS_Jez_SourceID end, ?)
                                             -- Dodam prevod aplikacije
                                             left join PRT_Nivo_TXT tApp on tApp._id_IDNivo_Parent = n._id and tApp.IDS_Jez_SourceID = ?
-                                            where n._id_IDDok_parent = {0} and {1} {2}", IdDok.ToString(), pogojNivo, pogojTip);
-					sqlArgs = new object[] { Jezik, Jezik };
+                                            where n._id_IDDok_parent is ? and n.IDNivoPrej is ? {0}", pogojTip);
+					sqlArgs = new object[] { Jezik, Jezik, IdDok, idNivoPrej };
 				}
 
 				// Preberem vse PRT_Nivo, ki jih bom tukaj prevedel v jezik dokumenta iz PRT_Nivo_TXT
