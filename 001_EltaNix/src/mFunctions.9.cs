@@ -54,6 +54,8 @@ namespace EltaNix
 
                         int MaxNivo = maxNivo == null || maxNivo.IDNivo == null || maxNivo.IDNivo == 0 ? 1 : (maxNivo.IDNivo + 1).Value;
 
+                        d.IDDok = MaxNivo;
+
                         // After Insert, d._id holds the new autoincrement id. Every child row
                         // below is attached to that id.
                         con.Insert(d);
@@ -457,15 +459,9 @@ namespace EltaNix
                                                         (KreiramSituacijo && countStariSituacij == 1 ? "0" : "ifnull(KolIzv,0)"),
                                                         (KreiramSituacijo && countStariSituacij == 1 ? "0" : "ifnull(KolObr,0)"));
 
-                    // These statements run on a separate System.Data.SQLite connection, not on
-                    // con. Commit or Rollback on con does not cover them.
-                    System.Data.SQLite.SQLiteConnection Sysscon = mFunctions.SQLConnectionSystem();
-                    Sysscon.Open();
-
-
-                    System.Data.SQLite.SQLiteCommand Syscommand = new System.Data.SQLite.SQLiteCommand(query, Sysscon);
-                    
-                    int rowsUpdated = Syscommand.ExecuteNonQuery();
+                    // These statements run on con inside its transaction, so Commit or Rollback
+                    // on con covers them.
+                    int rowsUpdated = con.Execute(query);
                     
                     //ID Dokumenta se ne prenese, zato je potrebno napisati ponovno
                     string query1 = string.Format(@"insert into PRT_Nivo_TXT (_id_IDNivo_Parent, IDNivo, IDS_Jez_SourceID, Opis, KrOpis, OrgOpis, OrgOpom, Opom, DopoOpis, _id_parent)
@@ -475,9 +471,7 @@ namespace EltaNix
                                                         inner join PRT_Nivo n_sit on n._id = n_sit._id_parent and n_sit._id_IDDok_parent = {1}
                                                         where n._id_IDDok_parent = {0}",_idDokIzv,id);
 
-                    Syscommand = new System.Data.SQLite.SQLiteCommand(query1, Sysscon);
-
-                    rowsUpdated = Syscommand.ExecuteNonQuery();
+                    rowsUpdated = con.Execute(query1);
 
                     // Uses the same join through _id_parent as the texts, so it also depends on
                     // the level insert having run first.
@@ -487,10 +481,8 @@ namespace EltaNix
                                                             inner join PRT_Nivo n on t._IdNivo = n._id
                                                             inner join PRT_Nivo n_sit on n._id = n_sit._id_parent and n_sit._id_IDDok_parent = {1}
                                                             where n._id_IDDok_parent = {0}",_idDokIzv,id);
-                    
-                    Syscommand = new System.Data.SQLite.SQLiteCommand(query2, Sysscon);
 
-                    rowsUpdated = Syscommand.ExecuteNonQuery();
+                    rowsUpdated = con.Execute(query2);
 
                     if (KreiramSituacijo)
                     {
@@ -501,10 +493,7 @@ namespace EltaNix
                                                     select {0} as _id_IDDok_parent, null as IDNivoPov, n.IDNivo as IDNivo_IZ, n.IDNivo as IDNivo_NA, 5 as IDS_NivoPovTip, {1} as _id_parent
                                                     from prt_nivo n
                                                     where n._id_IDDok_parent = {0}", _idDokIzv,id);
-                        Syscommand = null;
-
-                        Syscommand = new System.Data.SQLite.SQLiteCommand(query3, Sysscon);
-                        rowsUpdated = Syscommand.ExecuteNonQuery();
+                        rowsUpdated = con.Execute(query3);
                     }
 
                     // A billing copy gets only the type 5 links above. Any other copy takes the
