@@ -233,7 +233,7 @@ namespace AppStarter
                 }
             } // end foreecah
 
-            return true;
+            return !bCheckOnly;
 
         }
 
