@@ -210,7 +210,7 @@ namespace LibCommon
 
         private static void TranslateComponent(Control det, String parentPrefix)
         {
-            foreach (Control c in det.Controls)
+            foreach (System.ComponentModel.Component c in det.Controls)
             {
                 TranslateComponent(c, parentPrefix);
             }
@@ -219,7 +219,7 @@ namespace LibCommon
 
         public static void TranslateComponent(System.Windows.Forms.UserControl det, String parentPrefix)
         {
-            foreach (Control c in det.Controls)
+            foreach (System.ComponentModel.Component c in det.Controls)
             {
                 TranslateComponent(c, parentPrefix);
             }
