@@ -180,7 +180,7 @@ namespace AppStarter
             string[] sVersion = Version.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             if (sVersion.Length == 3)
             {
-                return String.Format("{0:00000}{1:00000}{2:00000}", Convert.ToInt32(sVersion[0]), Convert.ToInt32(sVersion[1]), Convert.ToInt32(sVersion[2]));
+                return String.Format("{0:00000}{1:00000}{2:00000}{3:00000}", Convert.ToInt32(sVersion[0]), Convert.ToInt32(sVersion[1]), Convert.ToInt32(sVersion[2]), 0);
             }
             else
                 return String.Format("{0:00000}{1:00000}{2:00000}{3:00000}", Convert.ToInt32(sVersion[0]), Convert.ToInt32(sVersion[1]), Convert.ToInt32(sVersion[2]), Convert.ToInt32(sVersion[3]));
