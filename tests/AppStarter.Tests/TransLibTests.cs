@@ -2,6 +2,10 @@ using System.IO;
 using LibCommon;
 using Xunit;
 
+// The user-control case connects to the X display in this process, while the start-mode tests start
+// processes that use it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AppStarter.Tests
 {
     public class TransLibTests
@@ -50,6 +54,12 @@ namespace AppStarter.Tests
             Assert.Equal("Save all", TransLib.Trans("Main", "Save"));
             Assert.Equal("Save", TransLib.Trans("Other", "Save"));
             Assert.Equal("Open", TransLib.Trans("Main", "Open"));
+            // The texts inside a user control are translated too.
+            System.Windows.Forms.Label label = new System.Windows.Forms.Label { Text = "Save" };
+            System.Windows.Forms.UserControl control = new System.Windows.Forms.UserControl();
+            control.Controls.Add(label);
+            TransLib.TranslateComponent(control, "Main");
+            Assert.Equal("Save all", label.Text);
         }
     }
 }
