@@ -57,16 +57,16 @@ namespace AppStarter.Tests
                 gz.Write(data, 0, data.Length);
         }
 
-        void Serve(string name, string text, DateTime date, string folder = "")
+        void Serve(string name, string text, DateTime date, string folder = "", string version = "")
         {
-            Serve(name, Encoding.UTF8.GetBytes(text), date, folder);
+            Serve(name, Encoding.UTF8.GetBytes(text), date, folder, version);
         }
 
         /// <summary>Puts NAME.myzip in the update folder and its entry in ServerManifest.xml.</summary>
-        void Serve(string name, byte[] data, DateTime date, string folder = "")
+        void Serve(string name, byte[] data, DateTime date, string folder = "", string version = "")
         {
             Gzip(data, Path.Combine(Directory.CreateDirectory(Path.Combine(_upd, folder)).FullName, name + ".myzip"));
-            _manifest.AppendFormat("<name file=\"{0}\"><filename>{0}.myzip</filename><version></version><date>{1:s}</date><folder>{2}</folder><size>{3}</size></name>", name, date, folder, data.Length);
+            _manifest.AppendFormat("<name file=\"{0}\"><filename>{0}.myzip</filename><version>{4}</version><date>{1:s}</date><folder>{2}</folder><size>{3}</size></name>", name, date, folder, data.Length, version);
             File.WriteAllText(Path.Combine(_upd, "ServerManifest.xml"), _manifest + "</update>");
         }
 
@@ -241,10 +241,14 @@ namespace AppStarter.Tests
             Serve("newer.txt", "new!", DateTime.UtcNow.AddDays(1));
             Serve("bigger.txt", "bigger", DateTime.UtcNow.AddDays(-1));
             Serve("same.txt", "new!", DateTime.UtcNow.AddDays(-1));
+            // A three-part manifest version matches the same four-part file version (0.0.0.0).
+            File.WriteAllBytes(Path.Combine(_app, "versioned.exe"), Xpert.Value);
+            Serve("versioned.exe", "new!", DateTime.UtcNow.AddDays(-1), version: "0.0.0");
             Run(Server("http") + " 3 user pass");
             Assert.Equal("new!", File.ReadAllText(Path.Combine(_app, "newer.txt")));
             Assert.Equal("bigger", File.ReadAllText(Path.Combine(_app, "bigger.txt")));
             Assert.Equal("old!", File.ReadAllText(Path.Combine(_app, "same.txt")));
+            Assert.Equal(Xpert.Value, File.ReadAllBytes(Path.Combine(_app, "versioned.exe")));
         }
 
         [Fact]
