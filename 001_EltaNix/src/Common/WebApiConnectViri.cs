@@ -317,6 +317,7 @@ namespace EltaNix.Common
                                 // that are not a readable image throw out of this setter.
                                 MemoryStream ms = new MemoryStream();
                                 ms.Write(value, 0, value.Length);
+                                ms.Position = 0;
                                 System.Drawing.Image orgPicture = System.Drawing.Image.FromStream(ms);
                                 System.Drawing.Image newPictureA = DataAccess.ResizeImage(orgPicture, 300, 300);
                                 System.Drawing.Image newPictureB = DataAccess.ResizeImage(orgPicture, 80, 80);
