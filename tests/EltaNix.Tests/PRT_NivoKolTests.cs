@@ -37,5 +37,18 @@ namespace EltaNix.Tests
             Assert.Throws<Exception>(() => vm.IzvediFormulo("S1+S3", 2));
             Assert.Throws<Exception>(() => vm.IzvediFormulo("2*abc", 2));
         }
+
+        [Fact]
+        public void FormulaTellsApartCodesThatStartAlike()
+        {
+            var vm = new PRT_NivoKolViewModel();
+            vm.ocPRT_NivoKol = new ObservableCollection<PRT_NivoKol>
+            {
+                new PRT_NivoKol { Sif = "S1", Calc_Result = 2.5m },
+                new PRT_NivoKol { Sif = "S10", Calc_Result = 4m },
+            };
+
+            Assert.Equal(6.5m, vm.IzvediFormulo("S1+S10", 2));
+        }
     }
 }
