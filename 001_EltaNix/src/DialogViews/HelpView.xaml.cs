@@ -199,7 +199,7 @@ namespace EltaNix.DialogViews
                 {
                     return; //ne prikažemo ničesar
                 }
-                if (Vsebina.FileIkonaViewer.ToUpper() == "PDF")
+                if (Vsebina.FileIkonaViewer?.ToUpper() == "PDF")
                 {
                     tabPDF.Visibility = Visibility.Visible;
                     pdfView.DocumentSource = null;
@@ -218,14 +218,14 @@ namespace EltaNix.DialogViews
                     tabImage.Visibility = Visibility.Visible;
                     bool EditValueHelpOpis = false;
                     var File = String.IsNullOrEmpty(Vsebina.FileUrl) ? string.Empty : sym.Decrypt(Vsebina.FileUrl);
-                    if (Vsebina.FileIkonaViewer.ToUpper() == "IMG")
+                    if (Vsebina.FileIkonaViewer?.ToUpper() == "IMG")
                     {
                         Dispatcher.BeginInvoke(new Action(() =>
                         {
                             webBrowserControl.Address = String.Format(@"{0}/api/Help/PELVONORHelp?Code={1}", masterApi.HttpAddress, File);
                         }), System.Windows.Threading.DispatcherPriority.Render);
                     }
-                    if (Vsebina.FileIkonaViewer.ToUpper() == "HTML")
+                    if (Vsebina.FileIkonaViewer?.ToUpper() == "HTML")
                     {
                         tabImage.Visibility = Visibility.Visible;
                         Dispatcher.BeginInvoke(new Action(() =>
