@@ -444,7 +444,8 @@ namespace EltaNix.DialogViews
                 // Choosing a value under a different Title in an already answered step can change
                 // which later groups are valid, so all later answers are cleared and their steps
                 // marked unvisited. A change within the same Title keeps later answers.
-                if (s.Groups.Where(x => x.ValueID == s.SelectedValueID).Single().Title != g.Title)
+                // A saved value that is no longer among the step's groups counts as another Title.
+                if (s.Groups.Where(x => x.ValueID == s.SelectedValueID).SingleOrDefault()?.Title != g.Title)
                 {
                     // BeginDataUpdate and EndDataUpdate batch the resets so the grid refreshes
                     // once instead of once per step.
