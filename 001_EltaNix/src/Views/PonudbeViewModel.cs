@@ -1456,14 +1456,14 @@ namespace EltaNix.Views
 
         /// <summary>
         /// Shows the single, reused description window for the first selected detail item. It is
-        /// created on first use and kept on top.
+        /// created on first use, or again once the user has closed it, and kept on top.
         /// </summary>
         public virtual void DialogNivoOpisiShow()
         {
 
             try
             {
-                if (s1 == null)
+                if ((s1 == null) || (s1.IsLoaded != true))
                 {
                     s1 = new PrtNivoOpisS1();
                     s1.Topmost = true;
