@@ -1743,10 +1743,10 @@ namespace EltaNix.Views
         {
             try
             {
-                if (s1 == null)
+                if (s1 == null || !s1.IsLoaded)
                 {
-                    // The window is created once and reused. Later calls only replace its
-                    // DataContext with the first selected detail row.
+                    // The window is created once and reused until the user closes it. Later calls
+                    // only replace its DataContext with the first selected detail row.
                     s1 = new PrtNivoOpisS1();
                     s1.Topmost = true;
                     s1.WindowStartupLocation = WindowStartupLocation.CenterOwner;
