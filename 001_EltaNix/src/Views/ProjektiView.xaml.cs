@@ -1402,6 +1402,7 @@ namespace EltaNix.Views
                             if (picttureBites != null)
                             {
                                 stream.Write(picttureBites, 0, picttureBites.Length);
+                                stream.Position = 0;
                                 System.Drawing.Image sourceImage = System.Drawing.Image.FromStream(stream);
 
                                 if (imgEdit.Name == "LogoProjekt")
@@ -1485,6 +1486,7 @@ namespace EltaNix.Views
                             if (picttureBites != null)
                             {
                                 stream.Write(picttureBites, 0, picttureBites.Length);
+                                stream.Position = 0;
                                 System.Drawing.Image sourceImage = System.Drawing.Image.FromStream(stream);
 
                                 if (imgEdit.Name == "LogoDokument")
