@@ -102,6 +102,7 @@ namespace EltaNix
                 PngBitmapEncoder enc = new PngBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(slika));
                 enc.Save(ms);
+                ms.Position = 0;
                 using (System.Drawing.Image img = System.Drawing.Image.FromStream(ms))
                 {
                     return new System.Drawing.Bitmap(img);
