@@ -1337,7 +1337,7 @@ namespace EltaNix.Views
 
                 if (tx.Name == "txtEditDDVProcLas")
                 {
-                    this.grdNivoDet2.SetFocusedRowCellValue(this.grdNivoDet2.Columns["DDVProcLas"], (e.NewValue == null ? null : e.NewValue.ToString()));
+                    this.grdNivoDet2.SetFocusedRowCellValue(this.grdNivoDet2.Columns["DdvProcLas"], (e.NewValue == null ? null : e.NewValue.ToString()));
                 }
 
                 if (tx.Name == "txtEditCenaPonBrezPopLas")
