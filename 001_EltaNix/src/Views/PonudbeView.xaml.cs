@@ -2290,7 +2290,7 @@ namespace EltaNix.Views
             try
             {
                 // The editable columns depend on the block kind: kind 1 only Opis, kind 2 Globina
-                // and Opis, kind 4 WBS and Opis. A null idTip cell throws and is logged.
+                // and Opis, kinds 3 and 4 WBS and Opis. A null idTip cell throws and is logged.
                 if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "1" && !e.Column.FieldName.Contains("Opis"))
                 {
                     e.Cancel = true;
@@ -2301,7 +2301,7 @@ namespace EltaNix.Views
                     e.Cancel = true;
                 }
 
-                if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "3" && !e.Column.FieldName.Contains("WBS") && e.Column.FieldName.Contains("Opis"))
+                if (grdXLSSklopNivo.GetFocusedRowCellValue("idTip").ToString() == "3" && !e.Column.FieldName.Contains("WBS") && !e.Column.FieldName.Contains("Opis"))
                 {
                     e.Cancel = true;
                 }
