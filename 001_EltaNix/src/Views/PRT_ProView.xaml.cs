@@ -1048,7 +1048,7 @@ namespace EltaNix.Views
                         { grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["PopProcLas"], ((e.NewValue == null) ? null : e.NewValue.ToString())); }
 
                         if (te.Name == "txtEditDDVProcLas")
-                        { grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["DDVProcLas"], ((e.NewValue == null) ? null : e.NewValue.ToString())); }
+                        { grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["DdvProcLas"], ((e.NewValue == null) ? null : e.NewValue.ToString())); }
 
                         if (te.Name == "txtEditCenaPonBrezPopLas")
                         { grdNivoDet2.SetFocusedRowCellValue(grdNivoDet2.Columns["CenaPonBrezPopLas"], ((e.NewValue == null) ? null : e.NewValue.ToString())); }
