@@ -24,11 +24,11 @@ namespace EltaNix
             SQLite.SQLiteConnection db = mFunctions.SQLConnection();
             try
             {
-                SplashScreenService.SetSplashScreenState($"2/8 {Resources.SituacijaSpremembaStatusaSituacijePreracunSituacije}");//Rep 2/8 Preračun situacije
+                SplashScreenService?.SetSplashScreenState($"2/8 {Resources.SituacijaSpremembaStatusaSituacijePreracunSituacije}");//Rep 2/8 Preračun situacije
                  // The billing is recalculated first so the values copied to the parent below are
                  // current.
                  PonudbeKalkulacija.PreracunProjekta(dok._id);
-                SplashScreenService.SetSplashScreenState($"3/8 {Resources.SituacijaSpremembaStatusaSituacijeVpisVrednostiNaDokument}");//Rep3/8 Vpis vrednosti na dokument
+                SplashScreenService?.SetSplashScreenState($"3/8 {Resources.SituacijaSpremembaStatusaSituacijeVpisVrednostiNaDokument}");//Rep3/8 Vpis vrednosti na dokument
                 Prt_Dok Dd = db.Table<Prt_Dok>().Where(s => s._id == dok.IDDok_parent).FirstOrDefault();
 
                 if (Dd != null)
@@ -56,11 +56,11 @@ namespace EltaNix
                                                 where _id_iddok_parent={dok.IDDok_parent};";
                     System.Data.SQLite.SQLiteConnection db_System = mFunctions.SQLConnectionSystem();
                     db_System.Open();
-                    SplashScreenService.SetSplashScreenState($"4/8 {Resources.SituacijaSpremembaStatusaSituacijeBranjePostavkSituacije}");//Rep4/8 Branje postavk situacije
+                    SplashScreenService?.SetSplashScreenState($"4/8 {Resources.SituacijaSpremembaStatusaSituacijeBranjePostavkSituacije}");//Rep4/8 Branje postavk situacije
                     List<Prt_Nivo> ListizS = db.Table<Prt_Nivo>().Where(t => t._id_IDDok_parent == dok._id).ToList(); //situacije
-                    SplashScreenService.SetSplashScreenState($"5/8 {Resources.SituacijaSpremembaStatusaSituacijeBranjePostavkOsnDokumenta}");//Rep5/8 Branje postavk osn. dokumenta
+                    SplashScreenService?.SetSplashScreenState($"5/8 {Resources.SituacijaSpremembaStatusaSituacijeBranjePostavkOsnDokumenta}");//Rep5/8 Branje postavk osn. dokumenta
                     List<Prt_Nivo> Listo = db.Table<Prt_Nivo>().Where(t => t._id_IDDok_parent == dok.IDDok_parent).ToList();
-                    SplashScreenService.SetSplashScreenState($"6/8 " + Resources.SituacijaSpremembaStatusaSituacijeBranjeVpisVredNaOsnDokument);//Rep6/8 Branje in vpis vrednosti na osnovo dokumenta
+                    SplashScreenService?.SetSplashScreenState($"6/8 " + Resources.SituacijaSpremembaStatusaSituacijeBranjeVpisVredNaOsnDokument);//Rep6/8 Branje in vpis vrednosti na osnovo dokumenta
                     foreach (Prt_Nivo PGn in ListizS)
                     {
                         // A billing line maps to its base-contract line through IDNivoPog ↔
@@ -75,13 +75,13 @@ namespace EltaNix
                             PO.KolObrMes = PGn.KolObrMes;
                         }
                     }
-                    SplashScreenService.SetSplashScreenState($"7/8 " + Resources.SituacijaSpremembaStatusaSituacijeBranjeVpisVredVBazo);//Rep7/8 PBranje in vpis vrednosti v bazo
+                    SplashScreenService?.SetSplashScreenState($"7/8 " + Resources.SituacijaSpremembaStatusaSituacijeBranjeVpisVredVBazo);//Rep7/8 PBranje in vpis vrednosti v bazo
                     // One batch update of all base-contract lines, including unmatched ones, which
                     // are written back unchanged.
                     db.UpdateAll(Listo, true);
                     db_System.Close();
 
-                    SplashScreenService.SetSplashScreenState($"8/8 " + Resources.SituacijaSpremembaStatusaSituacijePreracunOsnDokumenta);//Rep8/8 Preračun osnovnega dokumenta
+                    SplashScreenService?.SetSplashScreenState($"8/8 " + Resources.SituacijaSpremembaStatusaSituacijePreracunOsnDokumenta);//Rep8/8 Preračun osnovnega dokumenta
                     // The base contract is recalculated only after its quantities are replaced, so
                     // totals reflect the closed billing.
                     PonudbeKalkulacija.PreracunProjekta(dok.IDDok_parent.Value);
