@@ -940,6 +940,7 @@ namespace EltaNix
                                                 // SituacijeDokumentViewModel on this path.
                                                 var PredSitVstNivo = ((SituacijeDokumentViewModel)viewModelParent).PredhodnaSituacija.Where(s2 => s2.IDNivoPog == Convert.ToInt32(nivo.IDNivoPog)).FirstOrDefault();
                                                 string Prenosquerry = null;
+                                                object[] PrenosVrednosti = null;
                                                 decimal VrnjTekKolIzv,VrnjTekKolObr;
 
                                                 if (PrtDok.IDS_Faza == 620)
@@ -961,17 +962,11 @@ namespace EltaNix
                                                         VrnjTekKolIzv = PreKolIzv + TekKolIzvMes;
                                                         VrnjTekKolObr = PreKolIzv + TekKolIzvMes;
                                                                                                                 
-                                                        // Decimals are turned into SQL literals by removing
-                                                        // dots and changing the comma to a dot. For example,
-                                                        // 1234,5 becomes 1234.5. This depends on a culture
-                                                        // that uses a comma for decimals.
-                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolIzv={2}, KolIzvMes={1}, KolObr={3}, KolObrMes={1} {4} where _id={0}",
-                                                            nivo.PrtNivo_id,
-                                                            TekKolIzvMes.ToString().Replace(".", "").Replace(",", "."),
-                                                            VrnjTekKolIzv.ToString().Replace(".", "").Replace(",", "."),
-                                                            VrnjTekKolObr.ToString().Replace(".", "").Replace(",", "."),
-                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : string.Format(" ,CenaObrBrezPop={0}",n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", ".")
-                                                            ));
+                                                        // Decimals are passed as parameters @p0..@p4, so no
+                                                        // culture formatting touches them.
+                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolIzv=@p2, KolIzvMes=@p1, KolObr=@p3, KolObrMes=@p1 {0} where _id=@p0",
+                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : " ,CenaObrBrezPop=@p4");
+                                                        PrenosVrednosti = new object[] { nivo.PrtNivo_id, TekKolIzvMes, VrnjTekKolIzv, VrnjTekKolObr, n.CenaPonBrezPop };
                                                     }
                                                     else
                                                     {
@@ -985,13 +980,9 @@ namespace EltaNix
                                                         VrnjTekKolIzv = n.KolIzv == null ?  0 : (decimal)n.KolIzv;
                                                         VrnjTekKolObr = n.KolIzv == null ? 0 : (decimal)n.KolIzv;
 
-                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolIzv={2}, KolIzvMes={1}, KolObr={3}, KolObrMes={1} {4} where _id={0}",
-                                                            nivo.PrtNivo_id,
-                                                            RazlikaKolIzv.ToString().Replace(".", "").Replace(",", "."),
-                                                            VrnjTekKolIzv.ToString().Replace(".", "").Replace(",", "."),
-                                                            VrnjTekKolObr.ToString().Replace(".", "").Replace(",", "."),
-                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : string.Format(" ,CenaObrBrezPop={0}", n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", "."))
-                                                            );
+                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolIzv=@p2, KolIzvMes=@p1, KolObr=@p3, KolObrMes=@p1 {0} where _id=@p0",
+                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : " ,CenaObrBrezPop=@p4");
+                                                        PrenosVrednosti = new object[] { nivo.PrtNivo_id, RazlikaKolIzv, VrnjTekKolIzv, VrnjTekKolObr, n.CenaPonBrezPop };
                                                     }
                                                 }
                                                 else
@@ -1010,12 +1001,9 @@ namespace EltaNix
 
                                                         VrnjTekKolObr = PreKolObr + TekKolObrMes;
 
-                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolObr={1}, KolObrMes={2} {3} where _id={0}",
-                                                            nivo.PrtNivo_id,
-                                                            VrnjTekKolObr.ToString().Replace(".", "").Replace(",", "."),
-                                                            TekKolObrMes.ToString().Replace(".", "").Replace(",", "."),
-                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : string.Format(" ,CenaObrBrezPop={0}", n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", "."))
-                                                            );
+                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolObr=@p1, KolObrMes=@p2 {0} where _id=@p0",
+                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : " ,CenaObrBrezPop=@p3");
+                                                        PrenosVrednosti = new object[] { nivo.PrtNivo_id, VrnjTekKolObr, TekKolObrMes, n.CenaPonBrezPop };
                                                     }
                                                     else
                                                     {
@@ -1026,18 +1014,17 @@ namespace EltaNix
                                                         decimal RazlikaMesec = (decimal)(VrnjTekKolObr - PreKolObr);
                                                         decimal KolObrVrnj = PreKolObr + RazlikaMesec;
 
-                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolObr={2}, KolObrMes={1} {3} where _id={0}",
-                                                            nivo.PrtNivo_id,
-                                                            RazlikaMesec.ToString().Replace(".", "").Replace(",", "."),
-                                                            VrnjTekKolObr.ToString().Replace(".", "").Replace(",", "."),
-                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : string.Format(" ,CenaObrBrezPop={0}", n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", "."))
-                                                            );
+                                                        Prenosquerry = string.Format(@"Update Prt_Nivo set KolObr=@p2, KolObrMes=@p1 {0} where _id=@p0",
+                                                            PRT_DokImport.SituacijaUvozCen == false ? "" : " ,CenaObrBrezPop=@p3");
+                                                        PrenosVrednosti = new object[] { nivo.PrtNivo_id, RazlikaMesec, VrnjTekKolObr, n.CenaPonBrezPop };
                                                         
                                                     }
                                                 }
                                                 var NivoEdit = db.CreateCommand();
                                                 NivoEdit.Transaction = transaction;
                                                 NivoEdit.CommandText = Prenosquerry;
+                                                for (int i = 0; i < PrenosVrednosti.Length; i++)
+                                                    NivoEdit.Parameters.AddWithValue("@p" + i, PrenosVrednosti[i] ?? DBNull.Value);
                                                 NivoEdit.ExecuteNonQuery();
                                             }
                                             // The note is written through a parameter, so its text
@@ -1148,8 +1135,9 @@ namespace EltaNix
                                                                 {
                                                                     if (!string.IsNullOrEmpty(n.CenaPonBrezPop.ToString()))
                                                                     {
-                                                                        cmdU.CommandText = string.Format("Update Prt_Nivo set CenaPonBrezPop={0}, CenaPonBrezPopLas={0} where _id={1}",
-                                                                        n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", "."), nivo.PrtNivo_id);
+                                                                        cmdU.CommandText = "Update Prt_Nivo set CenaPonBrezPop=@Cena, CenaPonBrezPopLas=@Cena where _id=@id";
+                                                                        cmdU.Parameters.AddWithValue("@Cena", n.CenaPonBrezPop);
+                                                                        cmdU.Parameters.AddWithValue("@id", nivo.PrtNivo_id);
                                                                     }
                                                                     else
                                                                     {
@@ -1161,8 +1149,9 @@ namespace EltaNix
                                                                 {
                                                                     if (!string.IsNullOrEmpty(n.CenaPonBrezPop.ToString()))
                                                                     {
-                                                                        cmdU.CommandText = string.Format("Update Prt_Nivo set cenaPPD={0} where _id={1}",
-                                                                        n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", "."), nivo.PrtNivo_id);
+                                                                        cmdU.CommandText = "Update Prt_Nivo set cenaPPD=@Cena where _id=@id";
+                                                                        cmdU.Parameters.AddWithValue("@Cena", n.CenaPonBrezPop);
+                                                                        cmdU.Parameters.AddWithValue("@id", nivo.PrtNivo_id);
                                                                     }
                                                                     else
                                                                     {
