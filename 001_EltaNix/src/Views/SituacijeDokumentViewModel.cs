@@ -957,6 +957,7 @@ namespace EltaNix.Views
                                             Prt_NivoPredhodnaSituacija predhodnaSituacija = PredhodnaSituacija.FirstOrDefault(s2 => s2.IDNivo == Convert.ToInt32(n.IDNivo));
 
                                             string stringCommandUpdateKol = string.Empty;
+                                            object[] vrednostiKol = null;
                                             if (SelectedItemsDok.IDS_Faza == 620)
                                             {
                                                 decimal aKolIzv = n.KolIzv.HasValue ? (decimal)n.KolIzv : 0;
@@ -975,14 +976,12 @@ namespace EltaNix.Views
                                                 decimal uKolObr = aKolIzv - pkolIzv;
                                                 decimal uKolObrMes = aKolIzv - pkolObr;
 
-                                                // The numbers are put into the SQL text as literals.
-                                                // Thousands dots are stripped and the decimal comma
-                                                // becomes a dot, so "1.234,50" is written as
-                                                // 1234.50. This relies on the current culture
-                                                // formatting with "," as the decimal separator.
+                                                // The numbers are passed as parameters @p0..@p4,
+                                                // so no culture formatting touches them.
                                                 // CenaObrBrezPop is only appended when the dialog
                                                 // asked for prices to be imported.
-                                                stringCommandUpdateKol = string.Format(@"Update Prt_Nivo set KolIzv={1}, KolIzvMes={2}, KolObr={1}, KolObrMes={3} {4} where _id={0}", uvozPrt_Nivo.PrtNivo_id, tKolIzv.ToString().Replace(".", "").Replace(",", "."), uKolObr.ToString().Replace(".", "").Replace(",", "."), uKolObrMes.ToString().Replace(".", "").Replace(",", "."), lnDialogUvozPodatkov.SituacijaUvozCen == false ? "" : ($" ,CenaObrBrezPop={n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", ".")}"));
+                                                stringCommandUpdateKol = string.Format(@"Update Prt_Nivo set KolIzv=@p1, KolIzvMes=@p2, KolObr=@p1, KolObrMes=@p3 {0} where _id=@p0", lnDialogUvozPodatkov.SituacijaUvozCen == false ? "" : " ,CenaObrBrezPop=@p4");
+                                                vrednostiKol = new object[] { uvozPrt_Nivo.PrtNivo_id, tKolIzv, uKolObr, uKolObrMes, n.CenaPonBrezPop };
                                             }
                                             else
                                             {
@@ -994,12 +993,15 @@ namespace EltaNix.Views
                                                 // previous billing's KolObr, for example 10 - 6 = 4.
                                                 decimal uKolObrMes = aKolObr - pkolObr;
 
-                                                stringCommandUpdateKol = string.Format(@"Update Prt_Nivo set KolObr={1}, KolObrMes={2} {3} where _id={0}", uvozPrt_Nivo.PrtNivo_id, aKolObr.ToString().Replace(".", "").Replace(",", "."), uKolObrMes.ToString().Replace(".", "").Replace(",", "."), lnDialogUvozPodatkov.SituacijaUvozCen == false ? "" : ($" ,CenaObrBrezPop={n.CenaPonBrezPop.ToString().Replace(".", "").Replace(",", ".")}"));
+                                                stringCommandUpdateKol = string.Format(@"Update Prt_Nivo set KolObr=@p1, KolObrMes=@p2 {0} where _id=@p0", lnDialogUvozPodatkov.SituacijaUvozCen == false ? "" : " ,CenaObrBrezPop=@p3");
+                                                vrednostiKol = new object[] { uvozPrt_Nivo.PrtNivo_id, aKolObr, uKolObrMes, n.CenaPonBrezPop };
                                             }
                                             
                                             System.Data.SQLite.SQLiteCommand cmdUpdateKol = polj_podroznica.CreateCommand();
                                             cmdUpdateKol.Transaction = transaction;
                                             cmdUpdateKol.CommandText = stringCommandUpdateKol;
+                                            for (int i = 0; i < vrednostiKol.Length; i++)
+                                                cmdUpdateKol.Parameters.AddWithValue("@p" + i, vrednostiKol[i] ?? DBNull.Value);
                                             cmdUpdateKol.ExecuteNonQuery();
                                         }
                                     }
@@ -1560,13 +1562,14 @@ namespace EltaNix.Views
                                         if (!CenaPonBrezPopLas_Lock.Any(s1 => s1.Contains("-1")) && mFunctions.PrimerjajPrtNivoSifAtribut(uvozPrt_Nivo.Sif, CenaPonBrezPopLas_Lock))
                                         {
 
-                                            // Same literal conversion as in the billing import:
-                                            // "1.234,5" becomes 1234.5.
-                                            string cenaUvoz = n.CenaPonBrezPopLas != null ? n.CenaPonBrezPopLas.ToString().Replace(".", "").Replace(",", ".") : "null";
+                                            // The price is passed as a parameter, as in the
+                                            // billing import.
                                             System.Data.SQLite.SQLiteCommand cmdUpdateCena = polj_podroznica.CreateCommand();
 
                                             cmdUpdateCena.Transaction = transaction;
-                                            cmdUpdateCena.CommandText = string.Format(@"Update Prt_Nivo set CenaPonBrezPop={0}, CenaPonBrezPopLas={0} where _id={1}", cenaUvoz, uvozPrt_Nivo.PrtNivo_id);
+                                            cmdUpdateCena.CommandText = @"Update Prt_Nivo set CenaPonBrezPop=@Cena, CenaPonBrezPopLas=@Cena where _id=@id";
+                                            cmdUpdateCena.Parameters.AddWithValue("@Cena", (object)n.CenaPonBrezPopLas ?? DBNull.Value);
+                                            cmdUpdateCena.Parameters.AddWithValue("@id", uvozPrt_Nivo.PrtNivo_id);
                                             cmdUpdateCena.ExecuteNonQuery();
                                         }
                                     }
