@@ -1308,18 +1308,17 @@ namespace EltaNix.Views
                                         {
                                             if (mFunctions.PrimerjajPrtNivoSifAtribut(dd.Sif, lLockCenaPonBrezPopLas))
                                             {
-                                                // Builds a SQL literal from the price, assuming the
-                                                // current culture writes "." for thousands and ","
-                                                // for decimals. For example, "1.234,50" becomes
-                                                // "1234.50". A missing price becomes the SQL keyword
+                                                // The price is passed as a parameter, so no culture
+                                                // formatting touches it. A missing price writes SQL
                                                 // null, so the column is cleared.
-                                                var str = o.CenaPonBrezPopLas != null ? o.CenaPonBrezPopLas.ToString().Replace(".", "").Replace(",", ".") : "null";
                                                 var cmdUpdate = dest.CreateCommand();
                                                 cmdUpdate.Transaction = transSQLT;
                                                 // Both the price and its "Las" counterpart get the
                                                 // same imported value, so the two stay equal after
                                                 // the import.
-                                                cmdUpdate.CommandText = $"Update Prt_Nivo set CenaPonBrezPop={str}, CenaPonBrezPopLas={str} where _id={dd.PrtNivo_id}";
+                                                cmdUpdate.CommandText = "Update Prt_Nivo set CenaPonBrezPop=@Cena, CenaPonBrezPopLas=@Cena where _id=@id";
+                                                cmdUpdate.Parameters.AddWithValue("@Cena", (object)o.CenaPonBrezPopLas ?? DBNull.Value);
+                                                cmdUpdate.Parameters.AddWithValue("@id", dd.PrtNivo_id);
                                                 cmdUpdate.ExecuteNonQuery();
                                             }
 
