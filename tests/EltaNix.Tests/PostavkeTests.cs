@@ -33,6 +33,22 @@ namespace EltaNix.Tests
         }
 
         [Fact]
+        public void BillOfQuantitiesPricesATopLevelItemWithoutChildren()
+        {
+            // The steps of PopisiKalkulacija.PreracunPopisa on the level tree in memory, in its order.
+            var postavka = new Prt_Nivo { IDS_NivoTip = 2, Kol = 3m, CenaPpd = 2.5m, VredPpd = 99m };
+            var sekcija = new Prt_Nivo { IDS_NivoTip = 1 };
+            sekcija.lstPodnivoji.Add(new Prt_Nivo { IDS_NivoTip = 2, Kol = 2m, CenaPpd = 4m });
+            var dok = new Prt_Dok { StDecVred = 2, lPrt_Nivo = new List<Prt_Nivo> { postavka, sekcija } };
+
+            var kalk = typeof(mFunctions).Assembly.GetType("EltaNix.PopisiKalkulacija");
+            foreach (string korak in new[] { "PreracunVrednostiPoNivojih", "PrerecunVsotPoNivojih", "PreracunVsotZaDokument" })
+                kalk.GetMethod(korak, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, dok });
+
+            Assert.Equal((7.5m, 8m, 15.5m), (postavka.VredPpd, sekcija.VredPpd, dok.VredPpd));
+        }
+
+        [Fact]
         public void WizardChoicesMakeCodeAndDescriptions()
         {
             // PRT_Nivo_VnosWizardView shows CalcResult and Result.DopoOpis after each choice.
