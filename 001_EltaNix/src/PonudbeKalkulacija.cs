@@ -909,6 +909,13 @@ namespace EltaNix
 
                     }
                 }
+                else if (nivo.IDS_NivoTip == 2 && ((nivo.IDS_NivoPostTip == null ? "" : nivo.IDS_NivoPostTip.ToString()) != "4" || (dok.IDS_DokTip == null ? 0 : dok.IDS_DokTip) == 60))
+                {
+                    // A top-level item without children is priced as an item under a level is.
+                    nivo.VredPpd = Math.Round((nivo.CenaPpd == null ? 0.0M : nivo.CenaPpd.Value) * nivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
+                    if (nivo.CenaPonBrezPopLas != null) nivo.CenaPonBrezPop = Math.Round(nivo.CenaPonBrezPopLas.Value, d_StDecCena == null ? 2 : Convert.ToInt32(d_StDecCena), MidpointRounding.AwayFromZero); else nivo.CenaPonBrezPop = 0.0M;
+                    PreracunCen(nivo, d_DdvProcLas, d_ProcPopLas, d_StDecVred, d_StDecCena, nivo.DdvProc, nivo.PopProc);
+                }
             }
             return dok;
         }
