@@ -25,8 +25,6 @@ namespace AppStarter
         [STAThread]
         static void Main(string[] args)
         {
-            string s = System.Threading.Thread.CurrentThread.CurrentUICulture.DisplayName;
-            
             AppDomain.CurrentDomain.ProcessExit += new EventHandler(OnProcessExit);
             AS_Util.SetCultureToThread();
 
@@ -42,15 +40,14 @@ namespace AppStarter
 
             bool  processIsRunning = false;
       
-            string s1 = Application.ProductName;
-            string s2 = s1 + ".csv";
-            LibCommon.TransLib tr1 = new LibCommon.TransLib();
-            LibCommon.TransLib.FilePath = s2; 
+            string sProductName = Application.ProductName;
+            string sCsvFile = sProductName + ".csv";
+            LibCommon.TransLib.FilePath = sCsvFile; 
             int i = sLanguage.IndexOf('-');
             if (i > 0) sLanguage = sLanguage.Substring(0,i);
             LibCommon.TransLib.Language = sLanguage;
 
-            string tst1 = LibCommon.TransLib.Trans("test");
+            LibCommon.TransLib.Trans("test");
             Process currentProcess = Process.GetCurrentProcess();
 
             Process[] runningProcesses = Process.GetProcessesByName(Application.ProductName);
@@ -129,22 +126,22 @@ namespace AppStarter
                     runningProcesses = Process.GetProcessesByName(sRunApp);
                 }
             }
-            string sFile = null;
-            string sSourceFile = null;
+            string sSource = null;
+            string sUpdateType = null;
             string sUser = null;
             string sPassword = null;
             string sDir = null;
-            string s3 = "";
+            string sProxy = "";
             if (args.Length == 0)
             {
                  MessageBox.Show( LibCommon.TransLib.Trans( "Uporaba programa\nvhodni parameter: pot do ciljne mape") , "AppStarter", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else if (args.Length == 1)
             {
-                string a = args[0];              
+                string sTargetDir = args[0];              
 
                 
-                sFile = AppStarter.Properties.Settings.Default.UpdateFolder;
+                sSource = AppStarter.Properties.Settings.Default.UpdateFolder;
 
                 enumTypeOver enumType = enumTypeOver.WCF;
 
@@ -164,15 +161,15 @@ namespace AppStarter
                         }
                 }
 
-                if (!Directory.Exists(a))
+                if (!Directory.Exists(sTargetDir))
                 {
-                    Directory.CreateDirectory(a);
+                    Directory.CreateDirectory(sTargetDir);
                 }
 
                 if (processIsRunning)
                 {
                     
-                        string sAppDir = a;
+                        string sAppDir = sTargetDir;
                         if (string.IsNullOrEmpty(sAppDir))
                         {
                             sAppDir = Application.StartupPath;
@@ -199,7 +196,7 @@ namespace AppStarter
 
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run(new FrmMain(sFile, enumType, sUser, sPassword, sDir, s3, a));
+                Application.Run(new FrmMain(sSource, enumType, sUser, sPassword, sDir, sProxy, sTargetDir));
 
 
             }          
@@ -207,16 +204,16 @@ namespace AppStarter
             
           else if (args.Length >1)
             {
-                sFile = args[0];
-                sSourceFile = args[1];
-                int n = Convert.ToInt32(sSourceFile);
+                sSource = args[0];
+                sUpdateType = args[1];
+                enumTypeOver enumType = (enumTypeOver)Convert.ToInt32(sUpdateType);
                 bool bError = false;
 
                
                     if (processIsRunning)
                     {
 
-                        string sAppDir = sFile;
+                        string sAppDir = sSource;
                         if (string.IsNullOrEmpty(sAppDir))
                         {
                             sAppDir = Application.StartupPath;
@@ -244,7 +241,7 @@ namespace AppStarter
 
 
 
-                if (n == 1)
+                if (enumType == enumTypeOver.FTP)
                 {
                     sUser = args[2];
                     sPassword = args[3];
@@ -255,7 +252,7 @@ namespace AppStarter
 
                     try
                     {
-                        f.Connect(sFile, sUser, sPassword);
+                        f.Connect(sSource, sUser, sPassword);
                         f.ChangeDir(sDir);
                         f.Disconnect();
                        
@@ -271,50 +268,50 @@ namespace AppStarter
                     {
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
-                        Application.Run(new FrmMain(sFile, enumTypeOver.FTP, sUser, sPassword, sDir, s3,""));
+                        Application.Run(new FrmMain(sSource, enumTypeOver.FTP, sUser, sPassword, sDir, sProxy,""));
                     }
                     else Application.Exit();
                 }
-                else if (n == 2)
+                else if (enumType == enumTypeOver.NetworkDrive)
                 {
 
-                    if (!Directory.Exists(sFile))
+                    if (!Directory.Exists(sSource))
                     {
-                        Directory.CreateDirectory(sFile);
+                        Directory.CreateDirectory(sSource);
 
                     }
 
-                    if (!Directory.Exists(sFile))
+                    if (!Directory.Exists(sSource))
                     {
                         MessageBox.Show( LibCommon.TransLib.Trans("Začetna mapa ne obstaja."), "AppStarter", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             bError = true;
                     }
                 }
-                else if (n ==3) //HTTP
+                else if (enumType == enumTypeOver.Http) //HTTP
                 {
 
                     sUser = args[2];
                     sPassword = args[3];
-                    if (args.Length > 4) s3 = args[4]; //proxy
+                    if (args.Length > 4) sProxy = args[4]; //proxy
                     if (!bError)
                     {
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
-                        Application.Run(new FrmMain(sFile, enumTypeOver.Http, sUser, sPassword, sDir, s3,""));
+                        Application.Run(new FrmMain(sSource, enumTypeOver.Http, sUser, sPassword, sDir, sProxy,""));
                     }
                     else Application.Exit();
                 }
-                else if (n == 4)// WCF
+                else if (enumType == enumTypeOver.WCF)// WCF
                 {
 
                     sUser = args[2];
                     sPassword = args[3];
-                    if (args.Length > 4) s3 = args[4]; //proxy
+                    if (args.Length > 4) sProxy = args[4]; //proxy
                     if (!bError)
                     {
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
-                        Application.Run(new FrmMain(sFile, enumTypeOver.WCF, sUser, sPassword, sDir, s3,""));
+                        Application.Run(new FrmMain(sSource, enumTypeOver.WCF, sUser, sPassword, sDir, sProxy,""));
                     }
                     else Application.Exit();
                 }
