@@ -54,7 +54,7 @@ namespace AppStarter
 
         public bool CheckNewVersion(bool bCheckOnly)
         {
-            string tempAppdownloadName = Application.StartupPath + "\\ServerManifest.xml";
+            string tempAppdownloadName = Application.StartupPath + "\\" + _ManifestName;
 
             ff.OpenDownload(_ManifestName, tempAppdownloadName);
 

@@ -12,7 +12,7 @@ namespace AppStarter
     public partial class FrmMain : Form
     {
         string _destinationPath;
-        string _FTPSource;
+        string _Source;
         ArrayList _arrFiles = new ArrayList();
         string _UserName = null;
         string _Password = null;
@@ -30,7 +30,7 @@ namespace AppStarter
             {
                 _enumType = enumType;
                 _destinationPath = dPath;
-                _FTPSource = dPath;
+                _Source = dPath;
                 _UserName = sUser;
                 _Password = sPassword;
                 _Dir = sDir;
@@ -78,7 +78,7 @@ namespace AppStarter
                     this.Update();
                     lblAction.Update();
                     pBar.Update();
-                    AppFTPUpdater ftpLoader = new AppFTPUpdater(_FTPSource, _UserName, _Password, _Dir);
+                    AppFTPUpdater ftpLoader = new AppFTPUpdater(_Source, _UserName, _Password, _Dir);
                     ftpLoader._lblLabel = lblAction;
                     ftpLoader._Bar = pBar;
                     ftpLoader._BarTransfer = pBarTransfer;
@@ -87,7 +87,7 @@ namespace AppStarter
                     break;
                 case enumTypeOver.Http:
 
-                    AppHttpUpdater httpLoader = new AppHttpUpdater(_FTPSource, _UserName, _Password,_sProxy);
+                    AppHttpUpdater httpLoader = new AppHttpUpdater(_Source, _UserName, _Password,_sProxy);
                     httpLoader._lblLabel = lblAction;
                     httpLoader._Bar = pBar;
                     httpLoader._BarTransfer = pBarTransfer;
@@ -96,7 +96,7 @@ namespace AppStarter
                     break;
                 case enumTypeOver.WCF:
                     System.Threading.SynchronizationContext.SetSynchronizationContext(null); // Mono's WCF client would wait on this thread's queue
-                    AppWCFUpdater sWCFLoader = new AppWCFUpdater(_FTPSource, _UserName, _Password, _targetDir);
+                    AppWCFUpdater sWCFLoader = new AppWCFUpdater(_Source, _UserName, _Password, _targetDir);
                     sWCFLoader._lblLabel = lblAction;
                     sWCFLoader._Bar = pBar;
                     sWCFLoader._BarTransfer = pBarTransfer;
