@@ -149,14 +149,14 @@ namespace LibCommon
                     parentPrefixWithKey = string.Format("{0}.{1}", parentPrefix, key);
                 }
 
-                string tmpKIEText = LibCommon.TransLib.Trans(parentPrefixWithKey);
+                string translatedText = LibCommon.TransLib.Trans(parentPrefixWithKey);
 
-                if (parentPrefixWithKey == tmpKIEText)
+                if (parentPrefixWithKey == translatedText)
                 {
-                    tmpKIEText = LibCommon.TransLib.Trans(key);
+                    translatedText = LibCommon.TransLib.Trans(key);
                 }
 
-                return tmpKIEText;
+                return translatedText;
             }
             else
             {
