@@ -25,9 +25,9 @@ namespace EltaNix.DialogViews
         {
             if (imgLogotype.HasImage)
             {
-                byte[] tmpA = imgLogotype.EditValue as byte[];
+                byte[] tmpBytes = imgLogotype.EditValue as byte[];
                 MemoryStream tmpMS = new MemoryStream();
-                tmpMS.Write(tmpA, 0, tmpA.Length);
+                tmpMS.Write(tmpBytes, 0, tmpBytes.Length);
                 tmpMS.Position = 0;
                 // Image.FromStream reads the bytes just written into the stream.
                 System.Drawing.Image tmpImg = System.Drawing.Image.FromStream(tmpMS);

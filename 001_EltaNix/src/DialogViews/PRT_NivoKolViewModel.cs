@@ -312,7 +312,7 @@ namespace EltaNix
                 {
                     return rezultat;
                 }
-                var kvParyStDOk = this.ocPRT_NivoKol.Select(p => new KeyValuePair<string, decimal?>(p.Sif, p.Calc_Result)).ToList();
+                var sifreRezultati = this.ocPRT_NivoKol.Select(p => new KeyValuePair<string, decimal?>(p.Sif, p.Calc_Result)).ToList();
 
                 // vzorec za sifro Sx, kjer je x = poljuben znak od 0-9a-zA-Z_
                 string vzorecSt = @"S\w*";
@@ -324,7 +324,7 @@ namespace EltaNix
                 }
                 foreach (var sifraKol in SifreKolon)
                 {
-                    var valDecimal = kvParyStDOk.FirstOrDefault(p => p.Key == sifraKol).Value;
+                    var valDecimal = sifreRezultati.FirstOrDefault(p => p.Key == sifraKol).Value;
                     // A referenced column with no result, or a code that matches no column, stops
                     // the evaluation with a message naming that code.
                     if (!valDecimal.HasValue)
@@ -349,23 +349,23 @@ namespace EltaNix
                 }
 
                 DataTable dt = new DataTable();
-                var vafromula = dt.Compute(string.IsNullOrEmpty(formula) ? "0" : formula, string.Empty);
+                var vrednostFormule = dt.Compute(string.IsNullOrEmpty(formula) ? "0" : formula, string.Empty);
                 decimal vRezultat;
                 // Compute can return int, decimal or double depending on the literals used; any
                 // other type counts as 0.
-                if (vafromula != null)
+                if (vrednostFormule != null)
                 {
-                    if (vafromula.GetType() == typeof(int))
+                    if (vrednostFormule.GetType() == typeof(int))
                     {
-                        vRezultat = (int)vafromula * 1m;
+                        vRezultat = (int)vrednostFormule * 1m;
                     }
-                    else if (vafromula.GetType() == typeof(decimal))
+                    else if (vrednostFormule.GetType() == typeof(decimal))
                     {
-                        vRezultat = (decimal)vafromula;
+                        vRezultat = (decimal)vrednostFormule;
                     }
-                    else if (vafromula.GetType() == typeof(float) || vafromula.GetType() == typeof(double))
+                    else if (vrednostFormule.GetType() == typeof(float) || vrednostFormule.GetType() == typeof(double))
                     {
-                        vRezultat = Convert.ToDecimal(vafromula);
+                        vRezultat = Convert.ToDecimal(vrednostFormule);
                     }
                     else
                     {

@@ -183,11 +183,11 @@ namespace EltaNix.Reports
 
                         if (!string.IsNullOrEmpty(SliMin))
                         {
-                            BitmapImage b22 = new BitmapImage();
+                            BitmapImage slikaMin = new BitmapImage();
                             // ImageSource is built from a System.Drawing image, so the WPF
                             // BitmapImage is converted to a Bitmap.
-                            b22 = PretvoriStringVBitMapImage(SliMin);
-                            b2Slika = PretvoriBitmapImage2Bitmap(b22);
+                            slikaMin = PretvoriStringVBitMapImage(SliMin);
+                            b2Slika = PretvoriBitmapImage2Bitmap(slikaMin);
                         }
                     }
 
@@ -274,8 +274,8 @@ namespace EltaNix.Reports
             xrLabel1.Visible = TiskamRichText == true ? false : true;
 
             // Cancelling hides the row, but the rest of the handler still runs for it.
-            bool a1 = (bool)DetailReport.GetCurrentColumnValue("IsPrinted");
-            if (a1.Equals(false))
+            bool isPrinted = (bool)DetailReport.GetCurrentColumnValue("IsPrinted");
+            if (isPrinted.Equals(false))
             {
                 e.Cancel = true;
             }

@@ -323,10 +323,10 @@ namespace EltaNix.Views
         public void WebApiPreverjanjeRegistracijeUporabnika()
         {
 
-            EltaNix.Common.WebApiConnect.Api_RegistredUser result5 = EltaNix.Common.WebApiConnect.WebApiMainApiUserRegistered();
-            RegistriranUporabnik = result5.Uporabnik;
-            RegistriranUporabnikIkona = result5.Ikona;
-            pPRTWPF_Web_Login = result5.WebApiLogin;
+            EltaNix.Common.WebApiConnect.Api_RegistredUser apiUporabnik = EltaNix.Common.WebApiConnect.WebApiMainApiUserRegistered();
+            RegistriranUporabnik = apiUporabnik.Uporabnik;
+            RegistriranUporabnikIkona = apiUporabnik.Ikona;
+            pPRTWPF_Web_Login = apiUporabnik.WebApiLogin;
         }
 
         public ICommand OnViewLoadedCommand { get; private set; }

@@ -264,9 +264,9 @@ namespace EltaNix.Views
         {
             if (grdXLSVariante.CurrentItem != null)
             {
-                PRT_DokSklNivo opombeExiste = ((PopisiViewModel)this.DataContext).ocPrt_DokSklNivo.Where(s => s.idTip == 3).FirstOrDefault();
+                PRT_DokSklNivo opombeObstajajo = ((PopisiViewModel)this.DataContext).ocPrt_DokSklNivo.Where(s => s.idTip == 3).FirstOrDefault();
 
-                if (opombeExiste != null)
+                if (opombeObstajajo != null)
                 {
                     MessageBox.Show(EltaNix.Properties.Resources.FormPopisiXLSDodajSklopOpombeZeObstajajo.ToString());
                     return;
@@ -296,10 +296,10 @@ namespace EltaNix.Views
                 {
                     // The rules below let a row be dropped beside the top-level sections anywhere,
                     // but only a type 4 row may be placed before or after a child row.
-                    PRT_DokSklNivo targeRowe = (PRT_DokSklNivo)e.TargetRecord;
+                    PRT_DokSklNivo targetRow = (PRT_DokSklNivo)e.TargetRecord;
 
                     //ČE NEKAJ PREMIKAMO IZ ENE SKUPINE V DRUGO ODPRI TO
-                    if (targeRowe._idParent != null && !string.IsNullOrEmpty(targeRowe._idParent.ToString()))
+                    if (targetRow._idParent != null && !string.IsNullOrEmpty(targetRow._idParent.ToString()))
                     {
                         if (e.DropPosition == DropPosition.After || e.DropPosition == DropPosition.Before)
                         {
@@ -315,9 +315,9 @@ namespace EltaNix.Views
                     //ČE DROPAMO V REKAPITULACIJO             GL=1 NE MOREMO             
                     if (e.DropPosition == DropPosition.Inside)
                     {
-                        if (targeRowe.idTip == 2)
+                        if (targetRow.idTip == 2)
                         {
-                            if (string.IsNullOrEmpty(targeRowe.GlRekapitulacija.ToString()))
+                            if (string.IsNullOrEmpty(targetRow.GlRekapitulacija.ToString()))
                             {
                                 if (SklopiDragDrop[0].idTip == 4) //DOVOLI PREMIK ČE USPEŠNO MIGRIRAŠ OPOMBO
                                 {

@@ -462,7 +462,7 @@ namespace EltaNix.Views
         /// </summary>
         private void txtEdit_Validate(object sender, ValidationEventArgs e)
         {
-            int MinMaxIFba = 100;
+            int maxProcent = 100;
             TextEdit txtEdit = sender as TextEdit;
             // The editor name, in upper case, decides which rule applies, so the editor name has
             // to contain PopProcLas or DdvProcLas for the range check to run.
@@ -476,7 +476,7 @@ namespace EltaNix.Views
                     if (success == true)
                     {
                         decimal? tNum = Convert.ToDecimal(e.Value.ToString());
-                        if (tNum > MinMaxIFba || tNum < 0)
+                        if (tNum > maxProcent || tNum < 0)
                         {
                             // A value outside the range is flagged as a warning with a message for
                             // the field and marked invalid.

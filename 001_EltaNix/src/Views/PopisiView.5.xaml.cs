@@ -472,9 +472,9 @@ namespace EltaNix.Views
                 // none at all, any type may be dropped.
                 if(Prtnivoroot == null)
                 {
-                    var __DB2 = mFunctions.SQLConnection();
-                    var rootnivoDBcheck = __DB2.Table<Prt_Nivo>().Where(d => d.IDNivoPrej == IDNivo).FirstOrDefault();
-                    __DB2.Close();
+                    var dbCheck = mFunctions.SQLConnection();
+                    var rootnivoDBcheck = dbCheck.Table<Prt_Nivo>().Where(d => d.IDNivoPrej == IDNivo).FirstOrDefault();
+                    dbCheck.Close();
                     if (rootnivoDBcheck !=null)
                     {
                         if (TipNivojaZacetni != rootnivoDBcheck.IDS_NivoTip)

@@ -1396,12 +1396,12 @@ namespace EltaNix.Views
                     {
                         if (imgEdit.HasImage == true)
                         {
-                            byte[] picttureBites = imgEdit.EditValue as Byte[];
+                            byte[] pictureBytes = imgEdit.EditValue as Byte[];
                             MemoryStream stream = new MemoryStream();
 
-                            if (picttureBites != null)
+                            if (pictureBytes != null)
                             {
-                                stream.Write(picttureBites, 0, picttureBites.Length);
+                                stream.Write(pictureBytes, 0, pictureBytes.Length);
                                 stream.Position = 0;
                                 System.Drawing.Image sourceImage = System.Drawing.Image.FromStream(stream);
 
@@ -1480,12 +1480,12 @@ namespace EltaNix.Views
                     {
                         if (imgEdit.HasImage == true)
                         {
-                            byte[] picttureBites = imgEdit.EditValue as Byte[];
+                            byte[] pictureBytes = imgEdit.EditValue as Byte[];
                             MemoryStream stream = new MemoryStream();
 
-                            if (picttureBites != null)
+                            if (pictureBytes != null)
                             {
-                                stream.Write(picttureBites, 0, picttureBites.Length);
+                                stream.Write(pictureBytes, 0, pictureBytes.Length);
                                 stream.Position = 0;
                                 System.Drawing.Image sourceImage = System.Drawing.Image.FromStream(stream);
 

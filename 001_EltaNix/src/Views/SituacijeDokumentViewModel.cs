@@ -908,18 +908,18 @@ namespace EltaNix.Views
                     System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader();
                     while (reader.Read())
                     {
-                        ImportXLS.UpdateDB abcd = new ImportXLS.UpdateDB();
+                        ImportXLS.UpdateDB update = new ImportXLS.UpdateDB();
                         // SQLite returns integers as Int64. They are parsed as Int64 and then
                         // narrowed to int, and empty values become null.
-                        abcd.PrtNivo_id = string.IsNullOrEmpty(reader["PrtNivo_id"].ToString()) ? default(int?) : (int)Int64.Parse(reader["PrtNivo_id"].ToString());
-                        abcd.PrtNivoTxt_id = string.IsNullOrEmpty(reader["PrtNivoTxt_id"].ToString()) ? default(int?) : (int)Int64.Parse(reader["PrtNivoTxt_id"].ToString());
-                        abcd.CenaPonBrezPop = string.IsNullOrEmpty(reader["CenaPonBrezPop"].ToString()) ? default(decimal?) : decimal.Parse(reader["CenaPonBrezPop"].ToString());
-                        abcd.IDNivo = string.IsNullOrEmpty(reader["IDNivo"].ToString()) ? default(int?) : (int)Int64.Parse(reader["IDNivo"].ToString());
-                        abcd.Opom = reader["Opom"].ToString();
-                        abcd.IDS_NivoTip = string.IsNullOrEmpty(reader["IDS_NivoTip"].ToString()) ? default(int?) : (int)Int64.Parse(reader["IDS_NivoTip"].ToString());
-                        abcd.Sif = reader["Sif"].ToString();
-                        abcd.IDS_NivoPostTip = string.IsNullOrEmpty(reader["IDS_NivoPostTip"].ToString()) ? default(int?) : (int)Int64.Parse(reader["IDS_NivoPostTip"].ToString());
-                        lUpdateDB.Add(abcd);
+                        update.PrtNivo_id = string.IsNullOrEmpty(reader["PrtNivo_id"].ToString()) ? default(int?) : (int)Int64.Parse(reader["PrtNivo_id"].ToString());
+                        update.PrtNivoTxt_id = string.IsNullOrEmpty(reader["PrtNivoTxt_id"].ToString()) ? default(int?) : (int)Int64.Parse(reader["PrtNivoTxt_id"].ToString());
+                        update.CenaPonBrezPop = string.IsNullOrEmpty(reader["CenaPonBrezPop"].ToString()) ? default(decimal?) : decimal.Parse(reader["CenaPonBrezPop"].ToString());
+                        update.IDNivo = string.IsNullOrEmpty(reader["IDNivo"].ToString()) ? default(int?) : (int)Int64.Parse(reader["IDNivo"].ToString());
+                        update.Opom = reader["Opom"].ToString();
+                        update.IDS_NivoTip = string.IsNullOrEmpty(reader["IDS_NivoTip"].ToString()) ? default(int?) : (int)Int64.Parse(reader["IDS_NivoTip"].ToString());
+                        update.Sif = reader["Sif"].ToString();
+                        update.IDS_NivoPostTip = string.IsNullOrEmpty(reader["IDS_NivoPostTip"].ToString()) ? default(int?) : (int)Int64.Parse(reader["IDS_NivoPostTip"].ToString());
+                        lUpdateDB.Add(update);
                     }
 
                     // Pridobivanje atributov
