@@ -907,8 +907,8 @@ namespace EltaNix
 
                         // Lists of level codes whose note may be edited or whose price is locked.
                         // An entry containing "-1" turns off the matching update for every row.
-                        var SifVrstnegaReda = mFunctions.PreberiAtributDokumenta((int)PrtDok._id, "Nivo_Opom_Edit", db11);
-                        var SifZaklenjeniCenaBrezPop = mFunctions.PreberiAtributDokumenta((int)PrtDok._id, "CenaPonBrezPopLas_Lock", db11);
+                        var SifVrstnegaReda = mFunctions.PreberiAtributDokumenta(PrtDok._id, "Nivo_Opom_Edit", db11);
+                        var SifZaklenjeniCenaBrezPop = mFunctions.PreberiAtributDokumenta(PrtDok._id, "CenaPonBrezPopLas_Lock", db11);
 
                         // Every write below shares this transaction. Any exception rolls back all
                         // of them in the outer catch.

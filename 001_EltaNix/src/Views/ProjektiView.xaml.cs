@@ -1426,16 +1426,16 @@ namespace EltaNix.Views
                             {
                                 if (!string.IsNullOrEmpty(grid.GetFocusedRowCellValue("Logo").ToString()))
                                 {
-                                    grid.SetFocusedRowCellValue(this.grid.Columns["Logo"], (object)null);
-                                    grid.SetFocusedRowCellValue(this.grid.Columns["LogoMin"], (object)null);
+                                    grid.SetFocusedRowCellValue(this.grid.Columns["Logo"], null);
+                                    grid.SetFocusedRowCellValue(this.grid.Columns["LogoMin"], null);
                                 }
                             }
                             if (imgEdit.Name == "SliProjekt")
                             {
                                 if (!string.IsNullOrEmpty(grid.GetFocusedRowCellValue("Sli").ToString()))
                                 {
-                                    grid.SetFocusedRowCellValue(this.grid.Columns["Sli"], (object)null);
-                                    grid.SetFocusedRowCellValue(this.grid.Columns["SliMin"], (object)null);
+                                    grid.SetFocusedRowCellValue(this.grid.Columns["Sli"], null);
+                                    grid.SetFocusedRowCellValue(this.grid.Columns["SliMin"], null);
                                 }
                             }
                         }
