@@ -97,8 +97,6 @@ namespace EltaNix.Views
 
         private void dockPrtNivoDet_DockItemClosing(object sender, DevExpress.Xpf.Docking.Base.ItemCancelEventArgs e)
         {
-            int test = 1;
-            test++;
         }
         #endregion XML NIVO
 

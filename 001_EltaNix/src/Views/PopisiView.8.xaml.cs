@@ -22,12 +22,10 @@ namespace EltaNix.Views
 
         private void treeListViewPrtNivo_DragOver(object sender, DragEventArgs e)
         {
-            int k = 0;
         }
 
         private void treeListViewPrtNivo_DragEnter(object sender, DragEventArgs e)
         {
-            int k = 1;
         }
 
         private void vgrdNivoDet2_StartRecordDrag(object sender, DevExpress.Xpf.Core.StartRecordDragEventArgs e)
