@@ -1773,7 +1773,7 @@ namespace EltaNix.Views
                     n._id_IDDok_parent = SelectedItemsDok._id;
                     n.IDNivoPrej = IDNivoPrejCase;
                     n.IDNivoPrejCase = IDNivoPrejCase;
-                    n.IDS_NivoVrs = 4;
+                    n.IDS_NivoVrs = (int)DataAccess.TipiModulov.PostavkeZahtevek;
                     n.IDS_NivoTip = IDS_NivoTip;
                     n.Zap = DataAccess.NivoPreberiZadnjiZap(IDNivoPrejCase, SelectedItemsDok._id);
                     n.ZapDok = 0;
@@ -2173,7 +2173,7 @@ namespace EltaNix.Views
                             // the negated document key, unlike IDNivoPrej which stays null at the
                             // top.
                             n.IDNivoPrejCase = idNivo;
-                            n.IDS_NivoVrs = 4;
+                            n.IDS_NivoVrs = (int)DataAccess.TipiModulov.PostavkeZahtevek;
                             n.IDS_NivoTip = IDS_NivoTip;
                             // The new row is placed after the last existing one under the same
                             // parent.
