@@ -260,7 +260,7 @@ namespace EltaNix
 
         public static ObservableCollection<Prt_Nivo> UvozDokumentaXLSTemplatePopis(int? _idDok, string Datoteka, IMessageBoxService MessageBoxService, ISplashScreenService SplashScreenService, SQLite.SQLiteConnection db)
         {
-            ObservableCollection<Prt_Nivo> hladniKat = new ObservableCollection<Prt_Nivo>();
+            ObservableCollection<Prt_Nivo> uvozeniNivoji = new ObservableCollection<Prt_Nivo>();
             try
             {
                 string jez = (Application.Current as App).pCulture.ToString(); // trenuten jezik
@@ -357,7 +357,7 @@ namespace EltaNix
                         tmpPRT_Nivo_TXT.KrOpis = string.IsNullOrEmpty(dataRow[9].ToString()) ? "" : dataRow[9].ToString();
                         tmpPrt_Nivo.PRT_Nivo_TXT.Add(tmpPRT_Nivo_TXT);
 
-                        hladniKat.Add(tmpPrt_Nivo);
+                        uvozeniNivoji.Add(tmpPrt_Nivo);
                     }
                 }
             }
@@ -366,7 +366,7 @@ namespace EltaNix
                 nlog.Error(e, "UvozDokumentaXLSTemplatePopis");
                 MessageBoxService.ShowMessage(e.Message);
             }
-            return hladniKat;
+            return uvozeniNivoji;
         }
     }
 }

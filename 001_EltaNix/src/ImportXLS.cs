@@ -382,7 +382,7 @@ namespace EltaNix
                             // Columns: 0 code, 1 short text, 2 description, 3 unit, 4 quantity, 7
                             // price, 8 IDNivo, 9 parent IDNivo, 10 level type, 12 value, 14 note,
                             // 16 item subtype.
-                            DataTable pandasWorkSheet = ws.CreateDataTable(new CreateDataTableOptions
+                            DataTable worksheetTable = ws.CreateDataTable(new CreateDataTableOptions
                             {
                                 ColumnHeaders = true,
                                 StartRow = 10,
@@ -395,7 +395,7 @@ namespace EltaNix
                             // rows that have an IDNivo.
                             int autoincr = 1;
                             int readerrow = 10;
-                            foreach (DataRow r in pandasWorkSheet.Rows)
+                            foreach (DataRow r in worksheetTable.Rows)
                             {
                                 readerrow++;
                                 // Rows with no IDNivo (blank or text rows) are skipped. A
@@ -415,7 +415,7 @@ namespace EltaNix
                                     {
                                         // The filter needs a DataTable column headed "IDNivo", so
                                         // the header row on the sheet must use that exact name.
-                                        if (pandasWorkSheet.Select(string.Format("IDNivo = {0}", (int)long.Parse(r[9].ToString() ))).Count() > 0)
+                                        if (worksheetTable.Select(string.Format("IDNivo = {0}", (int)long.Parse(r[9].ToString() ))).Count() > 0)
                                         {
                                             n.IDNivoPrej = (int)long.Parse(r[9].ToString());
                                         }
@@ -628,7 +628,7 @@ namespace EltaNix
                             // Billing layout: data from row 11, 18 columns. Columns: 4 contract
                             // quantity, 5 monthly quantity, 6 cumulative quantity, 9 price, 10
                             // IDNivo, 11 parent IDNivo, 12 level type, 17 note.
-                            DataTable pandasWorkSheet = ws.CreateDataTable(new CreateDataTableOptions
+                            DataTable worksheetTable = ws.CreateDataTable(new CreateDataTableOptions
                             {
                                 ColumnHeaders = true,
                                 StartRow = 10,
@@ -639,7 +639,7 @@ namespace EltaNix
 
                             int autoincr = 1;
                             int readerrow = 10;
-                            foreach (DataRow r in pandasWorkSheet.Rows)
+                            foreach (DataRow r in worksheetTable.Rows)
                             {
                                 readerrow++;
                                 if (!string.IsNullOrEmpty(r[10].ToString()))
@@ -652,7 +652,7 @@ namespace EltaNix
                                     }
                                     else
                                     {
-                                        if (pandasWorkSheet.Select(string.Format("IDNivo = {0}", (int)long.Parse(r[11].ToString()))).Count() > 0)
+                                        if (worksheetTable.Select(string.Format("IDNivo = {0}", (int)long.Parse(r[11].ToString()))).Count() > 0)
                                         {
                                             n.IDNivoPrej = (int)long.Parse(r[11].ToString());
                                         }

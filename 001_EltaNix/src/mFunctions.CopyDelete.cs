@@ -50,11 +50,11 @@ namespace EltaNix
 
                     if (!KopirajSamoNivoje)
                     {
-                        Prt_Nivo maxNivo = con.Query<Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
+                        Prt_Nivo zadnjiDok = con.Query<Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
 
-                        int MaxNivo = maxNivo == null || maxNivo.IDNivo == null || maxNivo.IDNivo == 0 ? 1 : (maxNivo.IDNivo + 1).Value;
+                        int NoviIDDok = zadnjiDok == null || zadnjiDok.IDNivo == null || zadnjiDok.IDNivo == 0 ? 1 : (zadnjiDok.IDNivo + 1).Value;
 
-                        d.IDDok = MaxNivo;
+                        d.IDDok = NoviIDDok;
 
                         // After Insert, d._id holds the new autoincrement id. Every child row
                         // below is attached to that id.
@@ -287,11 +287,11 @@ namespace EltaNix
                     {
                         // The new IDDok is the last autoincrement value of PRT_Dok plus one. For
                         // example, seq 41 gives 42. A missing row, null or 0 gives 1.
-                        Prt_Nivo maxNivo = con.Query<Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
+                        Prt_Nivo zadnjiDok = con.Query<Prt_Nivo>("select seq as IDNivo from sqlite_sequence where name='PRT_Dok'").FirstOrDefault();
 
-                        int MaxNivo = maxNivo == null || maxNivo.IDNivo == null || maxNivo.IDNivo == 0 ? 1 : (maxNivo.IDNivo + 1).Value;
+                        int NoviIDDok = zadnjiDok == null || zadnjiDok.IDNivo == null || zadnjiDok.IDNivo == 0 ? 1 : (zadnjiDok.IDNivo + 1).Value;
 
-                        d.IDDok = MaxNivo;
+                        d.IDDok = NoviIDDok;
 
                         con.Insert(d);
 

@@ -402,17 +402,17 @@ namespace EltaNix
 
         public static void UpdateTheme()
         {
-            XpertWpfSettings aa = VrniXpertWpfSettings();
-            if (!String.IsNullOrEmpty(aa.ThemeName))
+            XpertWpfSettings nastavitve = VrniXpertWpfSettings();
+            if (!String.IsNullOrEmpty(nastavitve.ThemeName))
             {
                 // An unknown theme name is reset to VS2010, both in Settings.xml and for this run.
                 // An empty name leaves the current theme unchanged.
-                if (!App.appSupportedThemes.Contains(aa.ThemeName))
+                if (!App.appSupportedThemes.Contains(nastavitve.ThemeName))
                 {
                     UpdateWpfSettings("ThemeName", "VS2010");
-                    aa.ThemeName = "VS2010";
+                    nastavitve.ThemeName = "VS2010";
                 }
-                ApplicationThemeHelper.ApplicationThemeName = aa.ThemeName;
+                ApplicationThemeHelper.ApplicationThemeName = nastavitve.ThemeName;
             }
         }
 
@@ -471,7 +471,7 @@ namespace EltaNix
         /// </summary>
         public static mFunctions.XpertWpfSettings VrniXpertWpfSettings()
         {
-            XpertWpfSettings aa = new XpertWpfSettings();
+            XpertWpfSettings nastavitve = new XpertWpfSettings();
 
             try
             {
@@ -488,7 +488,7 @@ namespace EltaNix
                             xmlReader.Read();
                             if (xmlReader.NodeType == XmlNodeType.Text)
                             {
-                                aa.ThemeName = xmlReader.Value.ToString();
+                                nastavitve.ThemeName = xmlReader.Value.ToString();
                             }
                         }
                     }
@@ -501,11 +501,11 @@ namespace EltaNix
                             {
                                 if (xmlReader.Value.ToString().Equals("sl-SI"))
                                 {
-                                    aa.Culture = "sl";
+                                    nastavitve.Culture = "sl";
                                 }
                                 else
                                 {
-                                    aa.Culture = xmlReader.Value.ToString();
+                                    nastavitve.Culture = xmlReader.Value.ToString();
                                 }
                             }
                         }
@@ -517,7 +517,7 @@ namespace EltaNix
                             xmlReader.Read();
                             if (xmlReader.NodeType == XmlNodeType.Text)
                             {
-                                aa.XpertWPFDbLocation = xmlReader.Value.ToString();
+                                nastavitve.XpertWPFDbLocation = xmlReader.Value.ToString();
                             }
                         }
                     }
@@ -528,7 +528,7 @@ namespace EltaNix
                             xmlReader.Read();
                             if (xmlReader.NodeType == XmlNodeType.Text)
                             {
-                                aa.XpertWPFDbLocationArchive = xmlReader.Value.ToString();
+                                nastavitve.XpertWPFDbLocationArchive = xmlReader.Value.ToString();
                             }
                         }
                     }
@@ -539,7 +539,7 @@ namespace EltaNix
                             xmlReader.Read();
                             if (xmlReader.NodeType == XmlNodeType.Text)
                             {
-                                aa.JezikDokumenta = xmlReader.Value.ToString();
+                                nastavitve.JezikDokumenta = xmlReader.Value.ToString();
                             }
                         }
                     }
@@ -550,7 +550,7 @@ namespace EltaNix
                             xmlReader.Read();
                             if (xmlReader.NodeType == XmlNodeType.Text)
                             {
-                                aa.SteviloZapisovNaPageu = int.Parse(xmlReader.Value.ToString());
+                                nastavitve.SteviloZapisovNaPageu = int.Parse(xmlReader.Value.ToString());
                             }
                         }
                     }
@@ -562,7 +562,7 @@ namespace EltaNix
                 nlog.Error(ex, "MasterData_VrniXpertWpfSettings_Error");
                 throw;
             }
-            return aa;
+            return nastavitve;
         }
 
         /// <summary>

@@ -37,9 +37,8 @@ namespace EltaNix.Data
             try
             {
                 // Each option is looked up by name. An option missing from the list reads as
-                // false. "StrukturaDodaj" switches on adding new items, even though the variable
-                // is called Cena.
-                bool Cena = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "StrukturaDodaj").Select(n => n.PrivVred).FirstOrDefault();
+                // false. "StrukturaDodaj" switches on adding new items.
+                bool Dodaj = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "StrukturaDodaj").Select(n => n.PrivVred).FirstOrDefault();
                 bool Brisi = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "StrukturaBrisi").Select(n => n.PrivVred).FirstOrDefault();
                 bool CenaPpd = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "CenaPpd").Select(n => n.PrivVred).FirstOrDefault();
                 bool CenaFix = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "CenaFix").Select(n => n.PrivVred).FirstOrDefault();
@@ -79,7 +78,7 @@ namespace EltaNix.Data
                 long? P_IDNivoPrej = null;
 
                 SplashScreenManager2.ShowSplashScreen(Resources.Sinh2_7.ToString());
-                if (Cena)
+                if (Dodaj)
                 {
                     // An imported item is new when no local item has the same OrgID and OrgKlj
                     // pair.
@@ -199,7 +198,7 @@ namespace EltaNix.Data
                     SplashScreenManager2.ShowSplashScreen(Resources.Sinh4_7_Dod.ToString());
                     // With adding on, imported texts of items being inserted are left out. The
                     // insert already brings them.
-                    if (!Cena)
+                    if (!Dodaj)
                     {
                         NivojiLast = lPrtNivoTxt.Where(x => !lPrtNivoTXTXpert.Any(f => f.OrgID.Equals(x.OrgID) && f.OrgKlj.Equals(x.OrgKlj) && f.IDS_Jez_SourceID.Equals(x.IDS_Jez_SourceID))).ToList();
                     }

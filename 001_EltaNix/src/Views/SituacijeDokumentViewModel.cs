@@ -676,7 +676,7 @@ namespace EltaNix.Views
             string path = "";
             mFunctions.retProjektUvoz tempProjekt = new mFunctions.retProjektUvoz();
             Prt_ProList prtList = null;
-            System.Data.SQLite.SQLiteConnection polj_podroznica = mFunctions.SQLConnectionSystem();
+            System.Data.SQLite.SQLiteConnection connSystem = mFunctions.SQLConnectionSystem();
             System.Data.SQLite.SQLiteTransaction transaction = null;
             System.Data.SQLite.SQLiteCommand cmd = null;
 
@@ -902,8 +902,8 @@ namespace EltaNix.Views
 
                     List<ImportXLS.UpdateDB> lUpdateDB = new List<ImportXLS.UpdateDB>();
 
-                    polj_podroznica.Open();
-                    cmd = polj_podroznica.CreateCommand();
+                    connSystem.Open();
+                    cmd = connSystem.CreateCommand();
                     cmd.CommandText = stringCommand;
                     System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader();
                     while (reader.Read())
@@ -928,7 +928,7 @@ namespace EltaNix.Views
 
                     // All updates for one import run in a single transaction. If any step throws,
                     // the catch block rolls everything back.
-                    transaction = polj_podroznica.BeginTransaction();
+                    transaction = connSystem.BeginTransaction();
 
                     List<int> pid = new List<int>();
 
@@ -997,7 +997,7 @@ namespace EltaNix.Views
                                                 vrednostiKol = new object[] { uvozPrt_Nivo.PrtNivo_id, aKolObr, uKolObrMes, n.CenaPonBrezPop };
                                             }
                                             
-                                            System.Data.SQLite.SQLiteCommand cmdUpdateKol = polj_podroznica.CreateCommand();
+                                            System.Data.SQLite.SQLiteCommand cmdUpdateKol = connSystem.CreateCommand();
                                             cmdUpdateKol.Transaction = transaction;
                                             cmdUpdateKol.CommandText = stringCommandUpdateKol;
                                             for (int i = 0; i < vrednostiKol.Length; i++)
@@ -1011,7 +1011,7 @@ namespace EltaNix.Views
                                     // be null and is then passed as DBNull.
                                     if (!string.Equals(uvozPrt_Nivo.Opom, n.Opom))
                                     {
-                                        System.Data.SQLite.SQLiteCommand cmdUpdateOpo = polj_podroznica.CreateCommand();
+                                        System.Data.SQLite.SQLiteCommand cmdUpdateOpo = connSystem.CreateCommand();
                                         cmdUpdateOpo.Transaction = transaction;
                                         cmdUpdateOpo.CommandText = @"update Prt_Nivo_Txt set Opom=@Opom where _id=@id";
                                         cmdUpdateOpo.Parameters.AddWithValue("@Opom", n.Opom ?? string.Empty);
@@ -1029,7 +1029,7 @@ namespace EltaNix.Views
 
                     if (cmd != null) cmd.Dispose();
                     if (transaction != null) transaction.Dispose();
-                    if (polj_podroznica != null) polj_podroznica.Close();
+                    if (connSystem != null) connSystem.Close();
 
 
                     // The recalculation runs after the commit, so it sees the imported quantities.
@@ -1388,7 +1388,7 @@ namespace EltaNix.Views
                 ObservableCollection<Prt_Nivo> tempNivo = new ObservableCollection<Prt_Nivo>();
                 PopisiViewModel.UvozDat_Objekti tempObjekt = new PopisiViewModel.UvozDat_Objekti();
                 var db = mFunctions.SQLConnection();
-                System.Data.SQLite.SQLiteConnection polj_podroznica = mFunctions.SQLConnectionSystem();
+                System.Data.SQLite.SQLiteConnection connSystem = mFunctions.SQLConnectionSystem();
                 System.Data.SQLite.SQLiteTransaction transaction = null;
                 System.Data.SQLite.SQLiteCommand cmd = null;
 
@@ -1497,8 +1497,8 @@ namespace EltaNix.Views
 
                             List<ImportPonFromXLS.UpdateDB> lUpdateDB = new List<ImportPonFromXLS.UpdateDB>();
 
-                            polj_podroznica.Open();
-                            cmd = polj_podroznica.CreateCommand();
+                            connSystem.Open();
+                            cmd = connSystem.CreateCommand();
                             cmd.CommandText = stringCommand;
                             System.Data.SQLite.SQLiteDataReader reader = cmd.ExecuteReader();
                             while (reader.Read())
@@ -1524,7 +1524,7 @@ namespace EltaNix.Views
 
                             nlog.Info("UvozPonudbeXML, update nivojev.");
                             // Dodajanje zapisov v SQL
-                            transaction = polj_podroznica.BeginTransaction();
+                            transaction = connSystem.BeginTransaction();
 
                             // Imported levels are matched to database rows by the OrgID and OrgKlj
                             // pair, not by IDNivo.
@@ -1542,7 +1542,7 @@ namespace EltaNix.Views
                                         string nivoOpom = kratek_opis == null ? string.Empty : kratek_opis.Opom;
                                         if (!string.Equals(nivoOpom, uvozPrt_Nivo.Opom))
                                         {
-                                            System.Data.SQLite.SQLiteCommand cmdUpdateOpo = polj_podroznica.CreateCommand();
+                                            System.Data.SQLite.SQLiteCommand cmdUpdateOpo = connSystem.CreateCommand();
 
                                             cmdUpdateOpo.Transaction = transaction;
                                             cmdUpdateOpo.CommandText = @"update Prt_Nivo_Txt set Opom=@Opom where _id=@id";
@@ -1564,7 +1564,7 @@ namespace EltaNix.Views
 
                                             // The price is passed as a parameter, as in the
                                             // billing import.
-                                            System.Data.SQLite.SQLiteCommand cmdUpdateCena = polj_podroznica.CreateCommand();
+                                            System.Data.SQLite.SQLiteCommand cmdUpdateCena = connSystem.CreateCommand();
 
                                             cmdUpdateCena.Transaction = transaction;
                                             cmdUpdateCena.CommandText = @"Update Prt_Nivo set CenaPonBrezPop=@Cena, CenaPonBrezPopLas=@Cena where _id=@id";
@@ -1600,7 +1600,7 @@ namespace EltaNix.Views
                 }
                 finally
                 {
-                    polj_podroznica.Close();
+                    connSystem.Close();
                     db.Close();
                 }
 
