@@ -432,19 +432,19 @@ namespace EltaNix
                                 Prt_Dok prt_DokSit = ReadPRT_Dok(dokSit, db, true, true);
 
 								//=========DODANO ZARADI URE VIRA DA JIH PREŠTEJE PRI SITUACIJI========
-								bool preracunInUre = Situacije.PreracunInUrejanjePodrazitevSituacije((int)dokSit._id);
+								bool preracunInUre = Situacije.PreracunInUrejanjePodrazitevSituacije(dokSit._id);
 								if (preracunInUre == true)
                                 {
 									// The period's work types are copied onto the billing keyed to
 									// the contract, so that hours can be counted per billing.
-									List<PRT_SitPodr> lsPrtSitPodr = db.Table<PRT_SitPodr>().Where(r => r.IDDok_Pog == (int)Prt_Dok._id && r.ObdoInd == dokSit.Obdo).ToList();
+									List<PRT_SitPodr> lsPrtSitPodr = db.Table<PRT_SitPodr>().Where(r => r.IDDok_Pog == Prt_Dok._id && r.ObdoInd == dokSit.Obdo).ToList();
 									if (lsPrtSitPodr != null && lsPrtSitPodr.Count > 0)
                                     {
 										foreach (PRT_SitPodr Prt_SitPodr in lsPrtSitPodr)
                                         {
 											PRT_SitPodr SitPodr = new PRT_SitPodr
                                             {
-                                                IDDok_Pog = (int)Prt_Dok._id,
+                                                IDDok_Pog = Prt_Dok._id,
                                                 ObdoInd = Prt_SitPodr.ObdoInd,
                                                 IDS_VrsDel = Prt_SitPodr.IDS_VrsDel,
                                                 IDS_VrsDelOpis = Prt_SitPodr.IDS_VrsDelOpis,
