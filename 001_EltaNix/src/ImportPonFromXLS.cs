@@ -172,7 +172,7 @@ namespace EltaNix
                                 command.ExecuteNonQuery();
                             }
                         }
-                        if (tmpDBTable.IDS_NivoTip == 2)
+                        if (tmpDBTable.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                         {
                             // object.Equals compares the nullable decimals by value, and null
                             // equals only null, so clearing a price in the sheet counts as a
@@ -319,7 +319,7 @@ namespace EltaNix
                         }
                         if (!string.IsNullOrEmpty(opis))
                         {
-                            tmpPrt_Nivo.IDS_NivoTip = 1;
+                            tmpPrt_Nivo.IDS_NivoTip = (int)DataAccess.NivoTip.Nivo;
                             tmpPrt_Nivo.ImagePath = "/EltaNix;component/Image/10_B_P_nivoji.png";
                             tmpPrt_Nivo.WBSOpis = string.Format("{0} - {1}", (string.IsNullOrEmpty(dataRow[9].ToString()) ? "" : dataRow[9].ToString().TrimEnd()), opis);
                             tmpPrt_Nivo.VredPpd = string.IsNullOrEmpty(dataRow[16].ToString()) ? 0 : System.Convert.ToDecimal(dataRow[16].ToString(), CultureInfo.InvariantCulture);
@@ -330,7 +330,7 @@ namespace EltaNix
                         }
                         else
                         {
-                            tmpPrt_Nivo.IDS_NivoTip = 2;
+                            tmpPrt_Nivo.IDS_NivoTip = (int)DataAccess.NivoTip.Postavka;
                             tmpPrt_Nivo.ImagePath = "/EltaNix;component/Image/11_N_B_postavka.png";
                             tmpPrt_Nivo.WBSOpis = string.Format("{0} - {1}", (string.IsNullOrEmpty(dataRow[9].ToString()) ? "" : dataRow[9].ToString().TrimEnd()), (string.IsNullOrEmpty(dataRow[10].ToString()) ? "" : dataRow[10].ToString().TrimEnd()));
                             tmpPrt_Nivo.IDS_MerEnot_SourceID = string.IsNullOrEmpty(dataRow[11].ToString()) ? string.Empty : dataRow[11].ToString();

@@ -122,7 +122,7 @@ namespace EltaNix
                                 Zap = -100,
                                 ZapDok = -100,
                                 ImagePath = "/EltaNix;component/Image/10_B_P_nivoji.png",
-                                IDS_NivoTip = 1,
+                                IDS_NivoTip = (int)DataAccess.NivoTip.Nivo,
                                 IDNivo = -100
                             });
 
@@ -373,7 +373,7 @@ namespace EltaNix
                                 Zap = proxy,
                                 ZapDok = proxy,
                                 ImagePath = "/EltaNix;component/Image/10_B_P_nivoji.png",
-                                IDS_NivoTip = 1,
+                                IDS_NivoTip = (int)DataAccess.NivoTip.Nivo,
                                 IDNivo = proxy
                             });
 
@@ -621,7 +621,7 @@ namespace EltaNix
                                 Zap = proxy,
                                 ZapDok = proxy,
                                 ImagePath = "/EltaNix;component/Image/10_B_P_nivoji.png",
-                                IDS_NivoTip = 1,
+                                IDS_NivoTip = (int)DataAccess.NivoTip.Nivo,
                                 IDNivo = proxy
                             });
 
@@ -932,7 +932,7 @@ namespace EltaNix
                                         UpdateDB nivo = udb.Where(w1 => w1.IDNivo == n.IDNivo).FirstOrDefault();
                                         if(nivo != null)
                                         {
-                                            if(n.IDS_NivoTip == 2 && n.CenaXLSNapaka == false)
+                                            if(n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka && n.CenaXLSNapaka == false)
                                             {
                                                 // The previous billing is matched by IDNivoPog, and
                                                 // when there is none, the previous quantities count
@@ -1111,7 +1111,7 @@ namespace EltaNix
                                                     cmdOpomU.ExecuteNonQuery();
                                                 }
                                             }
-                                            if (n.IDS_NivoTip == 2)
+                                            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                                             {
                                                 // A price is written only for items whose code is in
                                                 // the CenaPonBrezPopLas_Lock list, whose stored and

@@ -671,7 +671,7 @@ namespace EltaNix
         {
             foreach (var n in podnivo.lstPodnivoji)
             {
-                if (n.IDS_NivoTip == 2)
+                if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                 {
                     Vsote.VredBrezPop = Vsote.VredBrezPop + (n.VredBrezPop == null ? 0.0M : n.VredBrezPop);
                     Vsote.VredNet = Vsote.VredNet + (n.Vred == null ? 0.0M : n.Vred);
@@ -765,7 +765,7 @@ namespace EltaNix
             n.VredIzvBrezPopMes = _VsotePoNivojih.VredIzvBrezPopMes;
 
 
-            if (n.IDS_NivoTip != 2)
+            if (n.IDS_NivoTip != (int)DataAccess.NivoTip.Postavka)
             {
                 foreach (var podn in n.lstPodnivoji)
                 {
@@ -800,7 +800,7 @@ namespace EltaNix
                 {
                     // An empty section (type 1 with no children) has all its values set to 0. This
                     // keeps old stored values on it from surviving into the totals.
-                    if (podnivo.lstPodnivoji.Count == 0 && podnivo.IDS_NivoTip == 1)
+                    if (podnivo.lstPodnivoji.Count == 0 && podnivo.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                     {
                         podnivo.VredPpd = 0.0M;
 
@@ -909,7 +909,7 @@ namespace EltaNix
 
                     }
                 }
-                else if (nivo.IDS_NivoTip == 2 && ((nivo.IDS_NivoPostTip == null ? "" : nivo.IDS_NivoPostTip.ToString()) != "4" || (dok.IDS_DokTip == null ? 0 : dok.IDS_DokTip) == 60))
+                else if (nivo.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka && ((nivo.IDS_NivoPostTip == null ? "" : nivo.IDS_NivoPostTip.ToString()) != "4" || (dok.IDS_DokTip == null ? 0 : dok.IDS_DokTip) == 60))
                 {
                     // A top-level item without children is priced as an item under a level is.
                     nivo.VredPpd = Math.Round((nivo.CenaPpd == null ? 0.0M : nivo.CenaPpd.Value) * nivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
@@ -938,7 +938,7 @@ namespace EltaNix
             podnivo.PopProc = podnivo.PopProcLas != null ? podnivo.PopProcLas : prejNivoPopProc;
             podnivo.ODS = podnivo.ODSLas != null ? podnivo.ODSLas : PrejODSLas;
 
-            if (podnivo.IDS_NivoTip == 2)
+            if (podnivo.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
             {
                 //Nivo pozicija
                 if ((podnivo.IDS_NivoPostTip == null ? "" : podnivo.IDS_NivoPostTip.ToString()) != "4" || (IDS_DokTip == null ? 0 : IDS_DokTip) == 60)
@@ -959,7 +959,7 @@ namespace EltaNix
 
             }
 
-            if (podnivo.IDS_NivoTip != 2)
+            if (podnivo.IDS_NivoTip != (int)DataAccess.NivoTip.Postavka)
             {
                 //podnivo === nivo
                 int WBS = 0;
@@ -1116,7 +1116,7 @@ namespace EltaNix
                     {
                         // An item target adds its own base and PPD values. A section target adds
                         // the base values of all items under it except those with post type 4.
-                        if (NivoNA.IDS_NivoTip == 2)
+                        if (NivoNA.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                         {
                             SumVrednost = SumVrednost + NivoNA.VredBrezPop;
                             SumVrednostPPD = SumVrednostPPD + NivoNA.VredPpd;
@@ -1304,7 +1304,7 @@ namespace EltaNix
             var nivoji = VsiNivoji.Where(d => d.IDNivoPrej == _idNivo).OrderBy(o => o.Zap).ToList();
             foreach (Prt_Nivo n in nivoji)
             {
-                if (n.IDS_NivoTip != 2)
+                if (n.IDS_NivoTip != (int)DataAccess.NivoTip.Postavka)
                 {
                     n.lstPodnivoji.AddRange(DodajPodnivojeVsi(n.IDNivo.Value, VsiNivoji));
                 }
@@ -1360,7 +1360,7 @@ namespace EltaNix
                             IDNivoPrej = x.IDNivoPrej,
                             IDNivoPrejCase = x.IDNivoPrejCase,
                             IDS_NivoTip = x.IDS_NivoTip,
-                            lstPodnivoji = x.IDS_NivoTip == 1 ? GetTree(list, (int)x.IDNivo) : null
+                            lstPodnivoji = x.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo ? GetTree(list, (int)x.IDNivo) : null
                         }).ToList();
         }
 

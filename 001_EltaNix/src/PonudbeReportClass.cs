@@ -428,7 +428,7 @@ namespace EltaNix
                         //izpustitev brez cen za NIVO TIP 1
                         if (par.IzpustiNicneNivoje.Equals(true))
                         {
-                            if (n.IDS_NivoTip == 1)
+                            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                             {
                                 // A group is left out when its billed value is exactly zero in the
                                 // chosen price mode, with or without discount. A null value does
@@ -488,7 +488,7 @@ namespace EltaNix
 
                     if (porocilo == "GradbenaKnjiga")
                     {
-                        if (n.IDS_NivoTip == 1)
+                        if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             // In the construction book, group rows are not listed; their text
                             // becomes the heading carried by the following items until the next

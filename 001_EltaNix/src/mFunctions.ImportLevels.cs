@@ -357,7 +357,7 @@ namespace EltaNix
                                 }
                                 Prt_Nivo.PRT_Nivo_Txt_json = JsonConvert.SerializeObject(Prt_Nivo.PRT_Nivo_TXT);
                             }
-                            if (Prt_Nivo.IDS_NivoTip == 1)
+                            if (Prt_Nivo.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                             {
                                 Prt_Nivo.ImagePath = "/EltaNix;component/Image/10_B_P_nivoji.png";
                             }

@@ -46,7 +46,7 @@ namespace EltaNix
 				// against IDNivoPrej.
 				if (IdNivo < 0)
 				{
-					ls = db.Table<Prt_Nivo>().Where(i => i._id_IDDok_parent == IdDok && i.IDS_NivoTip == 1 && i.IDNivoPrej == null).ToList();
+					ls = db.Table<Prt_Nivo>().Where(i => i._id_IDDok_parent == IdDok && i.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo && i.IDNivoPrej == null).ToList();
 				}
 				else
 				{

@@ -1299,7 +1299,7 @@ namespace EltaNix.Views
                                     // Only items of type 2 carry a price that is synchronised.
                                     // Equals is used so that two null prices count as equal and
                                     // nothing is written for them.
-                                    if (dd.IDS_NivoTip == 2 && !Equals(o.CenaPonBrezPopLas, dd.CenaPonBrezPop))
+                                    if (dd.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka && !Equals(o.CenaPonBrezPopLas, dd.CenaPonBrezPop))
                                     {
                                         // A "CenaPonBrezPopLas_Lock" entry containing "-1" blocks
                                         // price updates for every item. Otherwise only items whose

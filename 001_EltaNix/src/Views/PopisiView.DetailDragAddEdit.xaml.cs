@@ -49,7 +49,7 @@ namespace EltaNix.Views
                         // only rows with IDS_NivoTip 1 are renumbered locally.
                         foreach (var r in PrtNivoObservableCollection)
                         {
-                            if (r.IDS_NivoTip == 1) SeznamNivo.Add(r);
+                            if (r.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo) SeznamNivo.Add(r);
 
                              IdPozicij.Add(r._id);
                         }
@@ -269,7 +269,7 @@ namespace EltaNix.Views
                 {
                     if (sou == "vgrdNivoDet2")
                     {
-                        if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             e.Effects = DragDropEffects.None;
                             e.Handled = true;
@@ -283,7 +283,7 @@ namespace EltaNix.Views
                     }
                     if (sou == "vgrdNivoDet1")
                     {
-                        if (NivojiDragDrop[0].IDS_NivoTip == 2)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                         {
                             e.Effects = DragDropEffects.None;
                             e.Handled = true;
@@ -417,7 +417,7 @@ namespace EltaNix.Views
 
             if (e.DropPosition == DevExpress.Xpf.Core.DropPosition.Inside || e.DropPosition == DevExpress.Xpf.Core.DropPosition.After)
             {
-                if (NivojiDragDrop[0].IDS_NivoTip == 2)
+                if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                 {
                     e.Effects = DragDropEffects.None;
                     e.Handled = true;
@@ -434,7 +434,7 @@ namespace EltaNix.Views
             {
                 if (((Prt_Nivo)e.TargetRecord).IDNivo < 0)
                 {
-                    if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                    if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                     {
                         e.Effects = DragDropEffects.None;
                         e.Handled = true;

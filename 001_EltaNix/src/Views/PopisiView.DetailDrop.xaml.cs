@@ -270,7 +270,7 @@ namespace EltaNix.Views
                                     // Only type 1 rows also appear in the tree, so their new
                                     // numbers are collected here. They are pushed back into the
                                     // tree collection after the commit.
-                                    if (novi_zap.IDS_NivoTip == 1)
+                                    if (novi_zap.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                                     {
                                         zapisi.Add(new NivoZap() { _id = novi_zap._id, Zap = temp_Zap });
                                         IDNivoPrejOriginal = novi_zap.IDNivoPrejCase;
@@ -317,7 +317,7 @@ namespace EltaNix.Views
                         ((PopisiViewModel)DataContext).DragDropSkrijSplashScreen();
 
 
-                        if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             //refresh tipov1
                             foreach (Prt_Nivo PrtNivoTemp in DropNivojiTip1)
@@ -424,7 +424,7 @@ namespace EltaNix.Views
 
             // Attribute values, the WebApi code and the web id are copied only for type 2 rows
             // that actually carry attribute values.
-            if (n.IDS_NivoTip == 2 && n.PRT_NivoWSPVred.Count > 0)
+            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka && n.PRT_NivoWSPVred.Count > 0)
             {
                 novNivo.SifraWebApi = n.SifraWebApi;
                 novNivo.PRTWPF_WebID = n.XpertWebApiWebId;
@@ -437,7 +437,7 @@ namespace EltaNix.Views
             novNivo._id = getNivoid;
             novNivo.IDNivo = getNivoid;
 
-            if (n.IDS_NivoTip == 2)
+            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
             {
                 if (n.PRT_NivoWSPVred.Count > 0)
                 {
@@ -467,7 +467,7 @@ namespace EltaNix.Views
 
             }
 
-            if (n.IDS_NivoTip == 1)
+            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
             {
                 // New type 1 rows are collected so they can be added to the tree after the commit.
                 // This includes nested ones, because the recursion reaches here too.

@@ -661,7 +661,7 @@ namespace EltaNix.Views
             {
                 // Nivo type 1 details are in grdNivoDet1 and all other types in grdNivoDet2. Only
                 // the grid that belongs to the selected row is reset.
-                if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet[0].IDS_NivoTip == 1)
+                if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                 {
                     grdNivoDet1.ClearSorting();
                     // The default order is ascending by Zap. ClearSorting runs first so sorts the

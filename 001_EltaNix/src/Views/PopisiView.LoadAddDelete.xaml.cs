@@ -395,7 +395,7 @@ namespace EltaNix.Views
                     if (tmp == 1)
                     {
                         int _idG1 = (DataContext as Views.PopisiViewModel).SelectedPrtNivo[0]._id;
-                        foreach (var nivo in BrisiNivo.Where(i => i.IDS_NivoTip == 1))
+                        foreach (var nivo in BrisiNivo.Where(i => i.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo))
                         {
                             Prt_Nivo popNivo = (DataContext as Views.PopisiViewModel).PrtNivo.Where(u => u._id == nivo._id).FirstOrDefault();
                             (DataContext as Views.PopisiViewModel).PrtNivo.Remove(popNivo);
@@ -405,7 +405,7 @@ namespace EltaNix.Views
                     }
                     else
                     {
-                        foreach (var nivo in BrisiNivo.Where(u => u.IDS_NivoTip == 2))
+                        foreach (var nivo in BrisiNivo.Where(u => u.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka))
                         {
                             Prt_Nivo popNivo = (DataContext as Views.PopisiViewModel).PrtNivoDet.Where(u => u._id == nivo._id).FirstOrDefault();
                             (DataContext as Views.PopisiViewModel).PrtNivoDet.Remove(popNivo);

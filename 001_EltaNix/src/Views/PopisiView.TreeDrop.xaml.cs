@@ -83,7 +83,7 @@ namespace EltaNix.Views
                         // Only level type 1 is added to the bound collection after commit. Only in
                         // that case is the event marked handled, which stops the grid's default
                         // drop handling.
-                        if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             foreach (Prt_Nivo n in DropNivojiTip1)
                             {
@@ -204,7 +204,7 @@ namespace EltaNix.Views
 
                         ((PopisiViewModel)DataContext).DragDropSkrijSplashScreen();
 
-                        if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             foreach (Prt_Nivo n in DropNivojiTip1)
                             {

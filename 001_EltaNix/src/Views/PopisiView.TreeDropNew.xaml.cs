@@ -125,7 +125,7 @@ namespace EltaNix.Views
                         // z n ujamem vse
                         idNivoPrej_Zaporedje = ((Prt_Nivo)e.TargetRecord).IDNivo.Value;
 
-                        if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             int? MaxZap;
 
@@ -133,11 +133,11 @@ namespace EltaNix.Views
                             // type-1 entries that have no parent (IDNivoPrej null).
                             if (idNivoPrej_Zaporedje < 0)
                             {                                
-                                MaxZap = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDNivoPrej == null && t.IDS_NivoTip == 1).OrderByDescending(o => o.Zap).Select(s => s.Zap).FirstOrDefault();                                
+                                MaxZap = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDNivoPrej == null && t.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo).OrderByDescending(o => o.Zap).Select(s => s.Zap).FirstOrDefault();                                
                             }
                             else
                             {                                
-                                MaxZap = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDNivoPrejCase == idNivoPrej_Zaporedje && t.IDS_NivoTip == 1).OrderByDescending(o => o.Zap).Select(s => s.Zap).FirstOrDefault();
+                                MaxZap = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t.IDNivoPrejCase == idNivoPrej_Zaporedje && t.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo).OrderByDescending(o => o.Zap).Select(s => s.Zap).FirstOrDefault();
                             }
                             
                             // When there are no type-1 siblings the numbering starts at 1.
@@ -180,7 +180,7 @@ namespace EltaNix.Views
                     List<NivoZap> NovPovecajZap = new List<NivoZap>();
                     
                     int? idNivoPrej = null;
-                    if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                    if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                     {
 
                         // nivo tipa 1 je lahko vstavljen med druge nivoje tipa 1 ali pa samo kot prvi nivo pod poznane
@@ -208,7 +208,7 @@ namespace EltaNix.Views
                                     // v foreachu v obstojecem gridu se nariso na novo - tako da v naslednji foreach se obstojecim povečajo za pogoj, da je >= od novega nivoja 
                                     o.Zap = novZap; // novZap - isti kot pri podatkih iz DB
 
-                                    if (ObjPrt_Nivo.IDS_NivoTip == 1)
+                                    if (ObjPrt_Nivo.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                                     {
                                         NovPovecajZap.Add(new NivoZap() { _id = ObjPrt_Nivo._id, Zap = novZap });
                                         
@@ -331,7 +331,7 @@ namespace EltaNix.Views
                         {
                             if (grdNivoDet2.Visibility == Visibility.Hidden || grdNivoDet2.Visibility == Visibility.Collapsed)
                             {
-                                if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                                if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                                 {
                                     ((PopisiViewModel)this.DataContext).PreberiPrtNivoDetail(((Prt_Nivo)e.TargetRecord).IDNivo.Value);                                   
                                 }
@@ -344,7 +344,7 @@ namespace EltaNix.Views
                     // ce je treeListViewPrtNivo.FocusedNode != nul in je nivo tipa 1 potem se vidijo tipke za V DokArtikli in V Popis 
                     if (treeListViewPrtNivo.FocusedNode != null)
                     {
-                        if (NivojiDragDrop[0].IDS_NivoTip == 1)
+                        if (NivojiDragDrop[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                         {
                             // The buttons are refreshed only when the focused entry is the one the
                             // type-1 entries were dropped into.

@@ -568,7 +568,7 @@ namespace EltaNix.Views
                     {
                         // Levels of type 1 never open the quantity dialog, and with no level
                         // selected nothing happens.
-                        if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet[0].IDS_NivoTip != 1)
+                        if (((PopisiViewModel)this.DataContext).SelectedPrtNivoDet[0].IDS_NivoTip != (int)DataAccess.NivoTip.Nivo)
                         {
                             // StDecKol_parent falls back to 2 decimals when the document has none.
                             // IDNivo is cast to int, so a missing level id throws and the error is

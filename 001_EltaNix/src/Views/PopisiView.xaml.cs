@@ -401,7 +401,7 @@ namespace EltaNix.Views
             {
                 listBoxEditDrop.Visibility = Visibility.Hidden;
              
-                    if (((PopisiViewModel)DataContext).PrtNivoDet[0].IDS_NivoTip == 1)
+                    if (((PopisiViewModel)DataContext).PrtNivoDet[0].IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                     {
                         grdNivoDet1.Visibility = Visibility.Visible;
                         grdNivoDet2.Visibility = Visibility.Hidden;

@@ -941,7 +941,7 @@ namespace EltaNix.Views
                                     // Rows of type 1 are placed at the top of the document, so
                                     // their parent link is dropped; other rows keep the parent
                                     // IDNivo from the file.
-                                    int? _idnivoprej = n.IDS_NivoTip == 1 ? null : n.IDNivoPrej;
+                                    int? _idnivoprej = n.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo ? null : n.IDNivoPrej;
                                     bool jeok = DataAccess.PRT_DokImportNivo(n, preberiIDNivo, listIDNivo, _idDok, tmp_IDPro_parent, ref _tmpZap, vmImport.PrtNivo, dbConnection, _idnivoprej, ref _tmpidnivo, tmp_IDDok);
                                 }
                             }
@@ -1094,7 +1094,7 @@ namespace EltaNix.Views
                                     // Rows of type 1 are placed at the top of the document, so
                                     // their parent link is dropped; other rows keep the parent
                                     // IDNivo from the file.
-                                    int? _idnivoprej = n.IDS_NivoTip == 1 ? null : n.IDNivoPrej;
+                                    int? _idnivoprej = n.IDS_NivoTip == (int)DataAccess.NivoTip.Nivo ? null : n.IDNivoPrej;
                                     bool jeok = DataAccess.PRT_DokImportNivo(n, preberiIDNivo, listIDNivo, _idDok, tmp_IDPro_parent, ref _tmpZap, vmImport.PrtNivo, dbConnection, _idnivoprej, ref _tmpidnivo, tmp_IDDok);
                                 }
                             }
@@ -1418,7 +1418,7 @@ namespace EltaNix.Views
                         // exists.
                         if (n.IDS_NivoTip != null)
                         {
-                            if (n.IDS_NivoTip == 2)
+                            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                             {
                                 tmp = @"select 1 from prt_nivokol where idnivo = @idnivo and _id_dok_parent = @iddok and IDS_NivoKolVrs=0 limit 1";
                                 System.Data.SQLite.SQLiteCommand command = new System.Data.SQLite.SQLiteCommand(tmp, dbConnectionSys);
@@ -1517,7 +1517,7 @@ namespace EltaNix.Views
                 {
                     if (n.IDS_NivoTip != null)
                     {
-                        if (n.IDS_NivoTip == 2)
+                        if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                         {
                             tmp = @"select 1 from prt_nivokol where idnivo = @idnivo and _id_dok_parent = @iddok and IDS_NivoKolVrs=0 limit 1";
                             System.Data.SQLite.SQLiteCommand command = new System.Data.SQLite.SQLiteCommand(tmp, dbConnectionSys);
@@ -1750,7 +1750,7 @@ namespace EltaNix.Views
             {
                 PRT_Nivo_Vnos_ViewModel vm = ViewModelSource.Create(() => new PRT_Nivo_Vnos_ViewModel());
                 vm.lMerEnote = lMerEnote;
-                vm.VnosNivoTip2 = (IDS_NivoTip == 1) ? false : true;
+                vm.VnosNivoTip2 = (IDS_NivoTip == (int)DataAccess.NivoTip.Nivo) ? false : true;
                 UICommand resultCommand = null;
                 resultCommand = DialogServiceNivoDodaj.ShowDialog(
                     dialogCommands: new List<UICommand>() { CommandOKplus, CommandOKizhod, CommandIzhod },
@@ -1787,7 +1787,7 @@ namespace EltaNix.Views
                     r1.HtmlText = vm.OrgOpis;
                     n.OrgOpis = vm.OrgOpis;
                     n.Opis = r1.Text;
-                    if (IDS_NivoTip == 2)
+                    if (IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                     {
                         n.Kol = vm.Kol;
                         n.IDS_MerEnot_SourceID = vm.IDS_MerEnot;
@@ -1861,7 +1861,7 @@ namespace EltaNix.Views
                         vm.CenaPpd = null;
                         vm._idNivo = null;
                         vm.OznWSP = null;
-                        vm.WizardEnabled = (IDS_NivoTip == 1) ? false : true;
+                        vm.WizardEnabled = (IDS_NivoTip == (int)DataAccess.NivoTip.Nivo) ? false : true;
                         var tmpWebisDefault = DataAccess.PreberiWebIsDefault();
                         int? tmpIDPRTWPF_Web = tmpWebisDefault != null ? (int?)tmpWebisDefault._id : null;
                         // The web source chosen in the application takes precedence; otherwise the
@@ -1937,7 +1937,7 @@ namespace EltaNix.Views
                             vm.TrenZapis = string.Format("{0}: {1} / {2}", "Zapis", (Index_NivoIdDet != null ? Index_NivoIdDet + 1 : (int?)null), lNivoId.Count);
                             vm._idNivo = pn[0]._id;
                             vm.OznWSP = pn[0].OznWSP;
-                            vm.WizardEnabled = (IDS_NivoTip == 1) ? false : true;
+                            vm.WizardEnabled = (IDS_NivoTip == (int)DataAccess.NivoTip.Nivo) ? false : true;
                             vm._WebApiID = pn[0].PRTWPF_WebID;
                             vm.SifraWebApi = pn[0].SifraWebApi;
                             if (SelectedItemsDok.Dok_demo == 1)
@@ -1991,7 +1991,7 @@ namespace EltaNix.Views
                     }
                     vm.lMerEnote = lMerEnote;
                     vm.lPrtNivo = PrtNivo;
-                    vm.VnosNivoTip2 = (IDS_NivoTip == 1) ? false : true;
+                    vm.VnosNivoTip2 = (IDS_NivoTip == (int)DataAccess.NivoTip.Nivo) ? false : true;
                     // This command is not passed to the dialog, so the checks on it below never
                     // match.
                     UICommand CommandShrani = new UICommand
@@ -2209,7 +2209,7 @@ namespace EltaNix.Views
                                     n.Opis = r1.Text;
                                 }                                
                             }
-                            if (IDS_NivoTip == 2)
+                            if (IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                             {
                                 n.Kol = vm.Kol;
                                 n.IDS_MerEnot_SourceID = vm.IDS_MerEnot;
@@ -2225,7 +2225,7 @@ namespace EltaNix.Views
                                 // The new row is added to the grid directly instead of rereading
                                 // the whole list; type 1 rows also belong in the tree.
                                 PrtNivoDet.Add(pn[0]);
-                                if (IDS_NivoTip == 1)
+                                if (IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                                 {
                                     PrtNivo.Add(pn[0]);
                                 }
@@ -2308,7 +2308,7 @@ namespace EltaNix.Views
                                     n.Opis = r1.Text;
                                 }                                
                             }
-                            if (n.IDS_NivoTip == 2)
+                            if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                             {
                                 n.Kol = vm.Kol;
                                 n.IDS_MerEnot_SourceID = vm.IDS_MerEnot;
@@ -2336,7 +2336,7 @@ namespace EltaNix.Views
                                 Prt_Nivo zamenjaj = PrtNivoDet.Where(s => s._id == n._id).FirstOrDefault();
                                 PrtNivoDet.Remove(zamenjaj);
                                 PrtNivoDet.Add(pn1[0]);
-                                if (IDS_NivoTip == 1)
+                                if (IDS_NivoTip == (int)DataAccess.NivoTip.Nivo)
                                 {
                                     Prt_Nivo zamenjaj1 = PrtNivo.Where(s => s._id == n._id).FirstOrDefault();
                                     PrtNivo.Remove(zamenjaj1);

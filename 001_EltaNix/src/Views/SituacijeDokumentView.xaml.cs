@@ -2543,7 +2543,7 @@ namespace EltaNix.Views
                     // Only one quantity window exists at a time: an open one is brought to the
                     // front rather than a second one created. Items with IDS_NivoTip 1 get no
                     // window. StDecKol defaults to 2 decimals when the document has none.
-                    if (((SituacijeDokumentViewModel)this.DataContext).SelectedPrtNivoDet.Count > 0 && ((SituacijeDokumentViewModel)this.DataContext).SelectedPrtNivoDet[0].IDS_NivoTip != 1)
+                    if (((SituacijeDokumentViewModel)this.DataContext).SelectedPrtNivoDet.Count > 0 && ((SituacijeDokumentViewModel)this.DataContext).SelectedPrtNivoDet[0].IDS_NivoTip != (int)DataAccess.NivoTip.Nivo)
                     {
                         EltaNix.DialogViews.PRT_NivoKol Kol = new EltaNix.DialogViews.PRT_NivoKol(null, this, true)
                         {

@@ -945,7 +945,7 @@ namespace EltaNix.Views
 
                                 if (uvozPrt_Nivo != null)
                                 {
-                                    if (n.IDS_NivoTip == 2)
+                                    if (n.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
                                     {
                                         // Items flagged with CenaXLSNapaka keep their quantities
                                         // untouched. Their remark is still compared below.
@@ -1557,7 +1557,7 @@ namespace EltaNix.Views
                                     // CenaPonBrezPopLas_Lock attribute applies the same "-1" and
                                     // Sif rule. A null imported price is written as SQL null. Both
                                     // price columns receive the same value.
-                                    if (uvozPrt_Nivo.IDS_NivoTip == 2 && !object.Equals(n.CenaPonBrezPopLas, uvozPrt_Nivo.CenaPonBrezPop))
+                                    if (uvozPrt_Nivo.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka && !object.Equals(n.CenaPonBrezPopLas, uvozPrt_Nivo.CenaPonBrezPop))
                                     {
                                         if (!CenaPonBrezPopLas_Lock.Any(s1 => s1.Contains("-1")) && mFunctions.PrimerjajPrtNivoSifAtribut(uvozPrt_Nivo.Sif, CenaPonBrezPopLas_Lock))
                                         {
