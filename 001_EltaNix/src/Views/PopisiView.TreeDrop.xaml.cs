@@ -146,8 +146,8 @@ namespace EltaNix.Views
                                                 // placed Zap. Example: target Zap 4 with two dropped
                                                 // records, so the records get 5 and 6 and the old
                                                 // siblings at 5 and 6 become 7 and 8.
-                                                List<Prt_Nivo> test = ((PopisiViewModel)DataContext).PrtNivo.Where(s => s.IDNivoPrej == ((Prt_Nivo)e.TargetRecord).IDNivoPrej && s.Zap > zap_inicialni && !ObdelaniNivoji.Contains(s._id)).OrderBy(t => t.Zap).ToList();
-                foreach (Prt_Nivo tipNivo in test)
+                                                List<Prt_Nivo> naslednjiNivoji = ((PopisiViewModel)DataContext).PrtNivo.Where(s => s.IDNivoPrej == ((Prt_Nivo)e.TargetRecord).IDNivoPrej && s.Zap > zap_inicialni && !ObdelaniNivoji.Contains(s._id)).OrderBy(t => t.Zap).ToList();
+                foreach (Prt_Nivo tipNivo in naslednjiNivoji)
                 {
                     RezultatZap++;
                     var PrtNivo = new Prt_NivoDragDrop();
@@ -265,8 +265,8 @@ namespace EltaNix.Views
                 // sibling move behind the inserted records. Example: target Zap 3 with two records
                 // dropped before it, so the records get 3 and 4 and the target becomes 5. On the
                 // catalogue path ObdelaniNivoji stays empty, so no sibling is excluded.
-                List<Prt_Nivo> test = ((PopisiViewModel)DataContext).PrtNivo.Where(s => s.IDNivoPrej == ((Prt_Nivo)e.TargetRecord).IDNivoPrej && s.Zap >= zap_inicialni && !ObdelaniNivoji.Contains(s._id)).OrderBy(t => t.Zap).ToList();
-                foreach (Prt_Nivo tipNivo in test)
+                List<Prt_Nivo> naslednjiNivoji = ((PopisiViewModel)DataContext).PrtNivo.Where(s => s.IDNivoPrej == ((Prt_Nivo)e.TargetRecord).IDNivoPrej && s.Zap >= zap_inicialni && !ObdelaniNivoji.Contains(s._id)).OrderBy(t => t.Zap).ToList();
+                foreach (Prt_Nivo tipNivo in naslednjiNivoji)
                 {
                     RezultatZap++;
                     var PrtNivo = new Prt_NivoDragDrop();

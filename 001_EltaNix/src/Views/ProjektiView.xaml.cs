@@ -851,10 +851,10 @@ namespace EltaNix.Views
             if (txtEdit.Name.ToUpper().Contains("POPPROCLAS") || txtEdit.Name.ToUpper().Contains("DDVPROCLAS"))
             {
                 decimal vrednost = 0;
-                bool test = e.Value != null ? decimal.TryParse(e.Value.ToString(), out vrednost) : false;
+                bool jeStevilka = e.Value != null ? decimal.TryParse(e.Value.ToString(), out vrednost) : false;
                 if (e.Value != null)
                 {
-                    if (test)
+                    if (jeStevilka)
                     {
                         if ((Convert.ToDecimal(e.Value.ToString()) > maxvalue) || (Convert.ToDecimal(e.Value.ToString()) < 0))
                         {
