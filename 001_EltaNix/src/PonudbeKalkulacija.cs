@@ -909,12 +909,10 @@ namespace EltaNix
 
                     }
                 }
-                else if (nivo.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka && ((nivo.IDS_NivoPostTip == null ? "" : nivo.IDS_NivoPostTip.ToString()) != "4" || (dok.IDS_DokTip == null ? 0 : dok.IDS_DokTip) == 60))
+                else
                 {
                     // A top-level item without children is priced as an item under a level is.
-                    nivo.VredPpd = Math.Round((nivo.CenaPpd == null ? 0.0M : nivo.CenaPpd.Value) * nivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
-                    if (nivo.CenaPonBrezPopLas != null) nivo.CenaPonBrezPop = Math.Round(nivo.CenaPonBrezPopLas.Value, d_StDecCena == null ? 2 : Convert.ToInt32(d_StDecCena), MidpointRounding.AwayFromZero); else nivo.CenaPonBrezPop = 0.0M;
-                    PreracunCen(nivo, d_DdvProcLas, d_ProcPopLas, d_StDecVred, d_StDecCena, nivo.DdvProc, nivo.PopProc);
+                    PreracunPostavke(nivo, d_DdvProcLas, d_ProcPopLas, d_StDecVred, d_StDecCena, nivo.DdvProc, nivo.PopProc, dok.IDS_DokTip);
                 }
             }
             return dok;
@@ -938,26 +936,7 @@ namespace EltaNix
             podnivo.PopProc = podnivo.PopProcLas != null ? podnivo.PopProcLas : prejNivoPopProc;
             podnivo.ODS = podnivo.ODSLas != null ? podnivo.ODSLas : PrejODSLas;
 
-            if (podnivo.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
-            {
-                //Nivo pozicija
-                if ((podnivo.IDS_NivoPostTip == null ? "" : podnivo.IDS_NivoPostTip.ToString()) != "4" || (IDS_DokTip == null ? 0 : IDS_DokTip) == 60)
-                {
-                    decimal CenaPPDVred = podnivo.CenaPpd == null ? 0.0M : podnivo.CenaPpd.Value;
-
-                    // The decimal count for values defaults to 2 when the document sets none.
-                    podnivo.VredPpd = Math.Round(CenaPPDVred * podnivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
-
-                    // Without a price override the base price is 0. The item then ends up with
-                    // zero values instead of keeping an old price.
-                    if (podnivo.CenaPonBrezPopLas != null) podnivo.CenaPonBrezPop = Math.Round(podnivo.CenaPonBrezPopLas.Value, d_StDecCena == null ? 2 : Convert.ToInt32(d_StDecCena), MidpointRounding.AwayFromZero); else podnivo.CenaPonBrezPop = 0.0M;
-
-                    //Preracun cen
-                    PreracunCen(podnivo, d_DdvProcLas, d_ProcPopLas, d_StDecVred, d_StDecCena, prejNivoDdvProc, prejNivoPopProc);
-
-                }
-
-            }
+            PreracunPostavke(podnivo, d_DdvProcLas, d_ProcPopLas, d_StDecVred, d_StDecCena, prejNivoDdvProc, prejNivoPopProc, IDS_DokTip);
 
             if (podnivo.IDS_NivoTip != (int)DataAccess.NivoTip.Postavka)
             {
@@ -979,6 +958,34 @@ namespace EltaNix
 
 
             return podnivo;
+        }
+
+        /// <summary>
+        /// Prices an item (IDS_NivoTip 2) from its base price and quantity; a level is left as it is.
+        /// </summary>
+        private static void PreracunPostavke(Prt_Nivo podnivo, decimal? d_DdvProcLas, decimal? d_ProcPopLas, decimal? d_StDecVred,
+            decimal? d_StDecCena, decimal? prejNivoDdvProc, decimal? prejNivoPopProc, int? IDS_DokTip)
+        {
+            if (podnivo.IDS_NivoTip == (int)DataAccess.NivoTip.Postavka)
+            {
+                //Nivo pozicija
+                if ((podnivo.IDS_NivoPostTip == null ? "" : podnivo.IDS_NivoPostTip.ToString()) != "4" || (IDS_DokTip == null ? 0 : IDS_DokTip) == 60)
+                {
+                    decimal CenaPPDVred = podnivo.CenaPpd == null ? 0.0M : podnivo.CenaPpd.Value;
+
+                    // The decimal count for values defaults to 2 when the document sets none.
+                    podnivo.VredPpd = Math.Round(CenaPPDVred * podnivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
+
+                    // Without a price override the base price is 0. The item then ends up with
+                    // zero values instead of keeping an old price.
+                    if (podnivo.CenaPonBrezPopLas != null) podnivo.CenaPonBrezPop = Math.Round(podnivo.CenaPonBrezPopLas.Value, d_StDecCena == null ? 2 : Convert.ToInt32(d_StDecCena), MidpointRounding.AwayFromZero); else podnivo.CenaPonBrezPop = 0.0M;
+
+                    //Preracun cen
+                    PreracunCen(podnivo, d_DdvProcLas, d_ProcPopLas, d_StDecVred, d_StDecCena, prejNivoDdvProc, prejNivoPopProc);
+
+                }
+
+            }
         }
 
 

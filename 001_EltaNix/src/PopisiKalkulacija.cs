@@ -96,8 +96,7 @@ namespace EltaNix
                 }
                 else
                 {
-                    decimal d_CenaPpd = (n.CenaPpd == null ? 0 : n.CenaPpd) ?? 0;
-                    n.VredPpd = Math.Round(d_CenaPpd * n.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
+                    PreracunVredPpd(n, d_StDecVred);
                 }
             }
             return dok;
@@ -131,15 +130,20 @@ namespace EltaNix
             }
             else
             {
-                // Only items with no children are priced, as unit price times quantity. A missing
-                // price counts as zero, so such an item gets a value of 0 and is not left null.
-                decimal d_CenaPpd = (podnivo.CenaPpd == null ? 0 : podnivo.CenaPpd) ?? 0;
-                // The decimals come from the document's StDecVred and default to 2 when it is
-                // null. With AwayFromZero, 12.345 at 2 decimals becomes 12.35 rather than banker's
-                // 12.34.
-                podnivo.VredPpd = Math.Round(d_CenaPpd * podnivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
+                PreracunVredPpd(podnivo, d_StDecVred);
             }
             return podnivo;
+        }
+
+        private static void PreracunVredPpd(Prt_Nivo podnivo, decimal? d_StDecVred)
+        {
+            // Only items with no children are priced, as unit price times quantity. A missing
+            // price counts as zero, so such an item gets a value of 0 and is not left null.
+            decimal d_CenaPpd = (podnivo.CenaPpd == null ? 0 : podnivo.CenaPpd) ?? 0;
+            // The decimals come from the document's StDecVred and default to 2 when it is
+            // null. With AwayFromZero, 12.345 at 2 decimals becomes 12.35 rather than banker's
+            // 12.34.
+            podnivo.VredPpd = Math.Round(d_CenaPpd * podnivo.Kol, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
         }
 
         private static Prt_Dok PrerecunVsotPoNivojih(SQLite.SQLiteConnection db, Prt_Dok dok)
