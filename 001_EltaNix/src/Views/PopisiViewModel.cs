@@ -2254,14 +2254,9 @@ namespace EltaNix.Views
                                 Akcija = "Uredi";
                                 if (lNivoId.Count > 1)
                                 {
-                                    if (resultCommand == CommandNazaj)
-                                    {
-                                        Index_NivoId = lNivoId[lNivoId.Count - 1];
-                                    }
-                                    else
-                                    {
-                                        Index_NivoId = lNivoId[lNivoId.Count - 1];
-                                    }
+                                    // Both start from the new row, the last one; the move to the
+                                    // previous or first row follows below.
+                                    Index_NivoId = lNivoId[lNivoId.Count - 1];
                                     Index_NivoIdDet = lNivoId.IndexOf(Index_NivoId);
                                 }
                                 else
