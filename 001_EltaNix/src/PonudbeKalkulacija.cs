@@ -226,6 +226,9 @@ namespace EltaNix
                         _PRT_SitPodrDdv.Podr_DDV = reader1["Podr_DDV"].ToString().Length == 0 ? 0.0M : decimal.Parse(reader1["Podr_DDV"].ToString());
                         CheckExist = true;
                     }
+                    reader1.Close();
+                    command1.Dispose();
+                    connection.Close();
 
                     if (_PRT_SitPodrDdv == null && !CheckExist)
                     {
@@ -307,6 +310,9 @@ namespace EltaNix
                 VredObrBruD = VredObrBruD + _PRT_DokDdv.VredObrBru;
 
             }
+            reader.Close();
+            command.Dispose();
+            m_connection.Close();
 
             d.VredObrBrezPop = VredObrBrezPopD;
             d.VredObrPodrBrezPop = VredObrPodrBrezPopD;
@@ -750,6 +756,8 @@ namespace EltaNix
             n.Vred = _VsotePoNivojih.VredNet;
             n.VredBru = _VsotePoNivojih.VredBrut;
             n.VredBrezPop = _VsotePoNivojih.VredBrezPop;
+            n.VredDdv = _VsotePoNivojih.VredDdv;
+            n.VredPop = _VsotePoNivojih.VredPop;
             n.VredPpd = _VsotePoNivojih.VredPpd;
 
             n.VredObrBrezPop = _VsotePoNivojih.VredObrBrezPop;
@@ -1043,13 +1051,13 @@ namespace EltaNix
             podnivo.VredObr = Math.Round(CenaObr.Value * KolObr.Value, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
             podnivo.VredObrMes = Math.Round(CenaObr.Value * KolObrMes.Value, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);
 
-            // Billed gross is not rounded, and billed VAT below is taken as gross minus the base
-            // without discount. That figure therefore also contains the discount amount.
+            // Billed gross is not rounded, and billed VAT below is taken as gross minus the
+            // discounted net, as VredDdv is for the offer values.
             podnivo.VredObrBru = podnivo.CenaObrBrezPop * podnivo.KolObr * CplusPopProc * CplusDokPopProc * CplusDdvProc;
             podnivo.VredObrMesBru = podnivo.CenaObrBrezPop * podnivo.KolObrMes * CplusPopProc * CplusDokPopProc * CplusDdvProc;
 
-            podnivo.VredObrDdv = podnivo.VredObrBru - podnivo.VredObrBrezPop;
-            podnivo.VredObrMesDdv = podnivo.VredObrMesBru - podnivo.VredObrBrezPopMes;
+            podnivo.VredObrDdv = podnivo.VredObrBru - podnivo.VredObr;
+            podnivo.VredObrMesDdv = podnivo.VredObrMesBru - podnivo.VredObrMes;
 
             // Performed quantities are valued at the billed base price without discounts.
             podnivo.VredIzvBrezPopMes = Math.Round(CenaObrBrezPop.Value * KolIzvMes.Value, d_StDecVred == null ? 2 : Convert.ToInt32(d_StDecVred), MidpointRounding.AwayFromZero);

@@ -393,6 +393,7 @@ namespace EltaNix
                     PreracunInUrejanjePodrazitev = true;
                 }
             }
+            db.Close();
 
             return PreracunInUrejanjePodrazitev;
         }

@@ -16,7 +16,7 @@ namespace EltaNix.Tests
             // The steps of PreracunNivojevPoDok that work on the level tree in memory, in its order
             // (reading the tree, percentage items and writing go through the database).
             var sekcija = new Prt_Nivo { IDS_NivoTip = 1, PopProcLas = 10m };
-            var a = new Prt_Nivo { IDS_NivoTip = 2, Kol = 3m, CenaPonBrezPopLas = 10m, CenaObrBrezPop = 10m, KolIzv = 2m };
+            var a = new Prt_Nivo { IDS_NivoTip = 2, Kol = 3m, CenaPonBrezPopLas = 10m, CenaObrBrezPop = 10m, KolIzv = 2m, KolObr = 2m };
             var b = new Prt_Nivo { IDS_NivoTip = 2, Kol = 2m, CenaPonBrezPopLas = 5m, PopProcLas = 0m, DdvProcLas = 9.5m, CenaObrBrezPop = 5m, KolIzv = 1m };
             sekcija.lstPodnivoji.AddRange(new[] { a, b });
             var dok = new Prt_Dok { DdvProcLas = 22m, StDecVred = 2, StDecCena = 2, lPrt_Nivo = new List<Prt_Nivo> { sekcija } };
@@ -29,6 +29,9 @@ namespace EltaNix.Tests
             Assert.Equal(("1.1", 2, 30m, 27m, 32.94m), (a.Sif, a.ZapDok, a.VredBrezPop, a.Vred, a.VredBru));
             Assert.Equal(("1.2", 10m, 10m, 10.95m), (b.Sif, b.VredBrezPop, b.Vred, b.VredBru));
             Assert.Equal((40m, 37m, 43.89m, 25m), (sekcija.VredBrezPop, sekcija.Vred, sekcija.VredBru, sekcija.VredIzvBrezPop));
+            // Billed VAT is taken on the discounted net; a section holds its items' VAT and discount.
+            Assert.Equal((18m, 21.96m, 3.96m), (a.VredObr, a.VredObrBru, a.VredObrDdv));
+            Assert.Equal((6.89m, 3m), (sekcija.VredDdv, sekcija.VredPop));
             Assert.Equal((40m, 37m, 43.89m, 25m), (dok.VredBrezPop, dok.Vred, dok.VredBru, dok.VredIzvBrezPop));
         }
 
