@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using EltaNix.Common;
 using Xunit;
@@ -50,6 +51,9 @@ namespace EltaNix.Tests
             byte[] lSliMin = Gzip(s => new BinaryFormatter().Serialize(s, slika));
 
             Assert.Equal(slika, lSliMin.DecompressAndDeserialize<byte[]>());
+            // A payload that names another type is refused, not read.
+            byte[] drugo = Gzip(s => new BinaryFormatter().Serialize(s, new Version(1, 2)));
+            Assert.Throws<SerializationException>(() => drugo.DecompressAndDeserialize<byte[]>());
         }
     }
 }
