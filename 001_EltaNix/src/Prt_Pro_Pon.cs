@@ -10,10 +10,12 @@ namespace EltaNix
     {
         /// <summary>
         /// Still a public field, so XmlSerializer keeps writing it; an empty list comes out as an
-        /// empty element rather than being left out.
+        /// empty element rather than being left out. It hides Prt_Pro.Prt_Dok, so it carries the same
+        /// XML attribute, as XmlSerializer refuses a hiding member whose XML attributes differ.
         /// </summary>
         [System.Obsolete("Not used anymore", false)]
         [System.ComponentModel.Browsable(false)]
+        [System.Xml.Serialization.XmlArray("Prt_Dok")]
         public List<Prt_Dok> Prt_Dok = new List<Prt_Dok>();
 
         /// <summary>
