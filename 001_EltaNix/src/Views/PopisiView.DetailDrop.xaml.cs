@@ -283,9 +283,9 @@ namespace EltaNix.Views
                         foreach (Prt_Nivo NivoPart in ((RecordDragDropData)drag).Records)
                         {
                             // Each dropped row is written under the currently selected tree level.
-                            // Zap grows by one per dropped row, so a multi-row drop keeps the
-                            // order in which the rows were dragged.
-                            int getParentNivoID = VpisiNivoDragDropSeznam(NivoPart, Zap, ((PopisiViewModel)DataContext).SelectedPrtNivo[0].IDNivo, prt_Dok, db);
+                            // Zap and ZapDok grow by one per dropped row, so a multi-row drop keeps
+                            // the order in which the rows were dragged.
+                            int getParentNivoID = VpisiNivoDragDropSeznam(NivoPart, Zap, ((PopisiViewModel)DataContext).SelectedPrtNivo[0].IDNivo, prt_Dok, db, ZapDok);
                             NivoPart._id = getParentNivoID;
                             NivoPart.Zap = Zap;
                             NivoPart.IDNivo = getParentNivoID;
@@ -309,6 +309,7 @@ namespace EltaNix.Views
                             NivoPart.CenaPonBrezPopLasEdit = mFunctions.VrniStatusAtributaNivojaEditLock(((PopisiViewModel)DataContext).CenaPonBrezPopLasEdit, ((PopisiViewModel)DataContext).NivoCenaPonBrezPopLas_Lock, "");
 
                             Zap = Zap + 1;
+                            ZapDok = ZapDok + 1;
                         }
 
                         // The transaction is committed before the collections are touched. If the

@@ -192,9 +192,9 @@ namespace EltaNix.Views
                        // because the new entries are appended after the current maximum Zap.
                        if (IzSeznamPostavkInsideTreeView == false || idNivoPrej_Zaporedje >= 0) 
                         {
-                            // The first dragged entry is excluded from the shift. Every other
-                            // entry in the collection is shifted, whatever its parent.
-                            foreach (var o in ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t._id != NivojiDragDrop[0]._id).OrderBy(o => o.Zap).ToList())
+                            // The first dragged entry is excluded from the shift. The target's
+                            // siblings from the insert point on are shifted.
+                            foreach (var o in ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => t._id != NivojiDragDrop[0]._id && t.IDNivoPrejCase == idNivoPrej_Zaporedje && t.Zap >= k).OrderBy(o => o.Zap).ToList())
                             {
                                 Prt_Nivo o1 = o;
                                 Prt_Nivo ObjPrt_Nivo = EntityManager.Table<Prt_Nivo>().Where(d => d._id == o1._id).FirstOrDefault();
@@ -431,11 +431,11 @@ namespace EltaNix.Views
                     // spravi nazaj v seznam obdelane nivoje
                     // s pogojem idnivoprej >= idnivoprej-kam-drag&drop 
                     // in sicer tako, da povecas za toliko kot je prestavljenih nivojev
-                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id)).OrderBy(o => o.Zap).ToList();
+                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id) && t.IDNivoPrejCase == ((Prt_Nivo)e.TargetRecord).IDNivoPrejCase && t.Zap > zap_inicialni).OrderBy(o => o.Zap).ToList();
 
-                    // Every entry that was not moved is renumbered consecutively after the moved
-                    // ones, in its current Zap order. In the example above that starts at 7, and
-                    // the target itself is included.
+                    // The target's siblings behind it that were not moved are renumbered
+                    // consecutively after the moved ones, in their current Zap order. In the
+                    // example above that starts at 7.
                     foreach (Prt_Nivo o1 in sortirani)
                     {
                         c++;
@@ -507,7 +507,7 @@ namespace EltaNix.Views
                     // spravi nazaj v seznam obdelane nivoje
                     // s pogojem idnivoprej >= idnivoprej-kam-drag&drop 
                     // in sicer tako, da povecas za toliko kot je prestavljenih nivojev
-                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id)).OrderBy(o => o.Zap).ToList();
+                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id) && t.IDNivoPrejCase == ((Prt_Nivo)e.TargetRecord).IDNivoPrejCase && t.Zap >= zap_inicialni).OrderBy(o => o.Zap).ToList();
 
                     foreach (Prt_Nivo o1 in sortirani)
                     {
