@@ -198,11 +198,23 @@ namespace AppStarter.Tests
         }
 
         [Fact]
-        public void StartFolderIsCreated()
+        public void StartFolderIsCreatedThenTheApplicationStarted()
         {
+            File.WriteAllBytes(Path.Combine(_app, "XPERT.exe"), Xpert.Value);
             string folder = Path.Combine(_root, "start", "here");
-            Assert.Equal(0, Run($"\"{folder}\" 2"));
+            Run($"\"{folder}\" 2");
             Assert.True(Directory.Exists(folder));
+            AssertStarted(_app);
+        }
+
+        [Fact]
+        public void NetworkDriveFolderIsCopiedIntoItsOwnFolderThenTheApplicationStarted()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(_root, "share", "sub")).Parent.FullName;
+            File.WriteAllBytes(Path.Combine(folder, "XPERT.exe"), Xpert.Value);
+            File.WriteAllText(Path.Combine(folder, "sub", "data.txt"), "data");
+            Run($"\"{folder}\" 2");
+            AssertUpdatedAndStarted(_app);
         }
 
         [Fact]
@@ -213,6 +225,7 @@ namespace AppStarter.Tests
                 Gzip(File.ReadAllBytes(Path.Combine(_app, n)), Path.Combine(_app, n + ".myzip"));
             File.WriteAllText(Path.Combine(_app, "Upgrade.cmd"), "#!/bin/sh\necho done > upgraded.txt\n");
             Process.Start("chmod", $"+x \"{_app}/Upgrade.cmd\"").WaitForExit();
+            File.WriteAllBytes(Path.Combine(_app, "XPERT.exe"), Xpert.Value);
             Run($"\"{Path.Combine(_root, "start")}\" 2");
             foreach (string n in names)
                 Assert.Equal(File.ReadAllBytes(Path.Combine(_app, n)), File.ReadAllBytes(Path.Combine(_app, n.Split('.')[0] + ".replace")));

@@ -29,7 +29,7 @@ namespace AppStarter
             try
             {
                 _enumType = enumType;
-                _destinationPath = dPath;
+                _destinationPath = string.IsNullOrEmpty(targetDir) ? Application.StartupPath : targetDir;
                 _Source = dPath;
                 _UserName = sUser;
                 _Password = sPassword;
@@ -52,7 +52,7 @@ namespace AppStarter
             Control.CheckForIllegalCrossThreadCalls = false;
             this.Text = AppStarter.Properties.Settings.Default.FormCaption;
 
-            BeginInvoke(new MethodInvoker(() => bgWorker_DoWork(bgWorker, new DoWorkEventArgs(_destinationPath))));
+            BeginInvoke(new MethodInvoker(() => bgWorker_DoWork(bgWorker, new DoWorkEventArgs(_Source))));
         }
 
 
@@ -164,7 +164,7 @@ namespace AppStarter
 
             foreach (FileInfo file in fileInfo)
             {
-                sRelativeDir =Path.GetDirectoryName(file.FullName).Replace(_destinationPath , "");
+                sRelativeDir =Path.GetDirectoryName(file.FullName).Replace(_Source , "");
                
                 if (!string.IsNullOrEmpty(sRelativeDir))
                     sDestDir = _destinationPath + sRelativeDir;
@@ -207,7 +207,7 @@ namespace AppStarter
                 Application.DoEvents();
                 try
                 {
-                    sRelativePath = Path.GetDirectoryName(_arrFiles[i].ToString()).Replace(_destinationPath, "");
+                    sRelativePath = Path.GetDirectoryName(_arrFiles[i].ToString()).Replace(_Source, "");
                     
                     if (!string.IsNullOrEmpty(sRelativePath))
                     {

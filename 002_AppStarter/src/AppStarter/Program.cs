@@ -286,6 +286,13 @@ namespace AppStarter
                         MessageBox.Show( LibCommon.TransLib.Trans("Začetna mapa ne obstaja."), "AppStarter", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             bError = true;
                     }
+                    if (!bError)
+                    {
+                        Application.EnableVisualStyles();
+                        Application.SetCompatibleTextRenderingDefault(false);
+                        Application.Run(new FrmMain(sSource, enumTypeOver.NetworkDrive, sUser, sPassword, sDir, sProxy,""));
+                    }
+                    else Application.Exit();
                 }
                 else if (enumType == enumTypeOver.Http) //HTTP
                 {
