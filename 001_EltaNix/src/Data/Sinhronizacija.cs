@@ -45,6 +45,7 @@ namespace EltaNix.Data
                 bool Kol = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "Kol").Select(n => n.PrivVred).FirstOrDefault();
                 bool EM = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "EM").Select(n => n.PrivVred).FirstOrDefault();
                 bool TipPostavke = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "TipPostavke").Select(n => n.PrivVred).FirstOrDefault();
+                t.SinhronizacijaPovezav = TipPostavke;
                 bool Opis = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "Opis").Select(n => n.PrivVred).FirstOrDefault();
                 bool WSP = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "WSP").Select(n => n.PrivVred).FirstOrDefault();
                 bool Struktura = lPRT_S_XML_SezAkcPrm.Where(x => x.Prm == "Struktura").Select(n => n.PrivVred).FirstOrDefault();
@@ -1028,10 +1029,10 @@ namespace EltaNix.Data
 
                 List<PRT_NivoPov> lPrtNivoPov = new List<PRT_NivoPov>();
                 List<PRT_NivoPov> lPrtNivoPov1 = db.Table<PRT_NivoPov>().Where(h => h._id_IDDok_parent == _idDok).ToList();
-                // Local links are removed when their source key or their target key does not
-                // appear among the imported links.
-                lPrtNivoPov = lPrtNivoPov1.Where(r => !t.lPrt_NivoPov.Any(t1 => (t1.OrgID_IZ == r.OrgID_IZ) && (t1.OrgKlj_IZ == r.OrgKlj_IZ)) ||
-                                           !t.lPrt_NivoPov.Any(z => (z.OrgID_NA == r.OrgID_NA) && (z.OrgKlj_NA == r.OrgKlj_NA))).ToList();
+                // When links are synchronised, local links are removed when their source key or
+                // their target key does not appear among the imported links.
+                lPrtNivoPov = lPrtNivoPov1.Where(r => t.SinhronizacijaPovezav && (!t.lPrt_NivoPov.Any(t1 => (t1.OrgID_IZ == r.OrgID_IZ) && (t1.OrgKlj_IZ == r.OrgKlj_IZ)) ||
+                                           !t.lPrt_NivoPov.Any(z => (z.OrgID_NA == r.OrgID_NA) && (z.OrgKlj_NA == r.OrgKlj_NA)))).ToList();
 
                 foreach (PRT_NivoPov n in lPrtNivoPov)
                 {

@@ -38,6 +38,8 @@ namespace EltaNix.Data
         public List<Prt_Nivo> lPrt_Nivo_Dodaj = new List<Prt_Nivo>();
         public List<Prt_Nivo> lPrt_Nivo_Brisi = new List<Prt_Nivo>();
         public List<PRT_NivoPov> lPrt_NivoPov = new List<PRT_NivoPov>();
+        // Links are synchronised (lPrt_NivoPov filled) only with the TipPostavke option.
+        public bool SinhronizacijaPovezav;
         public List<PRT_Nivo_TXT> lPrt_Nivo_txt_Spremenjeni = new List<PRT_Nivo_TXT>();
         public List<PRT_Nivo_TXT> lPrt_Nivo_txt_Brisani = new List<PRT_Nivo_TXT>();
         public List<PRT_Nivo_TXT> lPrt_Nivo_txt_Dodani = new List<PRT_Nivo_TXT>();

@@ -321,7 +321,7 @@ namespace EltaNix.DialogViews
 							wupor.Password = wpWebRegister.Password;
 							if ((Application.Current as App).lWebApiTokens.Count > 0)
 							{
-								(Application.Current as App).lWebApiTokens.RemoveRange(0, (Application.Current as App).lWebApiTokens.Count - 1);
+								(Application.Current as App).lWebApiTokens.RemoveRange(0, (Application.Current as App).lWebApiTokens.Count);
 							}
 						}
 
@@ -532,7 +532,7 @@ namespace EltaNix.DialogViews
 					((RegisterUserViewModel)this.DataContext).SplashScreenService.ShowSplashScreen(Properties.Resources.WebApiUpdateUporabnikaSplashScreen.ToString());
 					if ((Application.Current as App).lWebApiTokens.Count > 0)
 					{
-						(Application.Current as App).lWebApiTokens.RemoveRange(0, (Application.Current as App).lWebApiTokens.Count - 1);
+						(Application.Current as App).lWebApiTokens.RemoveRange(0, (Application.Current as App).lWebApiTokens.Count);
 					}
 					this.txtNapake.Text = "";
 					Api_UpdateUser_Reply wpWebRegister = new Api_UpdateUser_Reply();
