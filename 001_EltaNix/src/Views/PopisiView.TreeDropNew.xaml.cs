@@ -431,7 +431,7 @@ namespace EltaNix.Views
                     // spravi nazaj v seznam obdelane nivoje
                     // s pogojem idnivoprej >= idnivoprej-kam-drag&drop 
                     // in sicer tako, da povecas za toliko kot je prestavljenih nivojev
-                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id) && t.IDNivoPrejCase == ((Prt_Nivo)e.TargetRecord).IDNivoPrejCase && t.Zap > zap_inicialni).OrderBy(o => o.Zap).ToList();
+                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id) && t.IDNivoPrejCase == idNivoPrej_Zaporedje && t.Zap > zap_inicialni).OrderBy(o => o.Zap).ToList();
 
                     // The target's siblings behind it that were not moved are renumbered
                     // consecutively after the moved ones, in their current Zap order. In the
@@ -507,7 +507,7 @@ namespace EltaNix.Views
                     // spravi nazaj v seznam obdelane nivoje
                     // s pogojem idnivoprej >= idnivoprej-kam-drag&drop 
                     // in sicer tako, da povecas za toliko kot je prestavljenih nivojev
-                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id) && t.IDNivoPrejCase == ((Prt_Nivo)e.TargetRecord).IDNivoPrejCase && t.Zap >= zap_inicialni).OrderBy(o => o.Zap).ToList();
+                    var sortirani = ((PopisiViewModel)this.DataContext).PrtNivo.Where(t => !ObdelaniNivoji.Contains(t._id) && t.IDNivoPrejCase == idNivoPrej_Zaporedje && t.Zap >= zap_inicialni).OrderBy(o => o.Zap).ToList();
 
                     foreach (Prt_Nivo o1 in sortirani)
                     {

@@ -117,11 +117,7 @@ namespace AppStarter
             if (bStartApp)
             {
                 if (AppStarter.Properties.Settings.Default.RunNGen)  RunNGen();
-                string sAppDir = _targetDir;
-                if (string.IsNullOrEmpty(sAppDir))
-                {
-                    sAppDir =  Application.StartupPath;
-                }
+                string sAppDir = _destinationPath;
                 string sFileName = sAppDir + Path.DirectorySeparatorChar + AppStarter.Properties.Settings.Default.ApplicationName;
 
                 if ( File.Exists( sFileName))
